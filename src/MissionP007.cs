@@ -1,0 +1,61 @@
+using UnityEngine;
+using Holoville.HOTween;
+
+public class MissionP007 : Mission {
+
+    //任务内元素
+    protected Entity Character;
+
+    protected override void MissionElementLoad() {
+        base.MissionElementLoad();
+
+        //查找角色，缓存角色，针对角色做脚本绑定
+        Character = WJUtils.FindGameObjectByName(this.gameObject, "Character").AddComponent<Entity>();
+
+        //检查Mission元素是否缺失
+        if(Character == null)
+            Debug.LogError("请仔细检查 Missions 节点下 [" + gameObject.name + "] 的部件是否正确！");
+    }
+
+    public override string GetTypeName() {
+        return "P007";
+    }
+
+    protected override void OnUnopenedEnter(Stage stage) {
+        base.OnUnopenedEnter(stage);
+        Character.PlayAnimation("Idle", WrapMode.Loop, 0.1f, 0.9f);
+    }
+
+    protected override void OnOpenedEnter(Stage stage) {
+        base.OnOpenedEnter(stage);
+        Character.PlayAnimation("Idle", WrapMode.Loop, 0.1f, 0.9f);
+        
+        Quaternion rotation;
+        rotation = Quaternion.Euler(0, 90, 0);
+        HOTween.To(Character.transform, 0.15f, "localRotation", rotation);
+    }
+
+    protected override void OnClosingEnter(Stage stage) {
+        base.OnClosingEnter(stage);
+        Character.PlayAnimation("Call", 0.1f, 0.9f);
+        Character.OnAnimationCompleted += OnAnimationCompleted;
+    }
+
+    protected void OnAnimationCompleted() {
+        Character.OnAnimationCompleted -= OnAnimationCompleted;
+        Character.PlayAnimation("Idle", WrapMode.Loop, 0.1f, 0.9f);
+    }
+
+    protected override void OnClosingUpdate(Stage stage) {
+        base.OnClosingUpdate(stage);
+        //让播放动画的角色看向PlayerCar
+        Quaternion rotation;
+        rotation = Quaternion.LookRotation(Singleton<GameManager>.Instance.Car.transform.position - Character.transform.position);
+        Character.transform.rotation = Quaternion.Lerp(Character.transform.rotation, rotation, 0.1f);
+    }
+
+    protected override void OnCompletedEnter(Stage stage) {
+        base.OnCompletedEnter(stage);
+        Character.PlayAnimation("Idle", WrapMode.Loop, 0.1f, 0.9f);
+    }
+}

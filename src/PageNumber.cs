@@ -1,0 +1,24 @@
+public enum PageNumber
+{
+    Home,
+    Main,
+    MedalWall,
+    FireStation,
+    Choose,
+    P001,
+    P002,
+    P003,
+    P004,
+    P005,
+    P006,
+    P007,
+    P008,
+    P009,
+    P010,
+    P011,
+    P012,
+    P013,
+    P014,
+    P016,
+    None
+}

@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace Spine {
+public enum AttachmentType {
+	region, boundingbox, mesh, skinnedmesh
+}
+
+public interface Timeline {
+	void Apply (Skeleton skeleton, float lastTime, float time, List<Event> events, float alpha);
+}
+}
