@@ -372,7 +372,7 @@ public class Common
         PlaySoundEffect(soundKey, st.Delay, st.IsLoop, st.Volume, true, st);
     }
 
-    public static int PlaySoundEffect(string soundKey, float delay, bool isLoop, float volume, bool bOneShot = false, SoundTemplate st = null)
+    public static int PlaySoundEffect(string soundKey, float delay = 0, bool isLoop = false, float volume = 1, bool bOneShot = false, SoundTemplate st = null)
     {
         int soundid = -1;
         if (st==null&&!SoundTemplate.Dic().TryGetValue(soundKey, out st))

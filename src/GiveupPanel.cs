@@ -31,7 +31,7 @@ public class GiveupPanel : MonoBehaviour
         Common.PlaySoundEffect("Common:popup");
 
         GameObject go = transform.Find("content").gameObject;
-        WJAction.ActionShowDialog(go);
+        WJAction.ActionShowDialog(go, WJAction.DialogAnimationType.Scale);
 
         Mask.alpha = 0.01f;
 

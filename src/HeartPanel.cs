@@ -30,7 +30,7 @@ public class HeartPanel : MonoBehaviour
         Finger.SetActive(true);
     }
 
-    public void Show(TweenDelegate.TweenCallback onshowed)
+    public void Show(TweenDelegate.TweenCallback onshowed = null)
     {
         // animation 
         TweenParms param = new TweenParms();
@@ -39,7 +39,7 @@ public class HeartPanel : MonoBehaviour
         HOTween.To(this.Widget, 0.3f, param);
     }
 
-    public void Hide(TweenDelegate.TweenCallback onHided)
+    public void Hide(TweenDelegate.TweenCallback onHided = null)
     {
         // animation 
         TweenParms param = new TweenParms();

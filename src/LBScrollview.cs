@@ -61,11 +61,11 @@ public class LBScrollview : MonoBehaviour {
 	}
 	
 	protected void FixedGrid(){
-		mSubGrid = SoltaRex.FindGameObjectByName(gameObject, 
+		mSubGrid = WJUtils.FindGameObjectByName(gameObject, 
 			"lsv__Grid");
 		if(mSubGrid ==null){
 			mSubGrid = new GameObject("lsv__Grid");
-			SoltaRex.AddChild(gameObject, mSubGrid, true);
+			WJUtils.AddChild(gameObject, mSubGrid, true);
 			mSubGrid.transform.localPosition = Vector3.zero;
 			mSubGrid.transform.localRotation = Quaternion.identity;
 			mSubGrid.transform.localScale = Vector3.one;

@@ -39,7 +39,7 @@ public class LBSpriteSheet : MonoBehaviour {
 		if(WaveRange!=0){
 			var verts = mMeshFilter.mesh.vertices;
 			for (int i = 0; i <verts.Length; i++) {
-				verts[i] = new Vector3(mVertices[i].x,  mVertices[i].y  + WaveRange * SoltaRex.HighPerformanceSin(mVerticesTime[i]), mVertices[i].z);
+				verts[i] = new Vector3(mVertices[i].x,  mVertices[i].y  + WaveRange * Mathf.Sin(mVerticesTime[i]), mVertices[i].z);
 				mVerticesTime[i] += Time.deltaTime * WaveFrequency;
 			}
 		

@@ -1,14 +1,5 @@
 using UnityEngine;
 
-public enum MissionState
-{
-    Unopened,
-    Opened,
-    Closing,
-    Trigger,
-    Idle,
-    Completed
-}
 public class MissionInstance
 {
     public string InstanceID;

@@ -29,14 +29,14 @@ public class MissionLock : Mission
 		base.SuperStart ();
 		// Adds the UnLock stage under its enum name, with the three handlers below.
 		mPerformer.Add(MissionState.UnLock.ToString(), 
-		               new Performer.EventStage(OnUnLockEnter),
-		               new Performer.EventStage(OnUnLockUpdate),
-		               new Performer.EventStage(OnUnLockExit)
+		               new EventStage(OnUnLockEnter),
+		               new EventStage(OnUnLockUpdate),
+		               new EventStage(OnUnLockExit)
 		               );
 	}
 	
 	
-	protected override void OnUnopenedEnter(Performer.Stage stage)
+	protected override void OnUnopenedEnter(Stage stage)
 	{
 		if( Common.s_IsPurchasedAll )
 		{
@@ -47,7 +47,7 @@ public class MissionLock : Mission
 			this.State = MissionState.Opened;
 		}
 	}
-	protected override void OnOpenedUpdate(Performer.Stage stage)
+	protected override void OnOpenedUpdate(Stage stage)
 	{	
 		if( Common.s_IsPurchasedAll )
 		{
@@ -59,7 +59,7 @@ public class MissionLock : Mission
 		}
 	}
 	
-	protected override void OnClosingEnter( Performer.Stage stage)
+	protected override void OnClosingEnter( Stage stage)
 	{
 		Store.ShowDialog();
 		// The handler clears itself after resuming, so the car resumes once per showing. It is
@@ -71,7 +71,7 @@ public class MissionLock : Mission
 		Singleton<GameManager>.Instance.Car.Pause();	
 	}
 	
-	protected override void OnClosingUpdate( Performer.Stage stage)
+	protected override void OnClosingUpdate( Stage stage)
 	{
 		if( Common.s_IsPurchasedAll )
 		{
@@ -84,11 +84,11 @@ public class MissionLock : Mission
 	}
 	
 	
-	protected virtual void OnUnLockEnter( Performer.Stage stage ) 
+	protected virtual void OnUnLockEnter( Stage stage ) 
 	{
 		mContent.gameObject.SetActive( false );
 	}
 	
-	protected virtual void OnUnLockUpdate( Performer.Stage stage ) {}
-	protected virtual void OnUnLockExit( Performer.Stage stage ) {}
+	protected virtual void OnUnLockUpdate( Stage stage ) {}
+	protected virtual void OnUnLockExit( Stage stage ) {}
 }

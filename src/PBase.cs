@@ -474,7 +474,7 @@ public abstract class PBase : MonoBehaviour
         texture = WJUtils.AppendWatermark(mSnapshotWaterMark);
         UICamera.mainCamera.depth = oldDepth;
 
-        LBSnapshot.Current.ShowSnapshot(texture);
+        mSnapshot.ShowSnapshot(texture);
         this.OnNotifySnapshotAfter();
 
         WJUtils.UmengEvent("useCamera");

@@ -20,5 +20,6 @@ public enum PageNumber
     P013,
     P014,
     P016,
-    None
+    None,
+    Logo
 }

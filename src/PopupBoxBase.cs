@@ -60,7 +60,7 @@ public class PopupBoxBase : MonoBehaviour {
 		Common.PlaySoundEffect("Common:close");
 	}
 	
-	public void Show(float delay,EventPopupBoxBase onshowed){
+	public void Show(float delay,EventPopupBoxBase onshowed = null){
 		OnBeginShow();
 		gameObject.SetActive(true);
 		mContent.SetActive(false);

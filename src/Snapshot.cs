@@ -1,12 +1,22 @@
 /*
  * Reads the name of the NGUI button that fired, plays a click sound and branches on that name; the
- * close branch raises OnClickClose so listeners can close the panel.
+ * close branch hides the panel and raises OnClickClose. The panel hides itself when it wakes and
+ * ShowSnapshot shows it with the captured picture.
  */
 using UnityEngine;
 
 public class Snapshot : MonoBehaviour
 {
     public event EventClose OnClickClose;
+    void Awake(){
+        gameObject.SetActive(false);
+    }
+    public void ShowSnapshot(Texture2D texture){
+        gameObject.SetActive(true);
+        foreach (UITexture photo in gameObject.GetComponentsInChildren<UITexture>()){
+            photo.mainTexture = texture;
+        }
+    }
     private void OnSnapshotButtonClick(){
         // A button whose name matches no branch only plays the click sound.
         string name = UIButton.current.name;
@@ -22,6 +32,7 @@ public class Snapshot : MonoBehaviour
         }
         else if (name == "ButtonClose"){
             Common.PlaySoundEffect("Common:close");
+            gameObject.SetActive(false);
             // The event is null when nobody has subscribed, so raising it unchecked would throw.
             if (OnClickClose != null){
                 OnClickClose();
