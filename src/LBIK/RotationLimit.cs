@@ -1,6 +1,7 @@
 /*
  * Base of the joint limits on a bone. The default local rotation is the limit's zero: the bone's
- * local rotation when SetDefaultLocalRotation is called, or when the first Apply runs. Apply takes the
+ * local rotation when the limit wakes (its pose in the scene, before any IK turns it), or when
+ * SetDefaultLocalRotation is called. Apply takes the
  * rotation relative to that default, lets LimitRotation clamp it, and writes it back.
  */
 using UnityEngine;
@@ -25,6 +26,14 @@ namespace LBIK
             get
             {
                 return new Vector3(axis.y, axis.z, axis.x);
+            }
+        }
+
+        void Awake()
+        {
+            if (!mIsDefaultLocalRotationSet)
+            {
+                SetDefaultLocalRotation();
             }
         }
 

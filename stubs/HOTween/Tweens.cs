@@ -90,7 +90,7 @@ namespace Holoville.HOTween
             target = p_target;
             duration = p_duration;
             ease = p.ease;
-            given = p.props;
+            given = new List<object[]>(p.props);
             delay = p.delay;
             onComplete = p.onComplete;
             onCompleteWParms = p.onCompleteWParms;

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): audio as plain data. Nothing is heard; an AudioSource keeps its
-// settings and whether it plays. A clip that does not loop ends by itself after its length (on the game clock,
-// Time.time, at the source's pitch).
+// settings and whether it plays: Play, Pause and Stop set isPlaying. A clip that does not loop ends by itself after
+// its length (on the game clock, Time.time, at the source's pitch); with no clip (there are no assets here) the
+// source plays until it is stopped.
 namespace UnityEngine
 {
     public enum AudioRolloffMode
@@ -39,12 +40,12 @@ namespace UnityEngine
         {
             get
             {
-                if (mPlaying && (clip == null || (!loop && Time.time - mStart >= clip.length / Mathf.Abs(pitch)))) mPlaying = false;
+                if (mPlaying && clip != null && !loop && Time.time - mStart >= clip.length / Mathf.Abs(pitch)) mPlaying = false;
                 return mPlaying;
             }
         }
 
-        // Starts the clip from its beginning, or goes on where Pause left it. Without a clip nothing plays.
+        // Starts the clip from its beginning, or goes on where Pause left it.
         public void Play()
         {
             if (mPaused)
@@ -60,7 +61,7 @@ namespace UnityEngine
         public void PlayDelayed(float delay)
         {
             mPaused = false;
-            mPlaying = clip != null;
+            mPlaying = true;
             mStart = Time.time + delay;
         }
 

@@ -1,0 +1,271 @@
+// J26, J29: the training shell (start panel, countdown from GameDuration, success with record and hearts, time out, pause) and P013's delivery.
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// What the scenes' prefabs and named objects would give them (Resources.Load finds no assets here), and the engine's part.
+static class Rig
+{
+    const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+    // The named object at a path ("Art/PlayerCar"), made with its parents where the scene lacks it.
+    public static GameObject Make(string path)
+    {
+        GameObject go = null;
+        foreach (string name in path.Split('/'))
+        {
+            Transform t = go == null ? (GameObject.Find(name) != null ? GameObject.Find(name).transform : null) : go.transform.Find(name);
+            GameObject next = t != null ? t.gameObject : new GameObject(name);
+            if (t == null && go != null) next.transform.parent = go.transform;
+            go = next;
+        }
+        return go;
+    }
+
+    public static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go;
+    }
+
+    static FieldInfo Field(object o, string name)
+    {
+        for (Type t = o.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(name, All | BindingFlags.DeclaredOnly);
+            if (f != null) return f;
+        }
+        throw new MissingFieldException(name);
+    }
+
+    public static T Get<T>(object o, string name) { return (T)Field(o, name).GetValue(o); }
+
+    // Puts into a scene's field what its set-up would have made from a prefab.
+    public static void Set(object o, string name, object value) { Field(o, name).SetValue(o, value); }
+
+    // Runs a scene's own step whose set-up around it needs art.
+    public static object Call(object o, string name, params object[] args)
+    {
+        for (Type t = o.GetType(); t != null; t = t.BaseType)
+            foreach (MethodInfo m in t.GetMethods(All | BindingFlags.DeclaredOnly))
+                if (m.Name == name && m.GetParameters().Length == args.Length) return m.Invoke(o, args);
+        throw new MissingMethodException(name);
+    }
+
+    // Water reaching these objects for a time: each frame Unity sends OnParticleCollision to the gun's object and to the object hit.
+    public static void Water(Component gun, float seconds, params GameObject[] hit)
+    {
+        float end = Time.time + seconds;
+        while (Time.time < end - 1e-4f)
+        {
+            foreach (GameObject go in hit)
+            {
+                gun.gameObject.SendMessage("OnParticleCollision", go, SendMessageOptions.DontRequireReceiver);
+                go.SendMessage("OnParticleCollision", gun.gameObject, SendMessageOptions.DontRequireReceiver);
+            }
+            EngineLoop.RunFrame(SceneTest.Frame);
+        }
+    }
+
+    public static T Gun<T>(string name) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.AddComponent<ParticleSystem>();
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
+    }
+
+    // The UI Root's top anchor, the event mask and the Heart prefab, so the scene can end.
+    public static HeartPanel Finishable(PBase scene, int hearts)
+    {
+        PBase.IsLoading = false;
+        Singleton<GameManager>.Instance.CurrentMissionId = string.Empty;
+        Singleton<UserData>.Instance.SetValue("HeartCount", hearts);
+        Make("UI Root/Screen_Top").AddComponent<UIAnchor>();
+        Call(scene, "AutoInitTopAnchor");
+        Call(scene, "AutoInitEventMask");
+        GameObject heart = Make("UI Root/Screen_Top/HeartPanel");
+        HeartPanel panel = heart.AddComponent<HeartPanel>();
+        panel.Widget = heart.AddComponent<UIWidget>();
+        panel.Label = Make("UI Root/Screen_Top/HeartPanel/Label").AddComponent<UILabel>();
+        Set(scene, "mHeartPanel", panel);
+        return panel;
+    }
+
+    // A popup prefab: its "content" and "mask" children and the Inspector's fields, then awake (it hides itself).
+    public static T Popup<T>(string name, Action<T> fields) where T : PopupBoxBase
+    {
+        GameObject go = Make("UI Root/Screen_Center/" + name);
+        go.SetActive(false);
+        Child(go, "content");
+        Child(go, "mask").AddComponent<UISprite>();
+        Child(go, "Character");
+        T panel = go.AddComponent<T>();
+        fields(panel);
+        go.SetActive(true);
+        return panel;
+    }
+
+    static UIButton Button(Component panel, string name)
+    {
+        GameObject go = Child(panel.gameObject, name);
+        go.AddComponent<UISprite>();
+        return go.AddComponent<UIButton>();
+    }
+
+    static JumpyNumber Number(Component panel, string name) { return Child(panel.gameObject, name).AddComponent<JumpyNumber>(); }
+
+    // The panels PTraining's SuperAwake makes from prefabs, hooked up as it hooks them.
+    public static CountDownPanel Training(PTraining scene, string page)
+    {
+        Finishable(scene, 0);
+        CountDownPanel countDown = Make("UI Root/Screen_TopLeft/CountDownPanel").AddComponent<CountDownPanel>();
+        countDown.Label = countDown.gameObject.AddComponent<UILabel>();
+        countDown.OnTimeOver += () => scene.gameObject.SendMessage("OnTimeOver", SendMessageOptions.RequireReceiver);
+        countDown.Duration = (int)Call(scene, "OnNotifyGetTrainingDuration");
+        Set(scene, "mCountDownPanel", countDown);
+        Set(scene, "mPauseButton", Make("UI Root/Screen_TopRight/PauseButton").AddComponent<PauseButton>());
+        Set(scene, "mPausePanel", Popup<PausePanel>("PausePanel", p =>
+        {
+            p.BtnContinue = Button(p, "Continue"); p.BtnReplay = Button(p, "Replay"); p.BtnExit = Button(p, "Exit");
+            p.BtnSound = Button(p, "Sound"); p.BtnCamera = Button(p, "Camera");
+        }));
+        Set(scene, "mSuccessPanel", Popup<SuccessPanel>("SuccessPanel", p =>
+        {
+            p.BestTime = Number(p, "Best"); p.DoneTime = Number(p, "Done"); p.BtnOk = Button(p, "Ok");
+            p.NewRecord = Child(p.gameObject, "NewRecord").AddComponent<UISprite>();
+        }));
+        Set(scene, "mFailurePanel", Popup<FailurePanel>("FailurePanel", p =>
+        {
+            p.BestTime = Number(p, "Best"); p.DoneTime = Number(p, "Done"); p.BtnOk = Button(p, "Ok"); p.BtnReplay = Button(p, "Replay");
+        }));
+        GameTargetPanel targets = Make("UI Root/Screen_Top/GameTargetPanel").AddComponent<GameTargetPanel>();
+        Child(targets.gameObject, "background").AddComponent<UISprite>();
+        targets.Refresh(6, "MissionIcon_" + page);
+        Set(scene, "mGameTargetPanel", targets);
+        return countDown;
+    }
+
+    public static UISprite LastIcon(GameTargetPanel targets) { return Get<System.Collections.Generic.List<UISprite>>(targets, "mTargets")[5]; }
+}
+
+public class TrainingTests : SceneTest
+{
+    static string Saved(string key) { return PlayerPrefs.GetString(key, "none"); }
+
+    [Theory]
+    [InlineData("9999", 3, "10")]   // no record yet: the reward and one heart more, and this time becomes the record
+    [InlineData("5", 2, "5")]       // a better record stays
+    public void TheStartPanelStartsTheCountdownAndFinishingShowsSuccessWithRecordAndHearts(string record, int hearts, string saved)
+    {
+        if (record != "9999") Singleton<UserData>.Instance.SetValue("P013_Record", record);
+        P013Scene scene = new GameObject("P013").AddComponent<P013Scene>();
+        CountDownPanel countDown = Rig.Training(scene, "P013");
+        bool go = false;
+        GameStartPanel start = Rig.Popup<GameStartPanel>("GameStartPanel", p => p.SkelAnimation = Rig.Child(p.gameObject, "anim").AddComponent<SkeletonAnimation>());
+        start.OnGo += () => scene.gameObject.SendMessage("OnGameStart", SendMessageOptions.RequireReceiver);
+        start.OnGo += () => go = true;
+        Rig.Set(scene, "mGameStartPanel", start);
+
+        Run(2f);   // the scene starts: the panel shows and its Spine animation plays (1 s at 0.6 speed)
+        Assert.True(start.gameObject.activeSelf);
+        Assert.False(go);
+        Assert.True(RunUntil(() => go, 2f), "the animation completed, the panel hid and raised OnGo");
+        Assert.False(start.gameObject.activeSelf);
+        Assert.Equal("80", countDown.Label.text);   // P013's GameDuration
+
+        Run(10.6f);   // it slides in (0.6 s), then counts once a second
+        Assert.Equal("70", countDown.Label.text);
+        Rig.Call(scene, "CompleteGame");   // what the last target does
+        Assert.Equal(hearts, HeartPanel.GetHeartCount());
+        Run(0.5f);
+        Assert.Equal(saved, Saved("P013_Record"));
+        Assert.True(Rig.Get<SuccessPanel>(scene, "mSuccessPanel").gameObject.activeSelf);
+        Assert.Equal(10, Rig.Get<SuccessPanel>(scene, "mSuccessPanel").UseTime);
+        Run(2f);
+        Assert.Equal("70", countDown.Label.text);   // the clock stopped
+    }
+
+    [Fact]
+    public void TimeOutShowsFailureWithTheUsedTimeAndTheRecordAndSavesNothing()
+    {
+        Singleton<UserData>.Instance.SetValue("P011_Record", 42);
+        P011Scene scene = new GameObject("P011").AddComponent<P011Scene>();
+        CountDownPanel countDown = Rig.Training(scene, "P011");
+        Run(Frame);
+        countDown.Show();   // OnGameStart's first step
+
+        Run(50.5f);   // P011's 50 s
+        Assert.Equal("1", countDown.Label.text);
+        Run(0.2f);
+        Assert.Equal("0", countDown.Label.text);
+        FailurePanel failure = Rig.Get<FailurePanel>(scene, "mFailurePanel");
+        Assert.True(failure.gameObject.activeSelf);
+        Assert.Equal(50, failure.UseTime);
+        Assert.Equal(42, failure.RecordTime);
+        Assert.Equal("42", Saved("P011_Record"));
+        Assert.Equal(0, HeartPanel.GetHeartCount());
+    }
+
+    [Fact]
+    public void PauseStopsTheClockAndContinueRestartsIt()
+    {
+        P012Scene scene = new GameObject("P012").AddComponent<P012Scene>();
+        CountDownPanel countDown = Rig.Training(scene, "P012");
+        Run(Frame);
+        countDown.Show();
+        Run(3.6f);
+        Assert.Equal("57", countDown.Label.text);   // P012's 60 s
+
+        Rig.Call(scene, "OnClickPause");
+        Run(5f);
+        Assert.True(Rig.Get<PausePanel>(scene, "mPausePanel").gameObject.activeSelf);
+        Assert.Equal("57", countDown.Label.text);
+
+        Rig.Call(scene, "OnClickContinue");
+        Run(3f);
+        Assert.False(Rig.Get<PausePanel>(scene, "mPausePanel").gameObject.activeSelf);
+        Assert.Equal("54", countDown.Label.text);
+    }
+
+    static RigidbodyDrag Goods(string name, Vector3 at)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.position = at;
+        go.AddComponent<Rigidbody>();
+        return go.AddComponent<RigidbodyDrag>();
+    }
+
+    [Fact]
+    public void P013BringingTheCustomerTheWantedItemWithinTwoMetresCountsATarget()
+    {
+        P013Scene scene = new GameObject("P013").AddComponent<P013Scene>();
+        Rig.Training(scene, "P013");
+        Run(Frame);
+        P013Character customer = Rig.Make("CharacterPoint/Customer").AddComponent<P013Character>();   // it waits 4 m back
+        customer.NeedGoods = "Goods103";
+        customer.State = P013Character.CharacterState.WaitGoods;   // as its walk in ends, with its GoodsHint bubble
+        GameObject hint = Rig.Make("GoodsHint");
+        hint.AddComponent<UIPanel>();
+        Rig.Set(customer, "mHintInfo", hint);
+        Rig.Set(scene, "mCharacter", customer);
+        UISprite icon = Rig.LastIcon(Rig.Get<GameTargetPanel>(scene, "mGameTargetPanel"));
+
+        Vector3 near = customer.transform.position + Vector3.up + new Vector3(1.5f, 0, 0);
+        RigidbodyDrag wrong = Goods("Goods105", near), far = Goods("Goods103", near + new Vector3(1, 0, 0));
+        scene.gameObject.SendMessage("OnJointMoving", wrong, SendMessageOptions.RequireReceiver);   // what the dragged item reports
+        scene.gameObject.SendMessage("OnJointMoving", far, SendMessageOptions.RequireReceiver);
+        Run(0.7f);
+        Assert.Equal(P013Character.CharacterState.WaitGoods, customer.State);
+        Assert.Equal(1f, icon.alpha);
+
+        far.transform.position = near;
+        scene.gameObject.SendMessage("OnJointMoving", far, SendMessageOptions.RequireReceiver);
+        Assert.Equal(P013Character.CharacterState.Leaving, customer.State);
+        Run(0.7f);
+        Assert.Equal(0f, icon.alpha);   // the last target icon fades out
+        Run(0.5f);
+        Assert.True(far == null, "the customer took the item");
+    }
+}
