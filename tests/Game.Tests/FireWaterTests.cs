@@ -12,38 +12,38 @@ public class FireWaterTests : SceneTest
     {
         P005Scene scene = new GameObject("P005").AddComponent<P005Scene>();
         Run(Frame);   // its set-up stops at the first missing art
-        Rig.Finishable(scene, 0);
-        FlushingController gun = Rig.Gun<FlushingController>("watergun");   // what InitWaterGun puts on the gun
+        TrainingRig.Finishable(scene, 0);
+        FlushingController gun = TrainingRig.Gun<FlushingController>("watergun");   // what InitWaterGun puts on the gun
         ParticleSystem water = gun.GetComponent<ParticleSystem>();
-        Rig.Set(scene, "mWaterGun", water);
-        Rig.Set(scene, "mFlushingController", gun);
+        TrainingRig.Set(scene, "mWaterGun", water);
+        TrainingRig.Set(scene, "mFlushingController", gun);
         int allOut = 0;
         gun.OnAllFireFightingCompleted += () => allOut++;
         gun.OnAllFireFightingCompleted += () => scene.gameObject.SendMessage("OnFireFightingCompleted", SendMessageOptions.RequireReceiver);
-        List<GameObject> slots = Rig.Get<List<GameObject>>(scene, "firePos"), people = new List<GameObject>();
+        List<GameObject> slots = TrainingRig.Get<List<GameObject>>(scene, "firePos"), people = new List<GameObject>();
         for (int i = 1; i <= 9; i++)
         {
-            slots.Add(Rig.Make("FirePos/Pos0" + i));
+            slots.Add(TrainingRig.Make("FirePos/Pos0" + i));
             people.Add(new GameObject("NeedHelpMan0" + i));
         }
 
-        Rig.Call(scene, "InitAllFire");
+        TrainingRig.Call(scene, "InitAllFire");
         Assert.True(gun.allFire.TrueForAll(f => !f.activeSelf && f.transform.parent == slots[gun.allFire.IndexOf(f)].transform));
-        Rig.Call(scene, "RandomExchangeFireAndPerson", 2, gun.allFire, people, 4);   // of four chosen slots each is a fire
-        Rig.Call(scene, "RandomExchangeFireAndPerson", 6, gun.allFire, people, 4);
+        TrainingRig.Call(scene, "RandomExchangeFireAndPerson", 2, gun.allFire, people, 4);   // of four chosen slots each is a fire
+        TrainingRig.Call(scene, "RandomExchangeFireAndPerson", 6, gun.allFire, people, 4);
         Assert.Equal(2, gun.currFireCount);
         GameObject a = gun.allFire[2], b = gun.allFire[6], unlit = gun.allFire[0];
         water.Play();
 
-        Rig.Water(gun, 14.9f, a, b, unlit);
+        TrainingRig.Water(gun, 14.9f, a, b, unlit);
         Assert.True(Fire(a).particleEmitters[0].emit && Fire(b).particleEmitters[0].emit);
-        Rig.Water(gun, 0.2f, a, b, unlit);
+        TrainingRig.Water(gun, 0.2f, a, b, unlit);
         Assert.False(Fire(a).particleEmitters[0].emit || Fire(b).particleEmitters[0].emit || Fire(b).mLight.enabled);
         Assert.True(Fire(unlit).particleEmitters[0].emit);   // an unlit slot takes no water
         Assert.Equal(1, allOut);
         Assert.False(water.isPlaying);
 
-        Rig.Water(gun, 1.6f, a, b);
+        TrainingRig.Water(gun, 1.6f, a, b);
         Assert.Equal(1, allOut);
         Assert.Equal(0, HeartPanel.GetHeartCount());
         Run(0.3f);
@@ -58,29 +58,29 @@ public class FireWaterTests : SceneTest
     {
         P009Scene scene = new GameObject("P009").AddComponent<P009Scene>();
         Run(Frame);
-        FlushingController big = Rig.Gun<FlushingController>("watergun"), small = Rig.Gun<FlushingController>("spray");
-        Rig.Set(scene, "mBigFireController", big);
-        Rig.Set(scene, "mSmallFireController", small);
+        FlushingController big = TrainingRig.Gun<FlushingController>("watergun"), small = TrainingRig.Gun<FlushingController>("spray");
+        TrainingRig.Set(scene, "mBigFireController", big);
+        TrainingRig.Set(scene, "mSmallFireController", small);
         for (int i = 1; i <= 6; i++)
         {
-            Rig.Make("BigFire/Pos0" + i);
-            Rig.Make("SmallFire/Pos0" + i);
+            TrainingRig.Make("BigFire/Pos0" + i);
+            TrainingRig.Make("SmallFire/Pos0" + i);
         }
         int smallOut = 0;
         small.OnSingleFireFightingCompleted += f => smallOut++;
 
-        Rig.Call(scene, "InitBigFire");
-        Rig.Call(scene, "InitSmallFire");
+        TrainingRig.Call(scene, "InitBigFire");
+        TrainingRig.Call(scene, "InitSmallFire");
         List<GameObject> lit = big.allFire.FindAll(f => f.activeSelf);
         Assert.Equal(4, lit.Count);
         Assert.Equal(4, big.currFireCount);
-        Rig.Water(big, 19.9f, lit[0]);
+        TrainingRig.Water(big, 19.9f, lit[0]);
         Assert.True(Fire(lit[0]).particleEmitters[0].emit);
-        Rig.Water(big, 0.2f, lit[0]);
+        TrainingRig.Water(big, 0.2f, lit[0]);
         Assert.False(Fire(lit[0]).particleEmitters[0].emit);
         Assert.False(lit[0].GetComponent<BoxCollider>().enabled);   // P009 takes it out of reach
 
-        Rig.Water(small, 12f, small.allFire.ToArray());
+        TrainingRig.Water(small, 12f, small.allFire.ToArray());
         Assert.Equal(0, smallOut);   // their colliders wait for the camera to reach them
     }
 
@@ -88,40 +88,40 @@ public class FireWaterTests : SceneTest
     public void P011PuttingOutABucketCountsATargetAndWaterOnAPersonTakesOneBack()
     {
         P011Scene scene = new GameObject("P011").AddComponent<P011Scene>();
-        Rig.Training(scene, "P011");
-        GameTargetPanel targets = Rig.Get<GameTargetPanel>(scene, "mGameTargetPanel");
-        Rig.Make("Screen_Bottom/FireMan").AddComponent<Entity>();
-        Rig.Make("Screen_BottomRight/FireManPos");
+        TrainingRig.Training(scene, "P011");
+        GameTargetPanel targets = TrainingRig.Get<GameTargetPanel>(scene, "mGameTargetPanel");
+        TrainingRig.Make("Screen_Bottom/FireMan").AddComponent<Entity>();
+        TrainingRig.Make("Screen_BottomRight/FireManPos");
         foreach (string part in new[] { "/Top", "/Bottom" })
             for (int i = 1; i <= 6; i++)
             {
-                Rig.Make("PersonPos/Pos0" + i + part);
-                Rig.Make("P0" + i + part);
-                Rig.Make("P0" + i + "/fireBucket");
+                TrainingRig.Make("PersonPos/Pos0" + i + part);
+                TrainingRig.Make("P0" + i + part);
+                TrainingRig.Make("P0" + i + "/fireBucket");
             }
         Run(Frame);
-        FlushingController gun = Rig.Gun<FlushingController>("watergun2");
-        Rig.Set(scene, "mFlushingController", gun);
-        Rig.Set(scene, "mWaterGunEffect", gun.GetComponent<ParticleSystem>());
-        Rig.Call(scene, "InitOthers");
-        Rig.Call(scene, "InitAllFire");
+        FlushingController gun = TrainingRig.Gun<FlushingController>("watergun2");
+        TrainingRig.Set(scene, "mFlushingController", gun);
+        TrainingRig.Set(scene, "mWaterGunEffect", gun.GetComponent<ParticleSystem>());
+        TrainingRig.Call(scene, "InitOthers");
+        TrainingRig.Call(scene, "InitAllFire");
         scene.gameObject.SendMessage("OnGameStart", SendMessageOptions.RequireReceiver);   // hooks the gun's events
-        GameObject person = Rig.Make("PersonPos/Pos01/Person01"), wall = Rig.Make("Wall");
+        GameObject person = TrainingRig.Make("PersonPos/Pos01/Person01"), wall = TrainingRig.Make("Wall");
         person.AddComponent<Entity>();
         person.AddComponent<BoxCollider>();
         wall.AddComponent<BoxCollider>();
-        UISprite icon = Rig.LastIcon(targets);
+        UISprite icon = TrainingRig.LastIcon(targets);
 
-        Rig.Water(gun, 9.9f, gun.allFire[0], wall);
+        TrainingRig.Water(gun, 9.9f, gun.allFire[0], wall);
         Assert.Equal(1f, icon.alpha);
-        Rig.Water(gun, 0.2f, gun.allFire[0]);
+        TrainingRig.Water(gun, 0.2f, gun.allFire[0]);
         Run(0.6f);
         Assert.Equal(0f, icon.alpha);   // a target done
 
-        Rig.Set(targets, "mValidCount", 5);   // where Complete leaves the count once its DragMedal burst (art) has loaded
-        Rig.Water(gun, Frame, wall);
+        TrainingRig.Set(targets, "mValidCount", 5);   // where Complete leaves the count once its DragMedal burst (art) has loaded
+        TrainingRig.Water(gun, Frame, wall);
         Assert.Equal(5, targets.TargetCount);
-        Rig.Water(gun, Frame, person);
+        TrainingRig.Water(gun, Frame, person);
         Assert.Equal(6, targets.TargetCount);
         Run(0.6f);
         Assert.Equal(1f, icon.alpha);
@@ -148,11 +148,11 @@ public class FireWaterTests : SceneTest
     [Fact]
     public void P007OilFillsTheTankUntilItIsAboveTheLineThenStopsAndReportsOnce()
     {
-        GameObject box = Rig.Make("fuelBox");
-        Rig.Child(box, "point");
-        LBFluidWave fluid = Rig.Child(box, "fluid").AddComponent<LBFluidWave>();
+        GameObject box = TrainingRig.Make("fuelBox");
+        TrainingRig.Child(box, "point");
+        LBFluidWave fluid = TrainingRig.Child(box, "fluid").AddComponent<LBFluidWave>();
         P007OilBox oilBox = box.AddComponent<P007OilBox>();
-        ParticleSystem oil = Rig.Gun<ParticleCollision>("oil").GetComponent<ParticleSystem>();
+        ParticleSystem oil = TrainingRig.Gun<ParticleCollision>("oil").GetComponent<ParticleSystem>();
         oilBox.OilEffect = oil;   // the oil its Start makes from a prefab
         int full = 0;
         oilBox.OnPourCompleted += () => full++;
@@ -180,33 +180,33 @@ public class FireWaterTests : SceneTest
     [Fact]
     public void P010TheOpenedTankFillsToItsLineThenClosesAndTheGameEnds()
     {
-        foreach (string path in new[] { "UI Root/Duster/item", "UI Root/Shampoo/item" }) Rig.Make(path).AddComponent<DragItem>();
+        foreach (string path in new[] { "UI Root/Duster/item", "UI Root/Shampoo/item" }) TrainingRig.Make(path).AddComponent<DragItem>();
         foreach (string path in new[] { "Art/car_body", "Art/glass", "Art/car_stage", "CleanCollider", "Clean/nozzle", "Art/PlayerCar/body/Dirty/Dirty",
-            "Art/CameraPosition", "Art/PlayerCar/body/car_ladder", "waterTank/waterTank_lid" }) Rig.Make(path);
-        Rig.Make("Art/PlayerCar/body/Dirty/Watermark").AddComponent<MeshRenderer>().material = new Material(null);
-        Rig.Make("Fill").AddComponent<BoxCollider>();
-        Rig.Make("Fill/nozzle");
-        GameObject pourCollider = Rig.Make("PourCollider"), tankCollider = Rig.Make("waterTank_Collider");
-        LBFluidWave tank = Rig.Make("WaterEntity").AddComponent<LBFluidWave>();
-        GameObject camera = Rig.Make("Main Camera");
+            "Art/CameraPosition", "Art/PlayerCar/body/car_ladder", "waterTank/waterTank_lid" }) TrainingRig.Make(path);
+        TrainingRig.Make("Art/PlayerCar/body/Dirty/Watermark").AddComponent<MeshRenderer>().material = new Material(null);
+        TrainingRig.Make("Fill").AddComponent<BoxCollider>();
+        TrainingRig.Make("Fill/nozzle");
+        GameObject pourCollider = TrainingRig.Make("PourCollider"), tankCollider = TrainingRig.Make("waterTank_Collider");
+        LBFluidWave tank = TrainingRig.Make("WaterEntity").AddComponent<LBFluidWave>();
+        GameObject camera = TrainingRig.Make("Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         P010Scene scene = new GameObject("P010").AddComponent<P010Scene>();
         Run(Frame);
-        Rig.Finishable(scene, 0);
-        Rig.Set(GameObject.Find("Fill").GetComponent<P010PourPipeLine>(), "mParticle", Rig.Gun<ParticleSystem>("watergun2"));
+        TrainingRig.Finishable(scene, 0);
+        TrainingRig.Set(GameObject.Find("Fill").GetComponent<P010PourPipeLine>(), "mParticle", TrainingRig.Gun<ParticleSystem>("watergun2"));
         Assert.Equal(0.1f, tank.BaseHeight);
         Assert.False(tankCollider.activeSelf);
 
-        Rig.Call(scene, "PreparePour");   // after the duster
+        TrainingRig.Call(scene, "PreparePour");   // after the duster
         Run(4.5f);
         Assert.True(tankCollider.activeSelf && pourCollider.activeSelf);
         Assert.Equal(0.3f, tank.BaseHeight);
 
-        ParticleSystem hose = Rig.Gun<ParticleSystem>("water");
-        Rig.Water(hose, 4.5f, tank.gameObject);
+        ParticleSystem hose = TrainingRig.Gun<ParticleSystem>("water");
+        TrainingRig.Water(hose, 4.5f, tank.gameObject);
         Assert.InRange(tank.BaseHeight, 1f, 1.29f);
-        Rig.Water(hose, 1.5f, tank.gameObject);
+        TrainingRig.Water(hose, 1.5f, tank.gameObject);
         Assert.Equal(1.3f, tank.BaseHeight);
         Assert.Equal(0, HeartPanel.GetHeartCount());
         Run(3.5f);   // the hose goes, the lid and the tank close, the ladder turns back
@@ -217,19 +217,19 @@ public class FireWaterTests : SceneTest
     [Fact]
     public void P012WaterRaisesABucketToItsFullLineAndNoHigher()
     {
-        P012Bucket bucket = P012Bucket.Generate(Rig.Make("PlacedPos/Pos1"));
+        P012Bucket bucket = P012Bucket.Generate(TrainingRig.Make("PlacedPos/Pos1"));
         Run(Frame);   // its Start stops where the bucket prefab should come
-        GameObject art = Rig.Child(bucket.gameObject, "waterBucket");
-        Rig.Set(bucket, "mBucket", art);
-        LBFluidWave fluid = (LBFluidWave)Rig.Call(bucket, "AddFluidWave", art);
-        Rig.Set(bucket, "mFluidWave", fluid);
-        ParticleSystem gun = Rig.Gun<ParticleSystem>("watergun2");
+        GameObject art = TrainingRig.Child(bucket.gameObject, "waterBucket");
+        TrainingRig.Set(bucket, "mBucket", art);
+        LBFluidWave fluid = (LBFluidWave)TrainingRig.Call(bucket, "AddFluidWave", art);
+        TrainingRig.Set(bucket, "mFluidWave", fluid);
+        ParticleSystem gun = TrainingRig.Gun<ParticleSystem>("watergun2");
 
-        Rig.Water(gun, 1.5f, fluid.gameObject);
+        TrainingRig.Water(gun, 1.5f, fluid.gameObject);
         Assert.InRange(fluid.BaseHeight, 0.2f, 0.29f);
-        Assert.False(Rig.Get<bool>(bucket, "mIsCompleted"));
-        Rig.Water(gun, 1.5f, fluid.gameObject);
+        Assert.False(TrainingRig.Get<bool>(bucket, "mIsCompleted"));
+        TrainingRig.Water(gun, 1.5f, fluid.gameObject);
         Assert.Equal(0.3f, fluid.BaseHeight);
-        Assert.True(Rig.Get<bool>(bucket, "mIsCompleted"));
+        Assert.True(TrainingRig.Get<bool>(bucket, "mIsCompleted"));
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 // What the scenes' prefabs and named objects would give them (Resources.Load finds no assets here), and the engine's part.
-static class Rig
+static class TrainingRig
 {
     const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
@@ -161,12 +161,12 @@ public class TrainingTests : SceneTest
     {
         if (record != "9999") Singleton<UserData>.Instance.SetValue("P013_Record", record);
         P013Scene scene = new GameObject("P013").AddComponent<P013Scene>();
-        CountDownPanel countDown = Rig.Training(scene, "P013");
+        CountDownPanel countDown = TrainingRig.Training(scene, "P013");
         bool go = false;
-        GameStartPanel start = Rig.Popup<GameStartPanel>("GameStartPanel", p => p.SkelAnimation = Rig.Child(p.gameObject, "anim").AddComponent<SkeletonAnimation>());
+        GameStartPanel start = TrainingRig.Popup<GameStartPanel>("GameStartPanel", p => p.SkelAnimation = TrainingRig.Child(p.gameObject, "anim").AddComponent<SkeletonAnimation>());
         start.OnGo += () => scene.gameObject.SendMessage("OnGameStart", SendMessageOptions.RequireReceiver);
         start.OnGo += () => go = true;
-        Rig.Set(scene, "mGameStartPanel", start);
+        TrainingRig.Set(scene, "mGameStartPanel", start);
 
         Run(2f);   // the scene starts: the panel shows and its Spine animation plays (1 s at 0.6 speed)
         Assert.True(start.gameObject.activeSelf);
@@ -177,12 +177,12 @@ public class TrainingTests : SceneTest
 
         Run(10.6f);   // it slides in (0.6 s), then counts once a second
         Assert.Equal("70", countDown.Label.text);
-        Rig.Call(scene, "CompleteGame");   // what the last target does
+        TrainingRig.Call(scene, "CompleteGame");   // what the last CompleteGameTarget calls (the count cannot run down here: Complete stops at its DragMedal art)
         Assert.Equal(hearts, HeartPanel.GetHeartCount());
         Run(0.5f);
         Assert.Equal(saved, Saved("P013_Record"));
-        Assert.True(Rig.Get<SuccessPanel>(scene, "mSuccessPanel").gameObject.activeSelf);
-        Assert.Equal(10, Rig.Get<SuccessPanel>(scene, "mSuccessPanel").UseTime);
+        Assert.True(TrainingRig.Get<SuccessPanel>(scene, "mSuccessPanel").gameObject.activeSelf);
+        Assert.Equal(10, TrainingRig.Get<SuccessPanel>(scene, "mSuccessPanel").UseTime);
         Run(2f);
         Assert.Equal("70", countDown.Label.text);   // the clock stopped
     }
@@ -192,7 +192,7 @@ public class TrainingTests : SceneTest
     {
         Singleton<UserData>.Instance.SetValue("P011_Record", 42);
         P011Scene scene = new GameObject("P011").AddComponent<P011Scene>();
-        CountDownPanel countDown = Rig.Training(scene, "P011");
+        CountDownPanel countDown = TrainingRig.Training(scene, "P011");
         Run(Frame);
         countDown.Show();   // OnGameStart's first step
 
@@ -200,7 +200,7 @@ public class TrainingTests : SceneTest
         Assert.Equal("1", countDown.Label.text);
         Run(0.2f);
         Assert.Equal("0", countDown.Label.text);
-        FailurePanel failure = Rig.Get<FailurePanel>(scene, "mFailurePanel");
+        FailurePanel failure = TrainingRig.Get<FailurePanel>(scene, "mFailurePanel");
         Assert.True(failure.gameObject.activeSelf);
         Assert.Equal(50, failure.UseTime);
         Assert.Equal(42, failure.RecordTime);
@@ -212,20 +212,20 @@ public class TrainingTests : SceneTest
     public void PauseStopsTheClockAndContinueRestartsIt()
     {
         P012Scene scene = new GameObject("P012").AddComponent<P012Scene>();
-        CountDownPanel countDown = Rig.Training(scene, "P012");
+        CountDownPanel countDown = TrainingRig.Training(scene, "P012");
         Run(Frame);
         countDown.Show();
         Run(3.6f);
         Assert.Equal("57", countDown.Label.text);   // P012's 60 s
 
-        Rig.Call(scene, "OnClickPause");
+        TrainingRig.Call(scene, "OnClickPause");
         Run(5f);
-        Assert.True(Rig.Get<PausePanel>(scene, "mPausePanel").gameObject.activeSelf);
+        Assert.True(TrainingRig.Get<PausePanel>(scene, "mPausePanel").gameObject.activeSelf);
         Assert.Equal("57", countDown.Label.text);
 
-        Rig.Call(scene, "OnClickContinue");
+        TrainingRig.Call(scene, "OnClickContinue");
         Run(3f);
-        Assert.False(Rig.Get<PausePanel>(scene, "mPausePanel").gameObject.activeSelf);
+        Assert.False(TrainingRig.Get<PausePanel>(scene, "mPausePanel").gameObject.activeSelf);
         Assert.Equal("54", countDown.Label.text);
     }
 
@@ -241,16 +241,16 @@ public class TrainingTests : SceneTest
     public void P013BringingTheCustomerTheWantedItemWithinTwoMetresCountsATarget()
     {
         P013Scene scene = new GameObject("P013").AddComponent<P013Scene>();
-        Rig.Training(scene, "P013");
+        TrainingRig.Training(scene, "P013");
         Run(Frame);
-        P013Character customer = Rig.Make("CharacterPoint/Customer").AddComponent<P013Character>();   // it waits 4 m back
+        P013Character customer = TrainingRig.Make("CharacterPoint/Customer").AddComponent<P013Character>();   // it waits 4 m back
         customer.NeedGoods = "Goods103";
         customer.State = P013Character.CharacterState.WaitGoods;   // as its walk in ends, with its GoodsHint bubble
-        GameObject hint = Rig.Make("GoodsHint");
+        GameObject hint = TrainingRig.Make("GoodsHint");
         hint.AddComponent<UIPanel>();
-        Rig.Set(customer, "mHintInfo", hint);
-        Rig.Set(scene, "mCharacter", customer);
-        UISprite icon = Rig.LastIcon(Rig.Get<GameTargetPanel>(scene, "mGameTargetPanel"));
+        TrainingRig.Set(customer, "mHintInfo", hint);
+        TrainingRig.Set(scene, "mCharacter", customer);
+        UISprite icon = TrainingRig.LastIcon(TrainingRig.Get<GameTargetPanel>(scene, "mGameTargetPanel"));
 
         Vector3 near = customer.transform.position + Vector3.up + new Vector3(1.5f, 0, 0);
         RigidbodyDrag wrong = Goods("Goods105", near), far = Goods("Goods103", near + new Vector3(1, 0, 0));
