@@ -15,22 +15,22 @@ public class FireWaterTests : SceneTest
         TrainingRig.Finishable(scene, 0);
         FlushingController gun = TrainingRig.Gun<FlushingController>("watergun");   // what InitWaterGun puts on the gun
         ParticleSystem water = gun.GetComponent<ParticleSystem>();
-        TrainingRig.Set(scene, "mWaterGun", water);
-        TrainingRig.Set(scene, "mFlushingController", gun);
+        Set(scene, "mWaterGun", water);
+        Set(scene, "mFlushingController", gun);
         int allOut = 0;
         gun.OnAllFireFightingCompleted += () => allOut++;
         gun.OnAllFireFightingCompleted += () => scene.gameObject.SendMessage("OnFireFightingCompleted", SendMessageOptions.RequireReceiver);
-        List<GameObject> slots = TrainingRig.Get<List<GameObject>>(scene, "firePos"), people = new List<GameObject>();
+        List<GameObject> slots = Get<List<GameObject>>(scene, "firePos"), people = new List<GameObject>();
         for (int i = 1; i <= 9; i++)
         {
-            slots.Add(TrainingRig.Make("FirePos/Pos0" + i));
+            slots.Add(Make("FirePos/Pos0" + i));
             people.Add(new GameObject("NeedHelpMan0" + i));
         }
 
-        TrainingRig.Call(scene, "InitAllFire");
+        Call(scene, "InitAllFire");
         Assert.True(gun.allFire.TrueForAll(f => !f.activeSelf && f.transform.parent == slots[gun.allFire.IndexOf(f)].transform));
-        TrainingRig.Call(scene, "RandomExchangeFireAndPerson", 2, gun.allFire, people, 4);   // of four chosen slots each is a fire
-        TrainingRig.Call(scene, "RandomExchangeFireAndPerson", 6, gun.allFire, people, 4);
+        Call(scene, "RandomExchangeFireAndPerson", 2, gun.allFire, people, 4);   // of four chosen slots each is a fire
+        Call(scene, "RandomExchangeFireAndPerson", 6, gun.allFire, people, 4);
         Assert.Equal(2, gun.currFireCount);
         GameObject a = gun.allFire[2], b = gun.allFire[6], unlit = gun.allFire[0];
         water.Play();
@@ -59,18 +59,18 @@ public class FireWaterTests : SceneTest
         P009Scene scene = new GameObject("P009").AddComponent<P009Scene>();
         Run(Frame);
         FlushingController big = TrainingRig.Gun<FlushingController>("watergun"), small = TrainingRig.Gun<FlushingController>("spray");
-        TrainingRig.Set(scene, "mBigFireController", big);
-        TrainingRig.Set(scene, "mSmallFireController", small);
+        Set(scene, "mBigFireController", big);
+        Set(scene, "mSmallFireController", small);
         for (int i = 1; i <= 6; i++)
         {
-            TrainingRig.Make("BigFire/Pos0" + i);
-            TrainingRig.Make("SmallFire/Pos0" + i);
+            Make("BigFire/Pos0" + i);
+            Make("SmallFire/Pos0" + i);
         }
         int smallOut = 0;
         small.OnSingleFireFightingCompleted += f => smallOut++;
 
-        TrainingRig.Call(scene, "InitBigFire");
-        TrainingRig.Call(scene, "InitSmallFire");
+        Call(scene, "InitBigFire");
+        Call(scene, "InitSmallFire");
         List<GameObject> lit = big.allFire.FindAll(f => f.activeSelf);
         Assert.Equal(4, lit.Count);
         Assert.Equal(4, big.currFireCount);
@@ -89,24 +89,24 @@ public class FireWaterTests : SceneTest
     {
         P011Scene scene = new GameObject("P011").AddComponent<P011Scene>();
         TrainingRig.Training(scene, "P011");
-        GameTargetPanel targets = TrainingRig.Get<GameTargetPanel>(scene, "mGameTargetPanel");
-        TrainingRig.Make("Screen_Bottom/FireMan").AddComponent<Entity>();
-        TrainingRig.Make("Screen_BottomRight/FireManPos");
+        GameTargetPanel targets = Get<GameTargetPanel>(scene, "mGameTargetPanel");
+        Make("Screen_Bottom/FireMan").AddComponent<Entity>();
+        Make("Screen_BottomRight/FireManPos");
         foreach (string part in new[] { "/Top", "/Bottom" })
             for (int i = 1; i <= 6; i++)
             {
-                TrainingRig.Make("PersonPos/Pos0" + i + part);
-                TrainingRig.Make("P0" + i + part);
-                TrainingRig.Make("P0" + i + "/fireBucket");
+                Make("PersonPos/Pos0" + i + part);
+                Make("P0" + i + part);
+                Make("P0" + i + "/fireBucket");
             }
         Run(Frame);
         FlushingController gun = TrainingRig.Gun<FlushingController>("watergun2");
-        TrainingRig.Set(scene, "mFlushingController", gun);
-        TrainingRig.Set(scene, "mWaterGunEffect", gun.GetComponent<ParticleSystem>());
-        TrainingRig.Call(scene, "InitOthers");
-        TrainingRig.Call(scene, "InitAllFire");
+        Set(scene, "mFlushingController", gun);
+        Set(scene, "mWaterGunEffect", gun.GetComponent<ParticleSystem>());
+        Call(scene, "InitOthers");
+        Call(scene, "InitAllFire");
         scene.gameObject.SendMessage("OnGameStart", SendMessageOptions.RequireReceiver);   // hooks the gun's events
-        GameObject person = TrainingRig.Make("PersonPos/Pos01/Person01"), wall = TrainingRig.Make("Wall");
+        GameObject person = Make("PersonPos/Pos01/Person01"), wall = Make("Wall");
         person.AddComponent<Entity>();
         person.AddComponent<BoxCollider>();
         wall.AddComponent<BoxCollider>();
@@ -118,7 +118,7 @@ public class FireWaterTests : SceneTest
         Run(0.6f);
         Assert.Equal(0f, icon.alpha);   // a target done
 
-        TrainingRig.Set(targets, "mValidCount", 5);   // where Complete leaves the count once its DragMedal burst (art) has loaded
+        Set(targets, "mValidCount", 5);   // where Complete leaves the count once its DragMedal burst (art) has loaded
         TrainingRig.Water(gun, Frame, wall);
         Assert.Equal(5, targets.TargetCount);
         TrainingRig.Water(gun, Frame, person);
@@ -148,9 +148,9 @@ public class FireWaterTests : SceneTest
     [Fact]
     public void P007OilFillsTheTankUntilItIsAboveTheLineThenStopsAndReportsOnce()
     {
-        GameObject box = TrainingRig.Make("fuelBox");
-        TrainingRig.Child(box, "point");
-        LBFluidWave fluid = TrainingRig.Child(box, "fluid").AddComponent<LBFluidWave>();
+        GameObject box = Make("fuelBox");
+        Child(box, "point");
+        LBFluidWave fluid = Child(box, "fluid").AddComponent<LBFluidWave>();
         P007OilBox oilBox = box.AddComponent<P007OilBox>();
         ParticleSystem oil = TrainingRig.Gun<ParticleCollision>("oil").GetComponent<ParticleSystem>();
         oilBox.OilEffect = oil;   // the oil its Start makes from a prefab
@@ -180,25 +180,25 @@ public class FireWaterTests : SceneTest
     [Fact]
     public void P010TheOpenedTankFillsToItsLineThenClosesAndTheGameEnds()
     {
-        foreach (string path in new[] { "UI Root/Duster/item", "UI Root/Shampoo/item" }) TrainingRig.Make(path).AddComponent<DragItem>();
+        foreach (string path in new[] { "UI Root/Duster/item", "UI Root/Shampoo/item" }) Make(path).AddComponent<DragItem>();
         foreach (string path in new[] { "Art/car_body", "Art/glass", "Art/car_stage", "CleanCollider", "Clean/nozzle", "Art/PlayerCar/body/Dirty/Dirty",
-            "Art/CameraPosition", "Art/PlayerCar/body/car_ladder", "waterTank/waterTank_lid" }) TrainingRig.Make(path);
-        TrainingRig.Make("Art/PlayerCar/body/Dirty/Watermark").AddComponent<MeshRenderer>().material = new Material(null);
-        TrainingRig.Make("Fill").AddComponent<BoxCollider>();
-        TrainingRig.Make("Fill/nozzle");
-        GameObject pourCollider = TrainingRig.Make("PourCollider"), tankCollider = TrainingRig.Make("waterTank_Collider");
-        LBFluidWave tank = TrainingRig.Make("WaterEntity").AddComponent<LBFluidWave>();
-        GameObject camera = TrainingRig.Make("Main Camera");
+            "Art/CameraPosition", "Art/PlayerCar/body/car_ladder", "waterTank/waterTank_lid" }) Make(path);
+        Make("Art/PlayerCar/body/Dirty/Watermark").AddComponent<MeshRenderer>().material = new Material(null);
+        Make("Fill").AddComponent<BoxCollider>();
+        Make("Fill/nozzle");
+        GameObject pourCollider = Make("PourCollider"), tankCollider = Make("waterTank_Collider");
+        LBFluidWave tank = Make("WaterEntity").AddComponent<LBFluidWave>();
+        GameObject camera = Make("Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         P010Scene scene = new GameObject("P010").AddComponent<P010Scene>();
         Run(Frame);
         TrainingRig.Finishable(scene, 0);
-        TrainingRig.Set(GameObject.Find("Fill").GetComponent<P010PourPipeLine>(), "mParticle", TrainingRig.Gun<ParticleSystem>("watergun2"));
+        Set(GameObject.Find("Fill").GetComponent<P010PourPipeLine>(), "mParticle", TrainingRig.Gun<ParticleSystem>("watergun2"));
         Assert.Equal(0.1f, tank.BaseHeight);
         Assert.False(tankCollider.activeSelf);
 
-        TrainingRig.Call(scene, "PreparePour");   // after the duster
+        Call(scene, "PreparePour");   // after the duster
         Run(4.5f);
         Assert.True(tankCollider.activeSelf && pourCollider.activeSelf);
         Assert.Equal(0.3f, tank.BaseHeight);
@@ -217,19 +217,19 @@ public class FireWaterTests : SceneTest
     [Fact]
     public void P012WaterRaisesABucketToItsFullLineAndNoHigher()
     {
-        P012Bucket bucket = P012Bucket.Generate(TrainingRig.Make("PlacedPos/Pos1"));
+        P012Bucket bucket = P012Bucket.Generate(Make("PlacedPos/Pos1"));
         Run(Frame);   // its Start stops where the bucket prefab should come
-        GameObject art = TrainingRig.Child(bucket.gameObject, "waterBucket");
-        TrainingRig.Set(bucket, "mBucket", art);
-        LBFluidWave fluid = (LBFluidWave)TrainingRig.Call(bucket, "AddFluidWave", art);
-        TrainingRig.Set(bucket, "mFluidWave", fluid);
+        GameObject art = Child(bucket.gameObject, "waterBucket");
+        Set(bucket, "mBucket", art);
+        LBFluidWave fluid = (LBFluidWave)Call(bucket, "AddFluidWave", art);
+        Set(bucket, "mFluidWave", fluid);
         ParticleSystem gun = TrainingRig.Gun<ParticleSystem>("watergun2");
 
         TrainingRig.Water(gun, 1.5f, fluid.gameObject);
         Assert.InRange(fluid.BaseHeight, 0.2f, 0.29f);
-        Assert.False(TrainingRig.Get<bool>(bucket, "mIsCompleted"));
+        Assert.False(Get<bool>(bucket, "mIsCompleted"));
         TrainingRig.Water(gun, 1.5f, fluid.gameObject);
         Assert.Equal(0.3f, fluid.BaseHeight);
-        Assert.True(TrainingRig.Get<bool>(bucket, "mIsCompleted"));
+        Assert.True(Get<bool>(bucket, "mIsCompleted"));
     }
 }

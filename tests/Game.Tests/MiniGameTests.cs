@@ -8,14 +8,7 @@ public class MiniGameTests : SceneTest
     // The named object at a path ("Art/machineStone"), made with its parents where the scene lacks it; placed when given x, y, z.
     static GameObject Make(string path, params float[] at)
     {
-        GameObject go = null;
-        foreach (string name in path.Split('/'))
-        {
-            Transform t = go == null ? (GameObject.Find(name) != null ? GameObject.Find(name).transform : null) : go.transform.Find(name);
-            GameObject next = t != null ? t.gameObject : new GameObject(name);
-            if (t == null && go != null) next.transform.parent = go.transform;
-            go = next;
-        }
+        GameObject go = SceneTest.Make(path);
         if (at.Length == 3) go.transform.position = new Vector3(at[0], at[1], at[2]);
         return go;
     }
@@ -62,21 +55,6 @@ public class MiniGameTests : SceneTest
     {
         trigger.SendMessage("OnTriggerEnter", other.GetComponent<Collider>(), SendMessageOptions.RequireReceiver);
     }
-
-    static FieldInfo FieldOf(object target, string name)
-    {
-        for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (f != null) return f;
-        }
-        throw new System.MissingFieldException(name);
-    }
-
-    static T Get<T>(object target, string name) { return (T)FieldOf(target, name).GetValue(target); }
-
-    // Puts into a scene field what its set-up would have made from a prefab (Resources.Load finds no assets here).
-    static void Set(object target, string name, object value) { FieldOf(target, name).SetValue(target, value); }
 
     static GameObject Emitter(string name)
     {

@@ -226,7 +226,7 @@ public class MissionTests : SceneTest
         Run(0.2f);
         Assert.Equal(MissionState.Opened, barrier.State);
 
-        string log = Town.Log(() => Drive(car, 0, 5));
+        string log = Logged(() => Drive(car, 0, 5));
         Assert.Equal(MissionState.Closing, barrier.State);
         Assert.Contains("UI/Base/Prefabs/Store", log);
         Drive(car, 0, 50);

@@ -1,10 +1,13 @@
 // Test helper: a fresh scene and clock for each test, and frames run as Unity's player loop would.
 using System;
+using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 public abstract class SceneTest : IDisposable
 {
     public const float Frame = 1f / 30f;
+    const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
     protected SceneTest()
     {
@@ -38,5 +41,61 @@ public abstract class SceneTest : IDisposable
             EngineLoop.RunFrame(Frame);
         }
         return true;
+    }
+
+    /// <summary>The named object at a path ("Art/PlayerCar"), made with its parents where the scene lacks it.</summary>
+    public static GameObject Make(string path)
+    {
+        GameObject go = null;
+        foreach (string name in path.Split('/'))
+        {
+            Transform t = go == null ? (GameObject.Find(name) != null ? GameObject.Find(name).transform : null) : go.transform.Find(name);
+            GameObject next = t != null ? t.gameObject : new GameObject(name);
+            if (t == null && go != null) next.transform.parent = go.transform;
+            go = next;
+        }
+        return go;
+    }
+
+    /// <summary>The console lines written while the action ran: the stand-ins log what the game asked of them.</summary>
+    public static string Logged(Action action)
+    {
+        TextWriter old = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try { action(); }
+        finally { Console.SetOut(old); }
+        return log.ToString();
+    }
+
+    public static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null) go.transform.parent = parent.transform;
+        return go;
+    }
+
+    static FieldInfo Field(object o, string name)
+    {
+        for (Type t = o.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(name, Members);
+            if (f != null) return f;
+        }
+        throw new MissingFieldException(name);
+    }
+
+    public static T Get<T>(object o, string name) { return (T)Field(o, name).GetValue(o); }
+
+    /// <summary>Puts into a scene's field what its set-up would have made from a prefab (Resources.Load finds no assets here).</summary>
+    public static void Set(object o, string name, object value) { Field(o, name).SetValue(o, value); }
+
+    /// <summary>Runs a scene's own step whose set-up around it needs art.</summary>
+    public static object Call(object o, string name, params object[] args)
+    {
+        for (Type t = o.GetType(); t != null; t = t.BaseType)
+            foreach (MethodInfo m in t.GetMethods(Members))
+                if (m.Name == name && m.GetParameters().Length == args.Length) return m.Invoke(o, args);
+        throw new MissingMethodException(name);
     }
 }

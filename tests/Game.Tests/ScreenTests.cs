@@ -18,48 +18,14 @@ public class ScreenTests : SceneTest
         Singleton<GameManager>.Instance.ResetChoosePlayer();
     }
 
-    // The named object at a path, made with its parents where the scene lacks it.
-    static GameObject Make(string path)
-    {
-        Transform t = null;
-        foreach (string n in path.Split('/'))
-        {
-            GameObject go = t == null ? GameObject.Find(n) : (t.Find(n) != null ? t.Find(n).gameObject : null);
-            if (go == null)
-            {
-                go = new GameObject(n);
-                if (t != null) go.transform.parent = t;
-            }
-            t = go.transform;
-        }
-        return t.gameObject;
-    }
-
     static T Add<T>(string path) where T : Component { return Make(path).AddComponent<T>(); }
-
-    static FieldInfo Field(object o, string name)
-    {
-        for (Type t = o.GetType(); ; t = t.BaseType) if (t.GetField(name, All) != null) return t.GetField(name, All);
-    }
 
     static MethodInfo Method(object o, string name)
     {
         for (Type t = o.GetType(); ; t = t.BaseType) if (t.GetMethod(name, All) != null) return t.GetMethod(name, All);
     }
 
-    static void Set(object o, string name, object v) { Field(o, name).SetValue(o, v); }
-    static T Get<T>(object o, string name) { return (T)Field(o, name).GetValue(o); }
-    static object Call(object o, string name, params object[] args) { return Method(o, name).Invoke(o, args); }
     static T On<T>(object o, string name) where T : Delegate { return (T)Delegate.CreateDelegate(typeof(T), o, Method(o, name)); }
-
-    static string Logged(Action a)
-    {
-        TextWriter old = Console.Out;
-        StringWriter w = new StringWriter();
-        Console.SetOut(w);
-        try { a(); } finally { Console.SetOut(old); }
-        return w.ToString();
-    }
 
     // What every scene holds for the view and NGUI: the 3D camera, the UI Root with its camera and anchors.
     static void Ui()

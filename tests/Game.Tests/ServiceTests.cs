@@ -31,13 +31,6 @@ public class ServiceTests : SceneTest
         base.Dispose();
     }
 
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go;
-    }
-
     // A button of a prefab, its onClick set in the Inspector to a method of the dialog.
     static UIButton Button(GameObject parent, string name, MonoBehaviour target, string method)
     {

@@ -13,19 +13,12 @@ static class Town
         "turnLight_L", "turnLight_R", "FrontLeftWheel", "FrontRightWheel", "BackLeftWheel", "BackRightWheel",
         "FrontLeftWheelCollider", "FrontRightWheelCollider", "BackleftWheelCollider", "BackRightWheelCollider" };
 
-    public static GameObject Child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        if (parent != null) go.transform.parent = parent.transform;
-        return go;
-    }
-
-    public static T Child<T>(GameObject parent, string name) where T : Component { return Child(parent, name).AddComponent<T>(); }
+    public static T Child<T>(GameObject parent, string name) where T : Component { return SceneTest.Child(parent, name).AddComponent<T>(); }
 
     // A prefab's copy: its script gets the Inspector's fields before it wakes.
     public static T Prefab<T>(GameObject parent, string name, Action<T, GameObject> fill) where T : MonoBehaviour
     {
-        GameObject go = Child(null, name);
+        GameObject go = SceneTest.Child(null, name);
         go.SetActive(false);
         T script = go.AddComponent<T>();
         fill(script, go);
@@ -40,14 +33,14 @@ static class Town
         GameObject ui = Child<UIRoot>(null, "UI Root").gameObject;
         foreach (string anchor in new[] { "Screen_Center", "Screen_BottomRight", "Screen_Left", "Screen_Top" }) Child<UIAnchor>(ui, anchor);
         Child<Camera>(ui, "Camera").gameObject.AddComponent<UICamera>();
-        Child<Camera>(Child(null, "Art"), "Main Camera").gameObject.tag = "MainCamera";
-        GameObject car = Child(null, "PlayerCar");
+        Child<Camera>(SceneTest.Child(null, "Art"), "Main Camera").gameObject.tag = "MainCamera";
+        GameObject car = SceneTest.Child(null, "PlayerCar");
         car.transform.position = at;
         car.AddComponent<Rigidbody>();
         car.AddComponent<BoxCollider>().size = new Vector3(2, 2, 4);
         foreach (string part in CarParts)
         {
-            GameObject go = Child(car, part);
+            GameObject go = SceneTest.Child(car, part);
             if (part.EndsWith("Collider")) go.AddComponent<WheelCollider>();
             else if (part.StartsWith("turnLight")) go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Diffuse"));
             else if (!part.EndsWith("Wheel") && part != "CameraPos") go.AddComponent<BoxCollider>();
@@ -57,9 +50,9 @@ static class Town
 
     public static T Mission<T>(string name, Vector3 at, params string[] children) where T : Mission
     {
-        GameObject go = Child(null, name);
+        GameObject go = SceneTest.Child(null, name);
         go.transform.position = at;
-        foreach (string child in children) Child(go, child);
+        foreach (string child in children) SceneTest.Child(go, child);
         return go.AddComponent<T>();
     }
 
@@ -69,9 +62,9 @@ static class Town
     public static MainScene Scene()
     {
         GameObject ui = GameObject.Find("UI Root");
-        MainScene scene = Child(null, "PBase").AddComponent<MainScene>();
+        MainScene scene = SceneTest.Child(null, "PBase").AddComponent<MainScene>();
         scene.enabled = false;
-        Give(scene, "mGameEnter", Prefab<GameEnter>(GameObject.Find("UI Root/Screen_Left"), "GameEnter", (e, go) =>
+        SceneTest.Set(scene, "mGameEnter", Prefab<GameEnter>(GameObject.Find("UI Root/Screen_Left"), "GameEnter", (e, go) =>
         {
             e.Button = Child<UIButton>(go, "Button");
             e.Button.gameObject.AddComponent<UISprite>();
@@ -79,12 +72,12 @@ static class Town
             e.Background = Child<UISprite>(go, "Background");
             e.Lock = Child<UISprite>(go, "Lock");
         }));
-        Give(scene, "mHeartPanel", Prefab<HeartPanel>(GameObject.Find("UI Root/Screen_Top"), "HeartPanel", (h, go) =>
+        SceneTest.Set(scene, "mHeartPanel", Prefab<HeartPanel>(GameObject.Find("UI Root/Screen_Top"), "HeartPanel", (h, go) =>
         {
             h.Label = Child<UILabel>(go, "Label");
             h.Widget = go.AddComponent<UIWidget>();
-            h.Content = Child(go, "Content");
-            h.Finger = Child(go, "Finger");
+            h.Content = SceneTest.Child(go, "Content");
+            h.Finger = SceneTest.Child(go, "Finger");
         }));
         foreach (string step in new[] { "AutoInitEventMask", "InitPlayerCar", "InitSmoothCamera", "InitMissions", "InitMissionEvents" })
         {
@@ -92,19 +85,19 @@ static class Town
         }
         Gearbox gearbox = Prefab<Gearbox>(GameObject.Find("UI Root/Screen_BottomRight"), "Gearbox", (g, go) =>
         {
-            g.Rocker = Child(go, "Rocker");
-            g.RotatePoint = Child(go, "RotatePoint");
+            g.Rocker = SceneTest.Child(go, "Rocker");
+            g.RotatePoint = SceneTest.Child(go, "RotatePoint");
             g.OutSizeTween = Child<TweenAlpha>(go, "OutSize");
             g.TurnButton = Child<DragObject>(go, "Turn");
             for (int i = 0; i <= g.GearCount; i++) Child<UISprite>(go, "Gear" + i);
         });
-        Give(scene, "mGearbox", gearbox);
+        SceneTest.Set(scene, "mGearbox", gearbox);
         gearbox.OnGearChange += g => Send(scene, "OnGearChange", g);
         gearbox.OnGearChangeOver += g => Send(scene, "OnGearChangeOver", g);
-        Give(scene, "mControlLayer", Child<DragObject>(ui, "ControlLayer"));
-        Give(scene, "mMissionDialog", Prefab<DialogBox>(Child(ui, "Screen_BottomLeft"), "MissionDialogBox", (d, go) =>
+        SceneTest.Set(scene, "mControlLayer", Child<DragObject>(ui, "ControlLayer"));
+        SceneTest.Set(scene, "mMissionDialog", Prefab<DialogBox>(SceneTest.Child(ui, "Screen_BottomLeft"), "MissionDialogBox", (d, go) =>
         {
-            d.AnimalRoot = Child(go, "AnimalRoot");
+            d.AnimalRoot = SceneTest.Child(go, "AnimalRoot");
             d.Label = Child<UILabel>(go, "Label");
             d.Mask = Child<DragObject>(go, "Mask");
             d.MaskSprite = d.Mask.gameObject.AddComponent<UISprite>();
@@ -131,16 +124,6 @@ static class Town
             r.Car = car;
             r.CurMission = mission;
         });
-    }
-
-    public static void Give(object target, string field, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null) { f.SetValue(target, value); return; }
-        }
-        throw new ArgumentException(field);
     }
 
     // A button whose click calls the target's method, as the Inspector wires it.
@@ -172,17 +155,6 @@ static class Town
         Send(go.transform, "OnPress", true);
         Send(go.transform, "OnPress", false);
         UICamera.currentTouch = null;
-    }
-
-    // The console lines written while the action ran: the stand-ins log each prefab asked of Resources.
-    public static string Log(Action action)
-    {
-        TextWriter old = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try { action(); }
-        finally { Console.SetOut(old); }
-        return log.ToString();
     }
 }
 
@@ -252,7 +224,7 @@ public class TownTests : SceneTest
         Drive(car, new Vector3(0, 0, 10));
         Assert.Equal(!purchased, Find("GameEnter").GetComponent<GameEnter>().Lock.gameObject.activeSelf);
 
-        string log = Log(() => { Send(Find("PBase").transform, "OnClickEnterGameButton"); Run(0.2f); });
+        string log = Logged(() => { Send(Find("PBase").transform, "OnClickEnterGameButton"); Run(0.2f); });
         Assert.Equal(!purchased, log.Contains("UI/Base/Prefabs/Store"));
         Assert.Equal(purchased ? MissionState.Idle : MissionState.Closing, mission.State);
     }
@@ -266,7 +238,7 @@ public class TownTests : SceneTest
         Run(0.2f);
         BoxCollider horn = car.transform.Find("horn").GetComponent<BoxCollider>();
 
-        string log = Log(() => Send(scene, "OnViewChanged"));
+        string log = Logged(() => Send(scene, "OnViewChanged"));
         Assert.Same(car.CameraPos.transform, Camera.main.transform.parent);
         Assert.False(Camera.main.GetComponent<SmoothCamera>().enabled);
         Assert.Null(Find("UI Root/ControlLayer"));
@@ -291,7 +263,7 @@ public class TownTests : SceneTest
         Assert.True(IsPaused(car));
         Assert.NotNull(Find("MissionDialogBox/AnimalRoot/CH_Dog"));
         Assert.Equal(fire.CurrentMissionTemp.TalkContent, Find("MissionDialogBox/Label").GetComponent<UILabel>().text);
-        Assert.Contains("UI/Main/Prefabs/Radar", Log(() => Run(10.7f)));
+        Assert.Contains("UI/Main/Prefabs/Radar", Logged(() => Run(10.7f)));
     }
 
     [Fact]
@@ -340,7 +312,7 @@ public class TownTests : SceneTest
 
         show();
         Run(0.5f);
-        string log = Log(() => Send(Find("GiveupPanel/content/giveup").transform, "OnClick"));
+        string log = Logged(() => Send(Find("GiveupPanel/content/giveup").transform, "OnClick"));
         Assert.True(IsPaused(car));
         Assert.Contains("UI/Common/Prefabs/MessageBox", log);
     }

@@ -9,51 +9,6 @@ static class TrainingRig
 {
     const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
-    // The named object at a path ("Art/PlayerCar"), made with its parents where the scene lacks it.
-    public static GameObject Make(string path)
-    {
-        GameObject go = null;
-        foreach (string name in path.Split('/'))
-        {
-            Transform t = go == null ? (GameObject.Find(name) != null ? GameObject.Find(name).transform : null) : go.transform.Find(name);
-            GameObject next = t != null ? t.gameObject : new GameObject(name);
-            if (t == null && go != null) next.transform.parent = go.transform;
-            go = next;
-        }
-        return go;
-    }
-
-    public static GameObject Child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go;
-    }
-
-    static FieldInfo Field(object o, string name)
-    {
-        for (Type t = o.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(name, All | BindingFlags.DeclaredOnly);
-            if (f != null) return f;
-        }
-        throw new MissingFieldException(name);
-    }
-
-    public static T Get<T>(object o, string name) { return (T)Field(o, name).GetValue(o); }
-
-    // Puts into a scene's field what its set-up would have made from a prefab.
-    public static void Set(object o, string name, object value) { Field(o, name).SetValue(o, value); }
-
-    // Runs a scene's own step whose set-up around it needs art.
-    public static object Call(object o, string name, params object[] args)
-    {
-        for (Type t = o.GetType(); t != null; t = t.BaseType)
-            foreach (MethodInfo m in t.GetMethods(All | BindingFlags.DeclaredOnly))
-                if (m.Name == name && m.GetParameters().Length == args.Length) return m.Invoke(o, args);
-        throw new MissingMethodException(name);
-    }
-
     // Water reaching these objects for a time: each frame Unity sends OnParticleCollision to the gun's object and to the object hit.
     public static void Water(Component gun, float seconds, params GameObject[] hit)
     {
@@ -82,25 +37,25 @@ static class TrainingRig
         PBase.IsLoading = false;
         Singleton<GameManager>.Instance.CurrentMissionId = string.Empty;
         Singleton<UserData>.Instance.SetValue("HeartCount", hearts);
-        Make("UI Root/Screen_Top").AddComponent<UIAnchor>();
-        Call(scene, "AutoInitTopAnchor");
-        Call(scene, "AutoInitEventMask");
-        GameObject heart = Make("UI Root/Screen_Top/HeartPanel");
+        SceneTest.Make("UI Root/Screen_Top").AddComponent<UIAnchor>();
+        SceneTest.Call(scene, "AutoInitTopAnchor");
+        SceneTest.Call(scene, "AutoInitEventMask");
+        GameObject heart = SceneTest.Make("UI Root/Screen_Top/HeartPanel");
         HeartPanel panel = heart.AddComponent<HeartPanel>();
         panel.Widget = heart.AddComponent<UIWidget>();
-        panel.Label = Make("UI Root/Screen_Top/HeartPanel/Label").AddComponent<UILabel>();
-        Set(scene, "mHeartPanel", panel);
+        panel.Label = SceneTest.Make("UI Root/Screen_Top/HeartPanel/Label").AddComponent<UILabel>();
+        SceneTest.Set(scene, "mHeartPanel", panel);
         return panel;
     }
 
     // A popup prefab: its "content" and "mask" children and the Inspector's fields, then awake (it hides itself).
     public static T Popup<T>(string name, Action<T> fields) where T : PopupBoxBase
     {
-        GameObject go = Make("UI Root/Screen_Center/" + name);
+        GameObject go = SceneTest.Make("UI Root/Screen_Center/" + name);
         go.SetActive(false);
-        Child(go, "content");
-        Child(go, "mask").AddComponent<UISprite>();
-        Child(go, "Character");
+        SceneTest.Child(go, "content");
+        SceneTest.Child(go, "mask").AddComponent<UISprite>();
+        SceneTest.Child(go, "Character");
         T panel = go.AddComponent<T>();
         fields(panel);
         go.SetActive(true);
@@ -109,45 +64,45 @@ static class TrainingRig
 
     static UIButton Button(Component panel, string name)
     {
-        GameObject go = Child(panel.gameObject, name);
+        GameObject go = SceneTest.Child(panel.gameObject, name);
         go.AddComponent<UISprite>();
         return go.AddComponent<UIButton>();
     }
 
-    static JumpyNumber Number(Component panel, string name) { return Child(panel.gameObject, name).AddComponent<JumpyNumber>(); }
+    static JumpyNumber Number(Component panel, string name) { return SceneTest.Child(panel.gameObject, name).AddComponent<JumpyNumber>(); }
 
     // The panels PTraining's SuperAwake makes from prefabs, hooked up as it hooks them.
     public static CountDownPanel Training(PTraining scene, string page)
     {
         Finishable(scene, 0);
-        CountDownPanel countDown = Make("UI Root/Screen_TopLeft/CountDownPanel").AddComponent<CountDownPanel>();
+        CountDownPanel countDown = SceneTest.Make("UI Root/Screen_TopLeft/CountDownPanel").AddComponent<CountDownPanel>();
         countDown.Label = countDown.gameObject.AddComponent<UILabel>();
         countDown.OnTimeOver += () => scene.gameObject.SendMessage("OnTimeOver", SendMessageOptions.RequireReceiver);
-        countDown.Duration = (int)Call(scene, "OnNotifyGetTrainingDuration");
-        Set(scene, "mCountDownPanel", countDown);
-        Set(scene, "mPauseButton", Make("UI Root/Screen_TopRight/PauseButton").AddComponent<PauseButton>());
-        Set(scene, "mPausePanel", Popup<PausePanel>("PausePanel", p =>
+        countDown.Duration = (int)SceneTest.Call(scene, "OnNotifyGetTrainingDuration");
+        SceneTest.Set(scene, "mCountDownPanel", countDown);
+        SceneTest.Set(scene, "mPauseButton", SceneTest.Make("UI Root/Screen_TopRight/PauseButton").AddComponent<PauseButton>());
+        SceneTest.Set(scene, "mPausePanel", Popup<PausePanel>("PausePanel", p =>
         {
             p.BtnContinue = Button(p, "Continue"); p.BtnReplay = Button(p, "Replay"); p.BtnExit = Button(p, "Exit");
             p.BtnSound = Button(p, "Sound"); p.BtnCamera = Button(p, "Camera");
         }));
-        Set(scene, "mSuccessPanel", Popup<SuccessPanel>("SuccessPanel", p =>
+        SceneTest.Set(scene, "mSuccessPanel", Popup<SuccessPanel>("SuccessPanel", p =>
         {
             p.BestTime = Number(p, "Best"); p.DoneTime = Number(p, "Done"); p.BtnOk = Button(p, "Ok");
-            p.NewRecord = Child(p.gameObject, "NewRecord").AddComponent<UISprite>();
+            p.NewRecord = SceneTest.Child(p.gameObject, "NewRecord").AddComponent<UISprite>();
         }));
-        Set(scene, "mFailurePanel", Popup<FailurePanel>("FailurePanel", p =>
+        SceneTest.Set(scene, "mFailurePanel", Popup<FailurePanel>("FailurePanel", p =>
         {
             p.BestTime = Number(p, "Best"); p.DoneTime = Number(p, "Done"); p.BtnOk = Button(p, "Ok"); p.BtnReplay = Button(p, "Replay");
         }));
-        GameTargetPanel targets = Make("UI Root/Screen_Top/GameTargetPanel").AddComponent<GameTargetPanel>();
-        Child(targets.gameObject, "background").AddComponent<UISprite>();
+        GameTargetPanel targets = SceneTest.Make("UI Root/Screen_Top/GameTargetPanel").AddComponent<GameTargetPanel>();
+        SceneTest.Child(targets.gameObject, "background").AddComponent<UISprite>();
         targets.Refresh(6, "MissionIcon_" + page);
-        Set(scene, "mGameTargetPanel", targets);
+        SceneTest.Set(scene, "mGameTargetPanel", targets);
         return countDown;
     }
 
-    public static UISprite LastIcon(GameTargetPanel targets) { return Get<System.Collections.Generic.List<UISprite>>(targets, "mTargets")[5]; }
+    public static UISprite LastIcon(GameTargetPanel targets) { return SceneTest.Get<System.Collections.Generic.List<UISprite>>(targets, "mTargets")[5]; }
 }
 
 public class TrainingTests : SceneTest
@@ -163,10 +118,10 @@ public class TrainingTests : SceneTest
         P013Scene scene = new GameObject("P013").AddComponent<P013Scene>();
         CountDownPanel countDown = TrainingRig.Training(scene, "P013");
         bool go = false;
-        GameStartPanel start = TrainingRig.Popup<GameStartPanel>("GameStartPanel", p => p.SkelAnimation = TrainingRig.Child(p.gameObject, "anim").AddComponent<SkeletonAnimation>());
+        GameStartPanel start = TrainingRig.Popup<GameStartPanel>("GameStartPanel", p => p.SkelAnimation = Child(p.gameObject, "anim").AddComponent<SkeletonAnimation>());
         start.OnGo += () => scene.gameObject.SendMessage("OnGameStart", SendMessageOptions.RequireReceiver);
         start.OnGo += () => go = true;
-        TrainingRig.Set(scene, "mGameStartPanel", start);
+        Set(scene, "mGameStartPanel", start);
 
         Run(2f);   // the scene starts: the panel shows and its Spine animation plays (1 s at 0.6 speed)
         Assert.True(start.gameObject.activeSelf);
@@ -177,12 +132,12 @@ public class TrainingTests : SceneTest
 
         Run(10.6f);   // it slides in (0.6 s), then counts once a second
         Assert.Equal("70", countDown.Label.text);
-        TrainingRig.Call(scene, "CompleteGame");   // what the last CompleteGameTarget calls (the count cannot run down here: Complete stops at its DragMedal art)
+        Call(scene, "CompleteGame");   // what the last CompleteGameTarget calls (the count cannot run down here: Complete stops at its DragMedal art)
         Assert.Equal(hearts, HeartPanel.GetHeartCount());
         Run(0.5f);
         Assert.Equal(saved, Saved("P013_Record"));
-        Assert.True(TrainingRig.Get<SuccessPanel>(scene, "mSuccessPanel").gameObject.activeSelf);
-        Assert.Equal(10, TrainingRig.Get<SuccessPanel>(scene, "mSuccessPanel").UseTime);
+        Assert.True(Get<SuccessPanel>(scene, "mSuccessPanel").gameObject.activeSelf);
+        Assert.Equal(10, Get<SuccessPanel>(scene, "mSuccessPanel").UseTime);
         Run(2f);
         Assert.Equal("70", countDown.Label.text);   // the clock stopped
     }
@@ -200,7 +155,7 @@ public class TrainingTests : SceneTest
         Assert.Equal("1", countDown.Label.text);
         Run(0.2f);
         Assert.Equal("0", countDown.Label.text);
-        FailurePanel failure = TrainingRig.Get<FailurePanel>(scene, "mFailurePanel");
+        FailurePanel failure = Get<FailurePanel>(scene, "mFailurePanel");
         Assert.True(failure.gameObject.activeSelf);
         Assert.Equal(50, failure.UseTime);
         Assert.Equal(42, failure.RecordTime);
@@ -218,14 +173,14 @@ public class TrainingTests : SceneTest
         Run(3.6f);
         Assert.Equal("57", countDown.Label.text);   // P012's 60 s
 
-        TrainingRig.Call(scene, "OnClickPause");
+        Call(scene, "OnClickPause");
         Run(5f);
-        Assert.True(TrainingRig.Get<PausePanel>(scene, "mPausePanel").gameObject.activeSelf);
+        Assert.True(Get<PausePanel>(scene, "mPausePanel").gameObject.activeSelf);
         Assert.Equal("57", countDown.Label.text);
 
-        TrainingRig.Call(scene, "OnClickContinue");
+        Call(scene, "OnClickContinue");
         Run(3f);
-        Assert.False(TrainingRig.Get<PausePanel>(scene, "mPausePanel").gameObject.activeSelf);
+        Assert.False(Get<PausePanel>(scene, "mPausePanel").gameObject.activeSelf);
         Assert.Equal("54", countDown.Label.text);
     }
 
@@ -243,14 +198,14 @@ public class TrainingTests : SceneTest
         P013Scene scene = new GameObject("P013").AddComponent<P013Scene>();
         TrainingRig.Training(scene, "P013");
         Run(Frame);
-        P013Character customer = TrainingRig.Make("CharacterPoint/Customer").AddComponent<P013Character>();   // it waits 4 m back
+        P013Character customer = Make("CharacterPoint/Customer").AddComponent<P013Character>();   // it waits 4 m back
         customer.NeedGoods = "Goods103";
         customer.State = P013Character.CharacterState.WaitGoods;   // as its walk in ends, with its GoodsHint bubble
-        GameObject hint = TrainingRig.Make("GoodsHint");
+        GameObject hint = Make("GoodsHint");
         hint.AddComponent<UIPanel>();
-        TrainingRig.Set(customer, "mHintInfo", hint);
-        TrainingRig.Set(scene, "mCharacter", customer);
-        UISprite icon = TrainingRig.LastIcon(TrainingRig.Get<GameTargetPanel>(scene, "mGameTargetPanel"));
+        Set(customer, "mHintInfo", hint);
+        Set(scene, "mCharacter", customer);
+        UISprite icon = TrainingRig.LastIcon(Get<GameTargetPanel>(scene, "mGameTargetPanel"));
 
         Vector3 near = customer.transform.position + Vector3.up + new Vector3(1.5f, 0, 0);
         RigidbodyDrag wrong = Goods("Goods105", near), far = Goods("Goods103", near + new Vector3(1, 0, 0));
