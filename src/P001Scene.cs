@@ -995,6 +995,7 @@ public class P001Scene : PBase
 
             bCrushStone = false;
             bCrushStone02 = true;
+            bShakeCamera = false;
 
             ParticleControl particleControl = ParticleControl.Generate(stoneCenter02, new Vector3(0f, 0f, 0f), "smoke02");
             particleControl.IsAutoDestroy = true;

@@ -246,7 +246,7 @@ public abstract class PBase : MonoBehaviour
     {
         if (Input.GetKeyUp(KeyCode.Escape) &&  ! IsLoading)
         {
-            if (this.GetPageNum() == PageNumber.Logo)
+            if (this.GetPageNum() == PageNumber.Home)
             {
                 WJUtils.CallAction_Void(WJActionID.AppClose, String.Empty);
             }

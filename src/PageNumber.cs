@@ -20,6 +20,5 @@ public enum PageNumber
     P013,
     P014,
     P016,
-    None,
-    Logo
+    None
 }

@@ -26,7 +26,8 @@ public class NavigationTests : SceneTest
         top.transform.parent = root.transform;
         top.AddComponent<UIAnchor>();
         GameObject go = new GameObject("PBase");
-        PBase result = page == PageNumber.Choose ? go.AddComponent<ChooseScene>()
+        PBase result = page == PageNumber.Home ? go.AddComponent<HomeScene>()
+            : page == PageNumber.Choose ? go.AddComponent<ChooseScene>()
             : page == PageNumber.Main ? go.AddComponent<MainScene>()
             : page == PageNumber.P011 ? go.AddComponent<P011Scene>()
             : (PBase)go.AddComponent<P004Scene>();
@@ -90,6 +91,19 @@ public class NavigationTests : SceneTest
         PressBack();
         Assert.True(PBase.IsLoading);
         Assert.Equal(above, FinishLoading());
+    }
+
+    [Fact]
+    public void BackOnHomeAsksThePlatformToCloseTheAppAndLoadsNoScene()
+    {
+        StartPage(PageNumber.Home);
+        Run(0.5f);
+        string level = Application.loadedLevelName;
+
+        Assert.Contains("[Application] Quit", Logged(PressBack));
+        Assert.False(PBase.IsLoading);
+        Run(1f);
+        Assert.Equal(level, Application.loadedLevelName);
     }
 
     [Fact]
