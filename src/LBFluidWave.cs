@@ -29,7 +29,7 @@ public class LBFluidWave : MonoBehaviour
     public int Precision = 8;
 
     // radius of the surface in local units
-    protected const float mRadius = 0.5f;
+    protected const float RADIUS = 0.5f;
 
     protected float mBaseHeight = 0.0f;
     protected Color mColor = new Color(0.4f, 0.7f, 1.0f, 0.6f);
@@ -93,7 +93,7 @@ public class LBFluidWave : MonoBehaviour
         if (collider == null)
         {
             mSurfaceCollider = gameObject.AddComponent<BoxCollider>();
-            mSurfaceCollider.size = new Vector3(mRadius * 2, 0.1f, mRadius * 2);
+            mSurfaceCollider.size = new Vector3(RADIUS * 2, 0.1f, RADIUS * 2);
         }
     }
 
@@ -191,13 +191,13 @@ public class LBFluidWave : MonoBehaviour
         uv[0] = new Vector2(0.5f, 0.5f);
         for (int r = 1; r <= rings; ++r)
         {
-            float radius = mRadius * r / rings;
+            float radius = RADIUS * r / rings;
             for (int c = 0; c < circle; ++c)
             {
                 float angle = 2 * Mathf.PI * c / circle;
                 int index = 1 + (r - 1) * circle + c;
                 mVertices[index] = new Vector3(Mathf.Cos(angle) * radius, mBaseHeight, Mathf.Sin(angle) * radius);
-                uv[index] = new Vector2(mVertices[index].x / (mRadius * 2) + 0.5f, mVertices[index].z / (mRadius * 2) + 0.5f);
+                uv[index] = new Vector2(mVertices[index].x / (RADIUS * 2) + 0.5f, mVertices[index].z / (RADIUS * 2) + 0.5f);
             }
         }
 

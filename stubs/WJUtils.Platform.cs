@@ -33,7 +33,7 @@ public static partial class WJUtils
 	/// What the store answers for purchases: false, not purchased. Only a test may set it, to see
 	/// what the game does for a buyer; nothing in the game, the stand-ins or the start does.
 	/// </summary>
-	public static bool PurchasedInTests = false;
+	internal static bool PurchasedInTests = false;
 
 	private static readonly System.Collections.Generic.HashSet<string> s_getFreeUnlocked =
 		new System.Collections.Generic.HashSet<string>();

@@ -111,7 +111,7 @@ namespace UnityEngine
             }
         }
 
-        // For the tests and the start: every object goes at once, and time, level and prefs start over.
+        // For the tests: every object goes at once, and time, level and prefs start over.
         // With keepSavedData the prefs are read again from their file, as when the app is started again.
         public static void Reset(bool keepSavedData = false)
         {

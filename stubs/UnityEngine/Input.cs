@@ -1,13 +1,13 @@
 // Stand-in for the Unity engine (UnityEngine): Input, Touch, TouchPhase and KeyCode. There is no device:
-// no touch and no key unless a driver (a test or the start) sets them with SetTouches / SetKeyUp, which
-// are the stand-in's own and last for the next frame run (or the one running).
+// no touch, and no key unless a test sets one with SetKeyUp, which is the stand-in's own and lasts for
+// the next frame run (or the one running).
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public sealed class Input
     {
-        static Touch[] sTouches = new Touch[0];
+        static readonly Touch[] sTouches = new Touch[0];
         static readonly List<KeyCode> sKeysUp = new List<KeyCode>();
 
         public static int touchCount { get { return sTouches.Length; } }
@@ -16,13 +16,10 @@ namespace UnityEngine
 
         public static bool GetKeyUp(KeyCode key) { return sKeysUp.Contains(key); }
 
-        public static void SetTouches(params Touch[] touches) { sTouches = touches ?? new Touch[0]; }
-
         public static void SetKeyUp(KeyCode key) { sKeysUp.Add(key); }
 
         internal static void EndFrame()
         {
-            sTouches = new Touch[0];
             sKeysUp.Clear();
         }
     }

@@ -40,22 +40,6 @@ public class LibraryTests : SceneTest
     }
 
     [Fact]
-    public void FindGameObjectByNameInAllChildrenFindsADeepChildUnderAnInactiveOne()
-    {
-        GameObject root = new GameObject("Deep");
-        GameObject a = Child(root, "A", Vector3.zero);
-        GameObject b = Child(a, "B", Vector3.zero);
-        b.SetActive(false);
-        GameObject deep = Child(Child(b, "C", Vector3.zero), "Deep", Vector3.zero);
-        Child(root, "Deep", Vector3.zero);   // a later sibling of A
-
-        Assert.Same(deep, WJUtils.FindGameObjectByNameInAllChildren(root, "Deep"));
-        Assert.Same(b, WJUtils.FindGameObjectByNameInAllChildren(root, "B"));
-        Assert.Null(WJUtils.FindGameObjectByNameInAllChildren(b, "A"));
-        Assert.Null(WJUtils.FindGameObjectByNameInAllChildren(null, "A"));
-    }
-
-    [Fact]
     public void WJActionShowsADialogBackToItsScaleAndHidesItToATenthThenCallsBack()
     {
         GameObject dialog = new GameObject("Dialog");

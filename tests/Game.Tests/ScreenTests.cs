@@ -1,4 +1,4 @@
-// J04, J05, J11, J12, J13, J35, J36, J38, J43: Home, Choose, the medal wall, the fire station, the story, the popup and mini-game menus, the snapshot and the finger prompt.
+// J04, J05, J11, J13, J35, J36, J38, J43: Home, Choose, the medal wall, the story, the popup and mini-game menus, the snapshot and the finger prompt.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -287,31 +287,6 @@ public class ScreenTests : SceneTest
         Assert.Equal("1003", (string)bought.GetComponent<MonoTag>().Tags["MedalID"]);
         Call(scene, "UseHeart", bought.GetComponent<DragObject>(), false);   // its drop on an empty cell
         Assert.Equal(2, HeartPanel.GetHeartCount());
-    }
-
-    [Theory]
-    [InlineData("P011", false, null)]
-    [InlineData("P012", false, "P012")]
-    [InlineData("P013", true, "P013")]
-    public void TheFireStationStartsAFreeOrBoughtTrainingAndSendsALockedOneToTheStore(string training, bool paid, string expected)
-    {
-        Ui();
-        GameObject button = Button("UI Root/" + training);
-        foreach (string b in new[] { "P011", "P012", "P013" }) Button("UI Root/" + b);
-        Page<FireStationScene>();
-        Run(Frame);
-        WJUtils.PurchasedInTests = paid;
-
-        string log = Logged(() => Click(button));
-        if (expected == null)
-        {
-            Assert.Contains("UI/Base/Prefabs/Store", log);
-            Assert.False(PBase.IsLoading);
-        }
-        else
-        {
-            Assert.Equal(expected, Loaded());
-        }
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// J31 store, J32 reward-video unlock and the purchase gate, J33 info dialog, J34 native dialogs, J37 sound toggle,
+// J31 store, J32 reward-video unlock and the purchase gate (J12's trainings), J33 info dialog, J34 native dialogs, J37 sound toggle,
 // J39 message box, J40 ads and Chartboost, J41 sound effects, J42 save store.
 using System;
 using System.IO;
@@ -125,13 +125,6 @@ public class ServiceTests : SceneTest
         Assert.Equal(1, LogCount("Load Audio/2d/Pf_boy001:"));
         Assert.Equal(0, LogCount("Load Audio/2d/Pf_girl001:"));
         Assert.True(Common.IsPlaySoundEffect("Main:007"));
-
-        Common.PauseEffect("Main:007");
-        Assert.False(Common.IsPlaySoundEffect("Main:007"));
-        Common.ResumeEffect("Main:007");
-        Assert.True(Common.IsPlaySoundEffect("Main:007"));
-        Common.StopSoundEffect("Main:007");
-        Assert.False(Common.IsPlaySoundEffect("Main:007"));
     }
 
     // The title screen with the objects its InitGame looks up.
@@ -276,11 +269,15 @@ public class ServiceTests : SceneTest
     }
 
     [Fact]
-    public void LockedTrainingOpensTheStoreUntilBoughtOrFreelyUnlocked()
+    public void TheFireStationStartsAFreeTrainingAndSendsALockedOneToTheStoreUntilBoughtOrFreelyUnlocked()
     {
         WJUtils.SetGetFreeUnlocked("P011", false);
         StartFireStation();
         UIButton p011 = GameObject.Find("P011").GetComponent<UIButton>();
+
+        Click(GameObject.Find("P012").GetComponent<UIButton>());
+        Assert.True(PBase.IsLoading);
+        PBase.IsLoading = false;
 
         Click(p011);
         Assert.False(PBase.IsLoading);

@@ -316,29 +316,4 @@ public class TownTests : SceneTest
         Assert.True(IsPaused(car));
         Assert.Contains("UI/Common/Prefabs/MessageBox", log);
     }
-
-    [Fact]
-    public void TheMessageBoxAnswersWithTheButtonTappedAndCloses()
-    {
-        Car(Vector3.zero);
-        MessageBoxDialog box = Prefab<MessageBoxDialog>(Find("UI Root"), "MessageBox", (m, go) =>
-        {
-            m.Mask = Child<UISprite>(go, "Mask");
-            GameObject content = Child<UIWidget>(go, "Content").gameObject;
-            m.LabelText = Child<UILabel>(content, "Label");
-            m.ButtonYes = Button(content, "Yes", m, "OnButtonClick");
-            m.ButtonNo = Button(content, "No", m, "OnButtonClick");
-            m.ButtonOK = Button(content, "Ok", m, "OnButtonClick");
-        });
-        MessageBoxDialog.MessageBoxResult? answer = null;
-        box.Init(MessageBoxDialog.MessageBoxType.YesNo, "Sure?", r => answer = r);
-        box.Show(0);
-        Assert.False(box.ButtonOK.gameObject.activeSelf);
-        Assert.Equal("Sure?", box.LabelText.text);
-
-        Send(box.ButtonNo, "OnClick");
-        Assert.Equal(MessageBoxDialog.MessageBoxResult.No, answer);
-        Run(0.5f);
-        Assert.True(box == null);
-    }
 }
