@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): Application and Resources. There are no scene files and
 // no assets: LoadLevel destroys every object that is not kept by DontDestroyOnLoad (at the end of the
 // frame when called during one, at once otherwise), records the level's name and logs it;
-// Resources.Load logs what was asked for and finds nothing.
+// Resources.Load logs what was asked for and gives a blank placeholder for missing art (no sound).
 using System;
 using System.IO;
 
@@ -71,8 +71,21 @@ namespace UnityEngine
 
         public static Object Load(string path, Type systemTypeInstance)
         {
-            Console.WriteLine("[Resources] Load " + path + ": no asset");
-            return null;
+            Object asset = Placeholder(path.Substring(path.LastIndexOf('/') + 1), systemTypeInstance);
+            Console.WriteLine("[Resources] Load " + path + ": no asset" + (asset == null ? "" : ", a blank placeholder given"));
+            return asset;
+        }
+
+        // What stands for the missing asset: a blank texture, material or clip of the type asked for, an empty
+        // prefab holding the component asked for, or else an empty prefab. Sounds stay missing.
+        static Object Placeholder(string name, Type type)
+        {
+            if (type == typeof(AudioClip)) return null;
+            if (typeof(Texture).IsAssignableFrom(type)) return new Texture2D(1, 1) { name = name };
+            if (type == typeof(Material)) return new Material((Shader)null) { name = name };
+            if (type == typeof(AnimationClip)) return new AnimationClip { name = name };
+            GameObject prefab = GameObject.Asset(name);
+            return typeof(Component).IsAssignableFrom(type) ? prefab.AddComponent(type) : prefab;
         }
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }

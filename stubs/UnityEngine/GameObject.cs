@@ -11,6 +11,7 @@ namespace UnityEngine
         internal readonly List<Component> componentList = new List<Component>();
         internal bool activeSelfFlag = true;
         internal bool keptOnLoad;
+        bool mAsset;
         readonly Transform mTransform;
 
         public GameObject() : this("New Game Object") { }
@@ -23,6 +24,15 @@ namespace UnityEngine
             EngineLoop.Register(this);
         }
 
+        // A prefab asset (Resources.Load's placeholder): outside the scene, so Find and FindObjectsOfType
+        // miss it and it gets no messages; Instantiate copies it into the scene.
+        internal static GameObject Asset(string name)
+        {
+            GameObject go = new GameObject(name) { mAsset = true };
+            EngineLoop.Unregister(go);
+            return go;
+        }
+
         public Transform transform { get { return mTransform; } }
         public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
@@ -32,7 +42,7 @@ namespace UnityEngine
 
         public bool activeInHierarchy
         {
-            get { return !destroyedFlag && activeSelfFlag && (mTransform.parentTransform == null || mTransform.parentTransform.gameObject.activeInHierarchy); }
+            get { return !destroyedFlag && !mAsset && activeSelfFlag && (mTransform.parentTransform == null || mTransform.parentTransform.gameObject.activeInHierarchy); }
         }
 
         public void SetActive(bool value)

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): particle systems as plain data. They keep their settings and whether
-// they play; no particle is made or moved, so none collides.
+// they play; no particle is made or moved: a collision is the one the host reports by OnParticleCollision.
 namespace UnityEngine
 {
     public sealed class ParticleSystem : Component
@@ -28,8 +28,18 @@ namespace UnityEngine
             return false;
         }
 
-        // The collisions of this frame's particles with go: there are none.
-        public int GetCollisionEvents(GameObject go, CollisionEvent[] collisionEvents) { return 0; }
+        // The collision that the host reported with OnParticleCollision: one event on go's collider, at the point
+        // of that collider nearest this system; none when go has no collider.
+        public int GetCollisionEvents(GameObject go, CollisionEvent[] collisionEvents)
+        {
+            Collider hit = go.GetComponent<Collider>();
+            if (hit == null) return 0;
+            Bounds box = hit.bounds;
+            Vector3 from = transform.position, min = box.min, max = box.max;
+            Vector3 nearest = new Vector3(Mathf.Clamp(from.x, min.x, max.x), Mathf.Clamp(from.y, min.y, max.y), Mathf.Clamp(from.z, min.z, max.z));
+            collisionEvents[0] = new CollisionEvent { collider = hit, intersection = nearest };
+            return 1;
+        }
 
         public struct CollisionEvent
         {
