@@ -268,12 +268,6 @@ public class GameManager : Singleton<GameManager>
     {
         string path = CharacterTemplate.Tem(mChoosedPlayerID).Path;
         GameObject go = WJUtils.InstantiatePrefab(path, parent, true);
-        if (go == null)
-        {
-            // 没有该Prefab时用同名的空节点代替
-            go = new GameObject(path.Substring(path.LastIndexOf('/') + 1));
-            WJUtils.AddChild(parent, go, true);
-        }
         go.transform.localPosition = Vector3.zero;
         go.transform.localRotation = Quaternion.identity;
 

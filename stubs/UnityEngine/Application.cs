@@ -71,20 +71,28 @@ namespace UnityEngine
 
         public static Object Load(string path, Type systemTypeInstance)
         {
-            Object asset = Placeholder(path.Substring(path.LastIndexOf('/') + 1), systemTypeInstance);
+            Object asset = Placeholder(path, systemTypeInstance);
             Console.WriteLine("[Resources] Load " + path + ": no asset" + (asset == null ? "" : ", a blank placeholder given"));
             return asset;
         }
 
         // What stands for the missing asset: a blank texture, material or clip of the type asked for, an empty
-        // prefab holding the component asked for, or else an empty prefab. Sounds stay missing.
-        static Object Placeholder(string name, Type type)
+        // prefab holding the component asked for, or else an empty prefab; an effect under Particles/ holds the
+        // particle components, the legacy emitter and animator and the particle system. Sounds stay missing.
+        static Object Placeholder(string path, Type type)
         {
+            string name = path.Substring(path.LastIndexOf('/') + 1);
             if (type == typeof(AudioClip)) return null;
             if (typeof(Texture).IsAssignableFrom(type)) return new Texture2D(1, 1) { name = name };
             if (type == typeof(Material)) return new Material((Shader)null) { name = name };
             if (type == typeof(AnimationClip)) return new AnimationClip { name = name };
             GameObject prefab = GameObject.Asset(name);
+            if (path.StartsWith("Particles/"))
+            {
+                prefab.AddComponent<ParticleEmitter>();
+                prefab.AddComponent<ParticleAnimator>();
+                prefab.AddComponent<ParticleSystem>();
+            }
             return typeof(Component).IsAssignableFrom(type) ? prefab.AddComponent(type) : prefab;
         }
 

@@ -10,22 +10,23 @@ public class FireWaterTests : SceneTest
     [Fact]
     public void P005FiresGoOutAfterFifteenSecondsOfWaterAndTheLastOneEndsTheGameTwoSecondsLater()
     {
-        P005Scene scene = new GameObject("P005").AddComponent<P005Scene>();
-        Run(Frame);   // its set-up stops at the first missing art
-        TrainingRig.Finishable(scene, 0);
-        FlushingController gun = TrainingRig.Gun<FlushingController>("watergun");   // what InitWaterGun puts on the gun
-        ParticleSystem water = gun.GetComponent<ParticleSystem>();
-        Set(scene, "mWaterGun", water);
-        Set(scene, "mFlushingController", gun);
-        int allOut = 0;
-        gun.OnAllFireFightingCompleted += () => allOut++;
-        gun.OnAllFireFightingCompleted += () => scene.gameObject.SendMessage("OnFireFightingCompleted", SendMessageOptions.RequireReceiver);
-        List<GameObject> slots = Get<List<GameObject>>(scene, "firePos"), people = new List<GameObject>();
+        foreach (string path in new[] { "Art/PlayerCar/WaterPos", "Art/CarSaveStage/Pos01", "Art/CarSaveStage/Pos02" }) Make(path);
+        List<GameObject> people = new List<GameObject>();
         for (int i = 1; i <= 9; i++)
         {
-            slots.Add(Make("FirePos/Pos0" + i));
+            Make("FirePos/Pos0" + i);
+            Make("NeedHelpPerson/Pos0" + i);
+            if (i <= 4) Make("Art/CarSaveStage/Trigger0" + i);
             people.Add(new GameObject("NeedHelpMan0" + i));
         }
+        P005Scene scene = new GameObject("P005").AddComponent<P005Scene>();
+        Run(Frame);   // its set-up makes the gun, then stops at the people's art (their clothes)
+        TrainingRig.Finishable(scene, 0);
+        FlushingController gun = Get<FlushingController>(scene, "mFlushingController");
+        ParticleSystem water = gun.GetComponent<ParticleSystem>();
+        List<GameObject> slots = Get<List<GameObject>>(scene, "firePos");
+        int allOut = 0;
+        gun.OnAllFireFightingCompleted += () => allOut++;
 
         Call(scene, "InitAllFire");
         Assert.True(gun.allFire.TrueForAll(f => !f.activeSelf && f.transform.parent == slots[gun.allFire.IndexOf(f)].transform));
@@ -39,6 +40,7 @@ public class FireWaterTests : SceneTest
         Assert.True(Fire(a).particleEmitters[0].emit && Fire(b).particleEmitters[0].emit);
         TrainingRig.Water(gun, 0.2f, a, b, unlit);
         Assert.False(Fire(a).particleEmitters[0].emit || Fire(b).particleEmitters[0].emit || Fire(b).mLight.enabled);
+        Assert.False(a.GetComponent<BoxCollider>().enabled || b.GetComponent<BoxCollider>().enabled);
         Assert.True(Fire(unlit).particleEmitters[0].emit);   // an unlit slot takes no water
         Assert.Equal(1, allOut);
         Assert.False(water.isPlaying);
@@ -54,34 +56,36 @@ public class FireWaterTests : SceneTest
     }
 
     [Fact]
-    public void P009LightsFourOfSixBigFiresThatTakeTwentySecondsAndKeepsTheSmallOnesOutOfReach()
+    public void P009LightsFourOfSixBigFiresThatTakeTwentySecondsAndTheLastOneOutLightsTheSmallOnes()
     {
-        P009Scene scene = new GameObject("P009").AddComponent<P009Scene>();
-        Run(Frame);
-        FlushingController big = TrainingRig.Gun<FlushingController>("watergun"), small = TrainingRig.Gun<FlushingController>("spray");
-        Set(scene, "mBigFireController", big);
-        Set(scene, "mSmallFireController", small);
+        foreach (string path in new[] { "Art/PlayerCar/WaterPos", "Art/forest_ex/WaterPos", "Art/FireDonePos" }) Make(path);
+        Make("Art/forest_ex").AddComponent<DragItem>();
         for (int i = 1; i <= 6; i++)
         {
             Make("BigFire/Pos0" + i);
             Make("SmallFire/Pos0" + i);
         }
+        P009Scene scene = new GameObject("P009").AddComponent<P009Scene>();
+        Run(Frame);   // its set-up makes both guns and their fires, then stops at the viewers' art (their clothes)
+        FlushingController big = Get<FlushingController>(scene, "mBigFireController"), small = Get<FlushingController>(scene, "mSmallFireController");
         int smallOut = 0;
         small.OnSingleFireFightingCompleted += f => smallOut++;
 
-        Call(scene, "InitBigFire");
-        Call(scene, "InitSmallFire");
+        TrainingRig.Water(small, 12f, small.allFire.ToArray());
+        Assert.Equal(0, smallOut);   // their colliders wait for the camera to reach them
+        Assert.False(small.allFire.Exists(f => Fire(f).particleEmitters[0].emit));
+
         List<GameObject> lit = big.allFire.FindAll(f => f.activeSelf);
         Assert.Equal(4, lit.Count);
         Assert.Equal(4, big.currFireCount);
-        TrainingRig.Water(big, 19.9f, lit[0]);
+        big.GetComponent<ParticleSystem>().Play();   // as the camera's fly-in ends
+        TrainingRig.Water(big, 19.9f, lit.ToArray());
         Assert.True(Fire(lit[0]).particleEmitters[0].emit);
-        TrainingRig.Water(big, 0.2f, lit[0]);
+        TrainingRig.Water(big, 0.2f, lit.ToArray());
         Assert.False(Fire(lit[0]).particleEmitters[0].emit);
         Assert.False(lit[0].GetComponent<BoxCollider>().enabled);   // P009 takes it out of reach
-
-        TrainingRig.Water(small, 12f, small.allFire.ToArray());
-        Assert.Equal(0, smallOut);   // their colliders wait for the camera to reach them
+        Assert.True(small.allFire.TrueForAll(f => Fire(f).particleEmitters[0].emit));
+        Assert.False(big.GetComponent<ParticleSystem>().isPlaying);
     }
 
     [Fact]
@@ -91,7 +95,7 @@ public class FireWaterTests : SceneTest
         TrainingRig.Training(scene, "P011");
         GameTargetPanel targets = Get<GameTargetPanel>(scene, "mGameTargetPanel");
         Make("Screen_Bottom/FireMan").AddComponent<Entity>();
-        Make("Screen_BottomRight/FireManPos");
+        foreach (string path in new[] { "Screen_BottomRight/FireManPos", "fireGun_head", "GunControlObj" }) Make(path);
         foreach (string part in new[] { "/Top", "/Bottom" })
             for (int i = 1; i <= 6; i++)
             {
@@ -99,12 +103,11 @@ public class FireWaterTests : SceneTest
                 Make("P0" + i + part);
                 Make("P0" + i + "/fireBucket");
             }
-        Run(Frame);
-        FlushingController gun = TrainingRig.Gun<FlushingController>("watergun2");
-        Set(scene, "mFlushingController", gun);
-        Set(scene, "mWaterGunEffect", gun.GetComponent<ParticleSystem>());
+        Run(Frame);   // its set-up stops at the start panel (a UI prefab) before InitAll
         Call(scene, "InitOthers");
+        Call(scene, "InitWaterGun");
         Call(scene, "InitAllFire");
+        FlushingController gun = Get<FlushingController>(scene, "mFlushingController");
         scene.gameObject.SendMessage("OnGameStart", SendMessageOptions.RequireReceiver);   // hooks the gun's events
         GameObject person = Make("PersonPos/Pos01/Person01"), wall = Make("Wall");
         person.AddComponent<Entity>();
@@ -118,31 +121,12 @@ public class FireWaterTests : SceneTest
         Run(0.6f);
         Assert.Equal(0f, icon.alpha);   // a target done
 
-        Set(targets, "mValidCount", 5);   // where Complete leaves the count once its DragMedal burst (art) has loaded
         TrainingRig.Water(gun, Frame, wall);
         Assert.Equal(5, targets.TargetCount);
         TrainingRig.Water(gun, Frame, person);
         Assert.Equal(6, targets.TargetCount);
         Run(0.6f);
         Assert.Equal(1f, icon.alpha);
-    }
-
-    static ParticleSystem.CollisionEvent Hit(Collider collider)
-    {
-        object hit = new ParticleSystem.CollisionEvent();
-        typeof(ParticleSystem.CollisionEvent).GetProperty("collider").SetValue(hit, collider);
-        return (ParticleSystem.CollisionEvent)hit;
-    }
-
-    // While the oil plays, its particles hit a collider each frame, as its ParticleCollision reports them to the box.
-    static void Pour(P007OilBox box, Collider onto, float seconds)
-    {
-        float end = Time.time + seconds;
-        while (Time.time < end - 1e-4f)
-        {
-            if (box.OilEffect.isPlaying) box.gameObject.SendMessage("OnParCollision", Hit(onto), SendMessageOptions.RequireReceiver);
-            EngineLoop.RunFrame(Frame);
-        }
     }
 
     [Fact]
@@ -152,8 +136,6 @@ public class FireWaterTests : SceneTest
         Child(box, "point");
         LBFluidWave fluid = Child(box, "fluid").AddComponent<LBFluidWave>();
         P007OilBox oilBox = box.AddComponent<P007OilBox>();
-        ParticleSystem oil = TrainingRig.Gun<ParticleCollision>("oil").GetComponent<ParticleSystem>();
-        oilBox.OilEffect = oil;   // the oil its Start makes from a prefab
         int full = 0;
         oilBox.OnPourCompleted += () => full++;
         Run(Frame);
@@ -163,15 +145,17 @@ public class FireWaterTests : SceneTest
         oilBox.Show();
         oilBox.Open();
         Run(Frame);
+        ParticleSystem oil = oilBox.OilEffect;
         float start = fluid.BaseHeight;
-        Pour(oilBox, box.AddComponent<BoxCollider>(), 2f);
+        box.AddComponent<BoxCollider>();
+        TrainingRig.Water(oil, 2f, box);
         Assert.Equal(start, fluid.BaseHeight);   // oil that misses the tank
 
-        Pour(oilBox, fluid.GetComponent<Collider>(), 10f);
+        TrainingRig.Water(oil, 10f, fluid.gameObject);
         Assert.True(fluid.BaseHeight <= 2.5f);
         Assert.Equal(0, full);
         Assert.True(oil.isPlaying);
-        Pour(oilBox, fluid.GetComponent<Collider>(), 4f);
+        TrainingRig.Water(oil, 4f, fluid.gameObject);
         Assert.True(fluid.BaseHeight > 2.5f);
         Assert.Equal(1, full);
         Assert.False(oil.isPlaying);
@@ -194,7 +178,7 @@ public class FireWaterTests : SceneTest
         P010Scene scene = new GameObject("P010").AddComponent<P010Scene>();
         Run(Frame);
         TrainingRig.Finishable(scene, 0);
-        Set(GameObject.Find("Fill").GetComponent<P010PourPipeLine>(), "mParticle", TrainingRig.Gun<ParticleSystem>("watergun2"));
+        ParticleSystem hose = Get<ParticleSystem>(GameObject.Find("Fill").GetComponent<P010PourPipeLine>(), "mParticle");
         Assert.Equal(0.1f, tank.BaseHeight);
         Assert.False(tankCollider.activeSelf);
 
@@ -203,7 +187,6 @@ public class FireWaterTests : SceneTest
         Assert.True(tankCollider.activeSelf && pourCollider.activeSelf);
         Assert.Equal(0.3f, tank.BaseHeight);
 
-        ParticleSystem hose = TrainingRig.Gun<ParticleSystem>("water");
         TrainingRig.Water(hose, 4.5f, tank.gameObject);
         Assert.InRange(tank.BaseHeight, 1f, 1.29f);
         TrainingRig.Water(hose, 1.5f, tank.gameObject);
@@ -218,7 +201,8 @@ public class FireWaterTests : SceneTest
     public void P012WaterRaisesABucketToItsFullLineAndNoHigher()
     {
         P012Bucket bucket = P012Bucket.Generate(Make("PlacedPos/Pos1"));
-        Run(Frame);   // its Start stops where the bucket prefab should come
+        Run(Frame);   // its Start puts the bucket on the floor or on a conveyor at random, and a conveyor stops at its art (no animator)
+        Set(bucket, "mIsConveyor", false);   // so this one stands on the floor
         GameObject art = Child(bucket.gameObject, "waterBucket");
         Set(bucket, "mBucket", art);
         LBFluidWave fluid = (LBFluidWave)Call(bucket, "AddFluidWave", art);

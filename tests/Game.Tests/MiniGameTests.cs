@@ -78,7 +78,7 @@ public class MiniGameTests : SceneTest
     }
 
     [Fact]
-    public void P001HoldingTheBreakerOverAPileDropsOnePieceAfterOneAndAHalfSecondsAndBreaksThePileAfterThree()
+    public void P001HoldingTheBreakerOverAPileDropsOnePieceAfterOneAndAHalfSecondsAndBreaksThePileAfterThreeAndWithBothBrokenThePiecesCanBeDragged()
     {
         MakeCameras(-8, 1, -115);
         foreach (string n in new[] { "StonePlacePos", "CrushStonePos", "CleanPos", "SC_BU_House_14_01", "SC_BU_House_14_02", "FireManPos", "MoveStonePos", "CamStartPos" })
@@ -98,6 +98,7 @@ public class MiniGameTests : SceneTest
         Make("fireManPos02/P01"); Make("fireManPos02/P02");
         GameObject machine = Make("Art/machineStone", -6.5f, 1, -123);
         machine.AddComponent<DragItem>();
+        Clips(machine, "open");
         P001Scene scene = new GameObject("PBase").AddComponent<P001Scene>();
         scene.crushStoneEffect = Emitter("crush").GetComponent<ParticleEmitter>();
         Run(Frame);
@@ -113,19 +114,28 @@ public class MiniGameTests : SceneTest
         Assert.True(GameObject.Find("hinderStoneAll01/02").GetComponent<Rigidbody>().isKinematic);
         Assert.Equal(0, scene.stoneCount);
 
-        Run(1.2f);   // the pile breaks; the game then stops at its smoke02 particle (art), so the pieces are not placed here
+        Run(1.2f);   // the pile breaks
         Assert.Equal(1, scene.stoneCount);
         Assert.False(GameObject.Find("hinderStoneAll01/03").GetComponent<Rigidbody>().isKinematic);
         Assert.True(GameObject.Find("hinderStoneAll02/01").GetComponent<Rigidbody>().isKinematic);
+
+        machine.transform.position = new Vector3(-23.5f, 1, -103);   // the player drags it over pile 2 (put there: raycasts hit nothing here)
+        Drag(machine, 0, 1);
+        Run(3.2f);
+        Assert.Equal(2, scene.stoneCount);
+        Run(3f);   // the breaker leaves and the camera moves to the pieces
+        Assert.False(machine.activeSelf);
+        Assert.True(GameObject.Find("hinderStoneAll02/03").GetComponent<DragItem>().enabled);
     }
 
     [Fact]
-    public void P002ThreeSecondsOfSawingInEachCutZoneCutsTheTreeTwiceAndThenFreesThePartsToDrag()
+    public void P002ThreeSecondsOfSawingInEachCutZoneCutsTheTreeTwiceAndThenFreesThePartsToDragToTheirPlaces()
     {
         MakeCameras(-8, 1, -115);
         P002Scene scene = new GameObject("PBase").AddComponent<P002Scene>();
         scene.treeCutEffect = Emitter("cut").GetComponent<ParticleEmitter>();
-        foreach (string n in new[] { "CleanPos", "FireManPos", "MoveCutTreePos", "CamEndPos" }) Make("Art/" + n);
+        foreach (string n in new[] { "CleanPos", "FireManPos", "MoveCutTreePos" }) Make("Art/" + n);
+        Make("Art/CamEndPos", 0, 2, -100);
         Painted("Art/Tips01"); Painted("Art/Tips02");
         Paths("Art/HeroToCenterPath");
         GameObject saw = Make("Art/Saw", -8, 1, -120);
@@ -133,7 +143,7 @@ public class MiniGameTests : SceneTest
         saw.AddComponent<DragItem>();
         Make("Art/Saw/Saw").AddComponent<BoxCollider>();
         Clips(Make("Art/Saw/Saw"), "Take 001");
-        Make("TreePlacePos/Center");
+        Make("TreePlacePos/Center", -8, 1, -98);
         Make("Mission_02/CH_Worker01"); Make("Mission_02/CH_Worker02");
         for (int i = 1; i <= 3; i++)
         {
@@ -165,6 +175,21 @@ public class MiniGameTests : SceneTest
         Assert.False(GameObject.Find("hinderTreePart2").GetComponent<DragItem>().enabled);
         Run(4f);   // the saw leaves, then the camera moves to the parts
         Assert.True(GameObject.Find("hinderTreePart2").GetComponent<DragItem>().enabled);
+
+        for (int i = 1; i <= 3; i++)
+        {   // each part dragged right, onto the place for the parts
+            Touch(GameObject.Find("hinderTreePart" + i), true);
+            Drag(GameObject.Find("hinderTreePart" + i), 1, 0);
+        }
+        Run(3.2f);   // the parts fly to their slots; the last one ends the game and the camera goes to the workers
+        Assert.StartsWith("P0", GameObject.Find("hinderTreePart2").transform.parent.name);
+        Assert.Equal(new Vector3(0, 2, -101), Camera.main.transform.position);
+    }
+
+    // The clips of the rescuer that P003Scene.InitFireMan puts at FireManPos (P004 too).
+    static void RescuerClips(P003Scene scene)
+    {
+        Clips(Get<GameObject>(scene, "fireMan"), "Walk", "Idle", "cclimb_001", "cclimb_002", "cclimb_003", "Handup02");
     }
 
     // The objects P003Scene.InitPath and InitFireMan find (P004 too).
@@ -182,19 +207,27 @@ public class MiniGameTests : SceneTest
     }
 
     [Fact]
-    public void P003TheLadderTriggerSnapsTheLadderInPlaceAndAnUpwardSwipeThenRaisesTheSecondLadder()
+    public void P003TheLadderTriggerSnapsTheLadderInPlaceAnUpwardSwipeThenRaisesTheSecondLadderAndTheFourthVineCutFreesTheKite()
     {
         P003Scene scene = new GameObject("PBase").AddComponent<P003Scene>();
         scene.DragObjectCollider = Make("DragObjectCollider");
         MakeLadderScene();
-        Make("Art/kite/kite").AddComponent<Animator>();
+        Animator kite = Make("Art/kite/kite").AddComponent<Animator>();
         Painted("Art/kite/Tip");
-        Make("Art/scissors").AddComponent<DragObject>();
-        for (int i = 1; i <= 4; i++) Make("timbo/timbo_0" + i).AddComponent<P003Trigger>();
+        GameObject scissors = Make("Art/scissors");
+        scissors.AddComponent<DragObject>();
+        scissors.AddComponent<BoxCollider>();
+        Make("Art/KiteDownPos");
+        for (int i = 1; i <= 4; i++)
+        {
+            Make("timbo/timbo_0" + i).AddComponent<MeshCollider>();
+            Make("timbo/timbo_0" + i).AddComponent<P003Trigger>();
+        }
         Make("Collider/LadderTrigger").AddComponent<P003Trigger>();
         GameObject ladder = GameObject.Find("ladder");
         Run(Frame);
         GiveArrowArt(Get<ArrowsPrompt3D>(scene, "mArrowPrompt3D"));
+        RescuerClips(scene);
 
         Run(1.2f);   // the ladder slides in
         Assert.Equal(new Vector3(6, 3, 125), ladder.transform.position);
@@ -214,19 +247,32 @@ public class MiniGameTests : SceneTest
         float rise = ladder.transform.localScale.y * 2.237f;
         Run(2.1f);
         Assert.Equal(new Vector3(0, rise, 0), GameObject.Find("ladder_02").transform.localPosition);
+
+        Run(10.8f);   // the rescuer walks in and climbs, the camera moves up and the scissors come in
+        Assert.True(scissors.activeSelf);
+        Touch(scissors, true);
+        for (int i = 1; i <= 4; i++)
+        {
+            Assert.Equal(0f, kite.speed);
+            Hit(GameObject.Find("timbo_0" + i), scissors);
+            Assert.NotNull(GameObject.Find("timbo_0" + i).GetComponent<Rigidbody>());   // the cut piece falls
+            Run(0.6f);   // the vines' colliders are back on
+        }
+        Run(0.5f);
+        Assert.Equal(1f, kite.speed);   // the fourth cut lets the kite down
     }
 
-    // P004's set-up and ladder phase need its particle prefabs: the feeding and stroking are tested from the food tray on.
     [Fact]
     public void P004TheCatLetsItselfBeStrokedFreeOnlyAfterEatingThreePiecesAndThenRidesDownWithTheRescuer()
     {
         P004Scene scene = new GameObject("PBase").AddComponent<P004Scene>();
+        scene.DragObjectCollider = Make("DragObjectCollider");
         MakeLadderScene();
         GameObject cat = Make("Art/mission_cat", 7.3f, 2.5f, 116);
         cat.AddComponent<DragItem>();
         Clips(cat, "Fear", "Eat_02", "Touch", "Jump_01", "Stay", "Jump_02", "Walk");
         Make("Art/mission_cat/MouthPos", 7.3f, 2.6f, 115.5f);
-        GameObject love = Make("Art/mission_cat/CatLovePos");
+        Make("Art/mission_cat/CatLovePos");
         GameObject[] food = new GameObject[3];
         for (int i = 0; i < 3; i++)
         {
@@ -237,14 +283,17 @@ public class MiniGameTests : SceneTest
         Make("Art/FireManPos/CatPos01"); Make("Art/FireManPos/CatPos02");
         Paths("Path/DownPath");
         Make("CatTrigger");
-        Run(Frame);   // InitAll stops at InitEffect: the cat_eat and cat_touch prefabs are art
-        Set(scene, "eatEffect", Emitter("cat_eat"));
-        Set(scene, "touchCatEffect", Emitter("cat_touch"));
-        Set(scene, "catLovePos", love);
-        Set(scene, "mFingerPrompt", new FingerPromptObject());
+        Make("Collider/LadderTrigger").AddComponent<P003Trigger>();
+        GameObject ladder = GameObject.Find("ladder");
+        Run(Frame);
+        GiveArrowArt(Get<ArrowsPrompt3D>(scene, "mArrowPrompt3D"));
+        RescuerClips(scene);
 
-        typeof(P004Scene).GetMethod("ShowCatFood", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(scene, null);
-        Run(2.1f);   // the tray comes in
+        Run(1.2f);   // the ladder slides in
+        Touch(ladder, true);
+        Hit(GameObject.Find("LadderTrigger"), ladder);
+        Touch(ladder, false);
+        Run(11.5f);   // the rescuer climbs at once, the camera moves to the cat and the food tray comes in
         for (int i = 0; i < 3; i++)
         {
             if (i == 2)
@@ -277,10 +326,13 @@ public class MiniGameTests : SceneTest
     public void P014BoxesFillTheSlotsInOrderOneAtATime()
     {
         MakeCameras(0, 0, -10);
-        foreach (string n in new[] { "PlayerEndPos", "inflator", "Inflator_1", "SceneCollider/InflatorDragCollider", "InflatorLeft", "InflatorRight",
+        foreach (string n in new[] { "PlayerEndPos", "Inflator_1", "SceneCollider/InflatorDragCollider", "InflatorLeft", "InflatorRight",
                                      "CameraPos2", "CameraPosLeft", "CameraPosRight", "BoxDragCollider", "RecoverPosition", "ClearEffect" })
             Make(n);
-        Make("Art/PlayerPos"); Make("Art/Driver"); Make("Art/Truck");
+        Make("Art/PlayerPos"); Make("Art/Driver"); Make("Art/Truck/right"); Make("Art/Truck/left");
+        Clips(GameObject.Find("Truck"), "Pump_right", "Pump_left");
+        GameObject inflator = Make("inflator", 2.6f, 0, 0);   // it slides in to InflatorRight
+        inflator.AddComponent<BoxCollider>();
         Make("CameraPos1", 0, 0, -10);
         Paths("DriverPath");
         Painted("BoxPlacedPoints/Box0", 0, 0, 10);
@@ -292,9 +344,12 @@ public class MiniGameTests : SceneTest
             box.AddComponent<BoxCollider>();
         }
         P014Scene scene = new GameObject("PBase").AddComponent<P014Scene>();
-        Run(Frame);   // the pumping before this step ends on the truck's Pump_right/Pump_left clips (art)
-        typeof(P014Scene).GetMethod("EnterPlaceBox", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(scene, null);
-        Run(1.5f);   // the camera reaches CameraPos1 and the boxes become draggable
+        Run(Frame);
+        GiveArrowArt(Get<ArrowsPrompt3D>(scene, "mArrowPrompt3D"));
+        Run(1.2f);   // the pump slides in
+        Touch(inflator, true);
+        Drag(inflator, 1, 0);
+        Run(6.5f);   // it pumps the right, then the left tyre (the blank clips end at once) and leaves; the boxes become draggable
 
         Touch(b, true);
         Drag(b, 1, 0);

@@ -17,8 +17,8 @@ public class NavigationTests : SceneTest
         return go.AddComponent<LoadingScene>();
     }
 
-    // A page on the smallest scene it needs: the UI root with its top anchor. Pages whose prefabs are missing
-    // stop in Awake/Start (logged), as they would in Unity; their Back handling runs all the same.
+    // A page on the smallest scene it needs: the UI root with its top anchor. Pages stop in Awake/Start (logged)
+    // at their first UI prefab, a blank placeholder without its script; their Back handling runs all the same.
     static PBase StartPage(PageNumber page)
     {
         GameObject root = new GameObject("UI Root");

@@ -87,10 +87,10 @@ public abstract class SceneTest : IDisposable
 
     public static T Get<T>(object o, string name) { return (T)Field(o, name).GetValue(o); }
 
-    /// <summary>Puts into a scene's field what its set-up would have made from a prefab (Resources.Load finds no assets here).</summary>
+    /// <summary>Puts into a scene's field what its set-up would have made from a prefab (a prefab loads here as a blank placeholder).</summary>
     public static void Set(object o, string name, object value) { Field(o, name).SetValue(o, value); }
 
-    /// <summary>Runs a scene's own step whose set-up around it needs art.</summary>
+    /// <summary>Runs a scene's own step whose set-up around it needs prefab content.</summary>
     public static object Call(object o, string name, params object[] args)
     {
         for (Type t = o.GetType(); t != null; t = t.BaseType)

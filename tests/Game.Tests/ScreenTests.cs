@@ -39,7 +39,7 @@ public class ScreenTests : SceneTest
         foreach (string s in new[] { "Screen_Top", "Screen_TopLeft", "Screen_TopRight" }) Add<UIAnchor>("UI Root/" + s);
     }
 
-    // A page whose Awake stopped at its first prefab (Resources has none), with the steps of SuperAwake that need none.
+    // A page whose Awake stopped at its first UI prefab (a blank placeholder without its script), with the steps of SuperAwake that need none.
     static T Page<T>() where T : PBase
     {
         T page = new GameObject("PBase").AddComponent<T>();
@@ -113,7 +113,7 @@ public class ScreenTests : SceneTest
         Make("PoleRoot");
         Add<UISprite>("UI Root/Getfree").gameObject.AddComponent<DragObject>();
         ChooseScene scene = new GameObject("PBase").AddComponent<ChooseScene>();
-        Run(Frame);   // InitCharacters stops at the first animal: no CH_ prefab
+        Run(Frame);   // InitCharacters stops at the first animal: its blank CH_ placeholder has no collider
         Call(scene, "InitGetfree");
         List<Player> players = Get<List<Player>>(scene, "mPlayers");
         foreach (CharacterTemplate tem in CharacterTemplate.Lis("Player"))
@@ -130,7 +130,7 @@ public class ScreenTests : SceneTest
             d.NoTouchEffect = true;
             players.Add(p);
         }
-        Run(Frame);   // Player.Start stops at the halo: no particle prefab
+        Run(Frame);   // Player.Start makes a blank halo: the real one has the glow emitter that ShowHalo drives
         foreach (Player p in players)
         {
             Set(p, "mLock", p.transform.Find("Lock").gameObject);
@@ -204,7 +204,7 @@ public class ScreenTests : SceneTest
         Call(scene, "BindElement");
         Call(scene, "InitElement");
         Set(scene, "mHeartPanel", hearts);
-        Run(Frame);   // the wall loads Medals_Data, then InitCells stops: no MedalCell prefab
+        Run(Frame);   // the wall loads Medals_Data, then InitCells stops: the blank MedalCell prefab has no script
         return scene;
     }
 
@@ -249,6 +249,15 @@ public class ScreenTests : SceneTest
         Run(1f);
         Assert.True(medal == null, "the medal goes into the bin");
         Assert.Equal("15", hearts.Label.text);
+
+        DragObject other = Medal("UI Root/Sprite", "1003", 2);   // popped out of cell 2 and let go away from the bin
+        other.transform.localPosition = new Vector3(0, 1000, 0);
+        other.OnTouchEnd += Get<DragObject.EventTouchEnd>(wall, "OnMedalTouchEnd");
+        string log = Logged(() => Tap(other.gameObject));
+        Assert.Contains("Particles/MedalStar", log);
+        Assert.DoesNotContain("Exception", log);
+        Assert.Same(cells[2].transform.Find("Container"), other.transform.parent);
+        Assert.Equal("1001:-1:1003", PlayerPrefs.GetString("Medals_Data"));
     }
 
     [Fact]

@@ -102,9 +102,12 @@ public class ServiceTests : SceneTest
     [Fact]
     public void SoundEffectPlaysTheTemplateClipAndIsFollowedByItsKey()
     {
-        int id = Common.PlaySoundEffect("Common:button");
-        Assert.True(id > 0);
+        UIButton button = new GameObject("Button").AddComponent<UIButton>();   // a button with its tap effect
+        button.gameObject.AddComponent<ButtonEffect>();
+        Run(Frame);
+        Click(button);
         Assert.Equal(1, LogCount("Load Audio/2d/button:"));
+        Assert.DoesNotContain("Exception", mLog.ToString());
         Assert.True(Common.IsPlaySoundEffect("Common:button"));
 
         Common.PauseEffect("Common:button");
@@ -281,7 +284,8 @@ public class ServiceTests : SceneTest
 
         Click(p011);
         Assert.False(PBase.IsLoading);
-        Assert.Equal(1, LogCount("no prefab at UI/Base/Prefabs/Store"));
+        Assert.True(Store.IsShowed);
+        Store.IsShowed = false;
 
         WJUtils.SetGetFreeUnlocked("P011", true);
         Click(p011);
@@ -292,7 +296,7 @@ public class ServiceTests : SceneTest
         WJUtils.PurchasedInTests = true;
         Click(p011);
         Assert.True(PBase.IsLoading);
-        Assert.Equal(1, LogCount("no prefab at UI/Base/Prefabs/Store"));
+        Assert.False(Store.IsShowed);
     }
 
     [Fact]

@@ -261,7 +261,7 @@ public class TownTests : SceneTest
 
         Assert.True(RunUntil(() => fire.State == MissionState.Opened, 125));
         Assert.True(IsPaused(car));
-        Assert.NotNull(Find("MissionDialogBox/AnimalRoot/CH_Dog"));
+        Assert.NotNull(Find("MissionDialogBox/AnimalRoot/CH_Dog(Clone)"));
         Assert.Equal(fire.CurrentMissionTemp.TalkContent, Find("MissionDialogBox/Label").GetComponent<UILabel>().text);
         Assert.Contains("UI/Main/Prefabs/Radar", Logged(() => Run(10.7f)));
     }

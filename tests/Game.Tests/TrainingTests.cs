@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// What the scenes' prefabs and named objects would give them (Resources.Load finds no assets here), and the engine's part.
+// What the scenes' UI prefabs and named objects would give them (Resources.Load gives blank placeholders here), and the engine's part.
 static class TrainingRig
 {
     const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -109,6 +109,14 @@ public class TrainingTests : SceneTest
 {
     static string Saved(string key) { return PlayerPrefs.GetString(key, "none"); }
 
+    // The start panel prefab and its Spine animation: InitGame shows it first.
+    static GameStartPanel StartPanel(PTraining scene)
+    {
+        GameStartPanel start = TrainingRig.Popup<GameStartPanel>("GameStartPanel", p => p.SkelAnimation = Child(p.gameObject, "anim").AddComponent<SkeletonAnimation>());
+        Set(scene, "mGameStartPanel", start);
+        return start;
+    }
+
     [Theory]
     [InlineData("9999", 3, "10")]   // no record yet: the reward and one heart more, and this time becomes the record
     [InlineData("5", 2, "5")]       // a better record stays
@@ -118,10 +126,9 @@ public class TrainingTests : SceneTest
         P013Scene scene = new GameObject("P013").AddComponent<P013Scene>();
         CountDownPanel countDown = TrainingRig.Training(scene, "P013");
         bool go = false;
-        GameStartPanel start = TrainingRig.Popup<GameStartPanel>("GameStartPanel", p => p.SkelAnimation = Child(p.gameObject, "anim").AddComponent<SkeletonAnimation>());
+        GameStartPanel start = StartPanel(scene);
         start.OnGo += () => scene.gameObject.SendMessage("OnGameStart", SendMessageOptions.RequireReceiver);
         start.OnGo += () => go = true;
-        Set(scene, "mGameStartPanel", start);
 
         Run(2f);   // the scene starts: the panel shows and its Spine animation plays (1 s at 0.6 speed)
         Assert.True(start.gameObject.activeSelf);
@@ -132,7 +139,7 @@ public class TrainingTests : SceneTest
 
         Run(10.6f);   // it slides in (0.6 s), then counts once a second
         Assert.Equal("70", countDown.Label.text);
-        Call(scene, "CompleteGame");   // what the last CompleteGameTarget calls (the count cannot run down here: Complete stops at its DragMedal art)
+        for (int i = 0; i < 6; i++) Call(scene, "CompleteGameTarget");   // one per delivery: the last completes the game
         Assert.Equal(hearts, HeartPanel.GetHeartCount());
         Run(0.5f);
         Assert.Equal(saved, Saved("P013_Record"));
@@ -184,22 +191,25 @@ public class TrainingTests : SceneTest
         Assert.Equal("54", countDown.Label.text);
     }
 
-    static RigidbodyDrag Goods(string name, Vector3 at)
+    // The goods the scene put on a point, moved.
+    static RigidbodyDrag Goods(int point, Vector3 at)
     {
-        GameObject go = new GameObject(name);
-        go.transform.position = at;
-        go.AddComponent<Rigidbody>();
-        return go.AddComponent<RigidbodyDrag>();
+        Transform goods = Make("Points/Point00" + point).transform.GetChild(0);
+        goods.position = at;
+        return goods.GetComponent<RigidbodyDrag>();
     }
 
     [Fact]
     public void P013BringingTheCustomerTheWantedItemWithinTwoMetresCountsATarget()
     {
+        foreach (string name in new[] { "Placed001", "Placed002", "Placed003", "RecoverPos" }) Make(name);
+        for (int i = 1; i <= 4; i++) Make("Points/Point00" + i);
+        Make("Main Camera").AddComponent<Camera>().transform.position = new Vector3(0, 0, -10);   // goods that leave its view are brought back
         P013Scene scene = new GameObject("P013").AddComponent<P013Scene>();
         TrainingRig.Training(scene, "P013");
-        Run(Frame);
+        StartPanel(scene);
+        Run(Frame);   // InitGame puts goods on the points and makes them draggable
         P013Character customer = Make("CharacterPoint/Customer").AddComponent<P013Character>();   // it waits 4 m back
-        customer.NeedGoods = "Goods103";
         customer.State = P013Character.CharacterState.WaitGoods;   // as its walk in ends, with its GoodsHint bubble
         GameObject hint = Make("GoodsHint");
         hint.AddComponent<UIPanel>();
@@ -208,7 +218,8 @@ public class TrainingTests : SceneTest
         UISprite icon = TrainingRig.LastIcon(Get<GameTargetPanel>(scene, "mGameTargetPanel"));
 
         Vector3 near = customer.transform.position + Vector3.up + new Vector3(1.5f, 0, 0);
-        RigidbodyDrag wrong = Goods("Goods105", near), far = Goods("Goods103", near + new Vector3(1, 0, 0));
+        RigidbodyDrag wrong = Goods(1, near), far = Goods(2, near + new Vector3(1, 0, 0));
+        customer.NeedGoods = far.name;
         scene.gameObject.SendMessage("OnJointMoving", wrong, SendMessageOptions.RequireReceiver);   // what the dragged item reports
         scene.gameObject.SendMessage("OnJointMoving", far, SendMessageOptions.RequireReceiver);
         Run(0.7f);
