@@ -186,10 +186,20 @@ public class MiniGameTests : SceneTest
         Assert.Equal(new Vector3(0, 2, -101), Camera.main.transform.position);
     }
 
-    // The clips of the rescuer that P003Scene.InitFireMan puts at FireManPos (P004 too).
-    static void RescuerClips(P003Scene scene)
+    // The scene starts, the ladder slides in and is dropped on its trigger (P004 too).
+    static GameObject PlaceLadder(P003Scene scene)
     {
-        Clips(Get<GameObject>(scene, "fireMan"), "Walk", "Idle", "cclimb_001", "cclimb_002", "cclimb_003", "Handup02");
+        Make("Collider/LadderTrigger").AddComponent<P003Trigger>();
+        GameObject ladder = GameObject.Find("ladder");
+        Run(Frame);
+        GiveArrowArt(Get<ArrowsPrompt3D>(scene, "mArrowPrompt3D"));
+        Clips(Get<GameObject>(scene, "fireMan"), "Walk", "Idle", "cclimb_001", "cclimb_002", "cclimb_003", "Handup02");   // the rescuer's model
+        Run(1.2f);
+        Assert.Equal(new Vector3(6, 3, 125), ladder.transform.position);
+        Touch(ladder, true);
+        Hit(GameObject.Find("LadderTrigger"), ladder);
+        Touch(ladder, false);
+        return ladder;
     }
 
     // The objects P003Scene.InitPath and InitFireMan find (P004 too).
@@ -223,17 +233,7 @@ public class MiniGameTests : SceneTest
             Make("timbo/timbo_0" + i).AddComponent<MeshCollider>();
             Make("timbo/timbo_0" + i).AddComponent<P003Trigger>();
         }
-        Make("Collider/LadderTrigger").AddComponent<P003Trigger>();
-        GameObject ladder = GameObject.Find("ladder");
-        Run(Frame);
-        GiveArrowArt(Get<ArrowsPrompt3D>(scene, "mArrowPrompt3D"));
-        RescuerClips(scene);
-
-        Run(1.2f);   // the ladder slides in
-        Assert.Equal(new Vector3(6, 3, 125), ladder.transform.position);
-        Touch(ladder, true);
-        Hit(GameObject.Find("LadderTrigger"), ladder);
-        Touch(ladder, false);
+        GameObject ladder = PlaceLadder(scene);
         Run(2.5f);
         Assert.Equal(new Vector3(6, 3, 120), ladder.transform.position);
         Assert.Equal(new Vector3(0, 0, 20), scene.DragObjectCollider.transform.position);
@@ -283,16 +283,7 @@ public class MiniGameTests : SceneTest
         Make("Art/FireManPos/CatPos01"); Make("Art/FireManPos/CatPos02");
         Paths("Path/DownPath");
         Make("CatTrigger");
-        Make("Collider/LadderTrigger").AddComponent<P003Trigger>();
-        GameObject ladder = GameObject.Find("ladder");
-        Run(Frame);
-        GiveArrowArt(Get<ArrowsPrompt3D>(scene, "mArrowPrompt3D"));
-        RescuerClips(scene);
-
-        Run(1.2f);   // the ladder slides in
-        Touch(ladder, true);
-        Hit(GameObject.Find("LadderTrigger"), ladder);
-        Touch(ladder, false);
+        PlaceLadder(scene);
         Run(11.5f);   // the rescuer climbs at once, the camera moves to the cat and the food tray comes in
         for (int i = 0; i < 3; i++)
         {
