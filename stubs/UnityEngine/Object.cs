@@ -159,6 +159,7 @@ namespace UnityEngine
         // Unity copies the serialized fields: public ones and [SerializeField] ones of serializable types;
         // the rest keep the values the new component was constructed with. The engine's own components
         // (this namespace) keep their whole state, as Unity's native side does; auto-properties count as fields.
+        // Their handles (TrackedReference: an AnimationState) are copied member by member, so each copy has its own.
         static void CopyFields(object from, object to, Type type, Dictionary<Object, Object> map, int depth)
         {
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
@@ -217,8 +218,8 @@ namespace UnityEngine
                 result = copy;
                 return true;
             }
-            if (all) return true;
-            if (!type.IsDefined(typeof(SerializableAttribute), false) || type.IsGenericType || (type.Namespace != null && type.Namespace.StartsWith("System"))) return false;
+            if (all && !(value is TrackedReference)) return true;
+            if (!all && (!type.IsDefined(typeof(SerializableAttribute), false) || type.IsGenericType || (type.Namespace != null && type.Namespace.StartsWith("System")))) return false;
             object instance = Activator.CreateInstance(type, true);
             CopyFields(value, instance, type, map, depth + 1);
             result = instance;
