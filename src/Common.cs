@@ -460,6 +460,10 @@ public class Common
 
     public static void PauseEffect(string soundKey)
     {
+        if (s_boysounds.Contains(soundKey)&&!Singleton<GameManager>.Instance.Isgirl())
+        {
+            soundKey += "_boy";
+        }
         if (s_soundIds.ContainsKey(soundKey))
         {
             PauseEffect(s_soundIds[soundKey]);
@@ -473,6 +477,10 @@ public class Common
 
     public static void ResumeEffect(string soundKey)
     {
+        if (s_boysounds.Contains(soundKey)&&!Singleton<GameManager>.Instance.Isgirl())
+        {
+            soundKey += "_boy";
+        }
         if (s_soundIds.ContainsKey(soundKey))
         {
             ResumeEffect(s_soundIds[soundKey]);

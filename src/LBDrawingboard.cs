@@ -51,6 +51,7 @@ public class LBDrawingboard : MonoBehaviour {
     void OnDestroy() {
         mRenderTexture.Release();
         Destroy(mRenderTexture);
+        Destroy(mPaintMat);
         mNoneTexture = null;
         mRenderTexture = null;
     }
@@ -92,11 +93,12 @@ public class LBDrawingboard : MonoBehaviour {
         RenderTexture rt = RenderTexture.active;
         RenderTexture.active = rtt;
         GL.PushMatrix();
-        GL.LoadPixelMatrix(0, rtt.width, rtt.width, 0);
+        GL.LoadPixelMatrix(0, rtt.width, rtt.height, 0);
 
         Material m = new Material(Shader.Find("LBShader/CoverDest"));
         m.color = color;
-        Graphics.DrawTexture(new Rect(0, 0, rtt.width, rtt.width), mNoneTexture, m);
+        Graphics.DrawTexture(new Rect(0, 0, rtt.width, rtt.height), mNoneTexture, m);
+        Destroy(m);
 
         GL.PopMatrix();
         RenderTexture.active = rt;
@@ -119,7 +121,7 @@ public class LBDrawingboard : MonoBehaviour {
         mPaintMat.color = color;
         RenderTexture.active = dest;
         GL.PushMatrix();
-        GL.LoadPixelMatrix(0, dest.width, dest.width, 0);
+        GL.LoadPixelMatrix(0, dest.width, dest.height, 0);
         Graphics.DrawTexture(new Rect(posInPixel.x - size.x / 2, posInPixel.y - size.y / 2, size.x, size.y), src, mPaintMat);
         GL.PopMatrix();
         RenderTexture.active = rt;
@@ -143,7 +145,7 @@ public class LBDrawingboard : MonoBehaviour {
         mPaintMat.color = color;
         RenderTexture.active = dest;
         GL.PushMatrix();
-        GL.LoadPixelMatrix(0, dest.width, dest.width, 0);
+        GL.LoadPixelMatrix(0, dest.width, dest.height, 0);
         Vector2 curLocation;      //计算后的当前点在画板上的位置
         for(float i = 0; i <= lineLength; i += Linegap) {
             curLocation = posInPixelStart + direction * i;
@@ -161,6 +163,7 @@ public class LBDrawingboard : MonoBehaviour {
     /// </summary>
     /// <param name="name"></param>
     public void SetPaintBrushShader(string name) {
+        Destroy(mPaintMat);
         mPaintMat = new Material(Shader.Find(name));
     }
     /// <summary>
@@ -176,8 +179,8 @@ public class LBDrawingboard : MonoBehaviour {
         screenOneOffset = (screenEndPos - screenStartPos) / Linegap;
         screenCurPos = screenStartPos;
         for(float i = 0; i <= Linegap; i++) {
-            screenCurPos = screenCurPos + screenOneOffset;
             DrawPoint(screenCurPos, color, scale);
+            screenCurPos = screenCurPos + screenOneOffset;
         }
     }
     /// <summary>

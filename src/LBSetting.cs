@@ -18,7 +18,7 @@ public class LBSetting
 
         mIsInitialize = true;
 
-        string settingName = Application.streamingAssetsPath + "/" + s_setting_file_name;
+        string settingName = Application.persistentDataPath + "/" + s_setting_file_name;
         if (File.Exists(settingName) == true)
         {
             XmlDocument doc = new XmlDocument();
@@ -68,7 +68,7 @@ public class LBSetting
 
     public static void Save()
     {
-        string settingName = Application.streamingAssetsPath + "/" + s_setting_file_name;
+        string settingName = Application.persistentDataPath + "/" + s_setting_file_name;
 
         XmlDocument doc = new XmlDocument();
         XmlNode root = doc.InsertBefore(doc.CreateXmlDeclaration("1.0", "UTF-8", null),doc.DocumentElement);

@@ -247,12 +247,12 @@ public class SoundTemplate
             }
             {
                 // Common:failure_01_boy
-                // 2d/P011_007boy_1:P011_007boy_2
+                // 2d/P011_007boy_1:2d/P011_007boy_2
                 SoundTemplate item = new SoundTemplate();
                 // The Name text here is identical to the one stored under P011:007_boy, so the two
                 // keys play the same paths.
                 item.key = "Common:failure_01_boy";
-                item.Name = @"2d/P011_007boy_1:P011_007boy_2";
+                item.Name = @"2d/P011_007boy_1:2d/P011_007boy_2";
                 item.Delay = 0f;
                 item.IsLoop = false;
                 item.Volume = 1f;
@@ -2034,10 +2034,10 @@ public class SoundTemplate
             }
             {
                 // P004:005
-                // 2d/2d/P003_006_1:2d/P003_006_2:2d/P003_006_3
+                // 2d/P003_006_1:2d/P003_006_2:2d/P003_006_3
                 SoundTemplate item = new SoundTemplate();
                 item.key = "P004:005";
-                item.Name = @"2d/2d/P003_006_1:2d/P003_006_2:2d/P003_006_3";
+                item.Name = @"2d/P003_006_1:2d/P003_006_2:2d/P003_006_3";
                 item.Delay = 0f;
                 item.IsLoop = false;
                 // Stored at 0.6 volume.
@@ -2846,11 +2846,11 @@ public class SoundTemplate
             }
             {
                 // P011:007_boy
-                // 2d/P011_007boy_1:P011_007boy_2
+                // 2d/P011_007boy_1:2d/P011_007boy_2
                 SoundTemplate item = new SoundTemplate();
                 // Same Name text as Common:failure_01_boy.
                 item.key = "P011:007_boy";
-                item.Name = @"2d/P011_007boy_1:P011_007boy_2";
+                item.Name = @"2d/P011_007boy_1:2d/P011_007boy_2";
                 item.Delay = 0f;
                 item.IsLoop = false;
                 item.Volume = 1f;

@@ -24,8 +24,8 @@ namespace LBIK
             if (axis == Vector3.zero) return rotation;
             if (rotation == Quaternion.identity) return rotation;
             if (limit >= 180) return rotation;
-            // A limit of zero or less removes the whole rotation, twist included.
-            if (limit <= 0) return Quaternion.identity;
+            // A limit of zero or less removes the whole swing and keeps the twist.
+            if (limit <= 0) return Quaternion.FromToRotation(rotation * axis, axis) * rotation;
 
             Vector3 r = rotation * axis;
             Quaternion limitRot = Quaternion.FromToRotation(axis, r);

@@ -37,6 +37,12 @@ public class LibraryTests : SceneTest
         Run(3 * Frame);
         Assert.InRange(Quaternion.Angle(Quaternion.identity, elbow.transform.localRotation), 40f, 45.5f);
         Assert.True((hand.transform.position - target.transform.position).magnitude > 0.1f);
+
+        limit.limit = 0;   // a hinge: the swing goes and the twist about the axis stays
+        limit.twistLimit = 90;
+        elbow.transform.localRotation = Quaternion.AngleAxis(30, Vector3.forward) * Quaternion.AngleAxis(40, Vector3.right);
+        limit.Apply();
+        Assert.True(Quaternion.Angle(Quaternion.AngleAxis(40, Vector3.right), elbow.transform.localRotation) < 0.1f);
     }
 
     [Fact]

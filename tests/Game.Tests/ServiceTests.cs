@@ -128,6 +128,10 @@ public class ServiceTests : SceneTest
         Assert.Equal(1, LogCount("Load Audio/2d/Pf_boy001:"));
         Assert.Equal(0, LogCount("Load Audio/2d/Pf_girl001:"));
         Assert.True(Common.IsPlaySoundEffect("Main:007"));
+        Common.PauseEffect("Main:007");
+        Assert.False(Common.IsPlaySoundEffect("Main:007"));
+        Common.ResumeEffect("Main:007");
+        Assert.True(Common.IsPlaySoundEffect("Main:007"));
     }
 
     // The title screen with the objects its InitGame looks up.
