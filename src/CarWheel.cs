@@ -19,11 +19,24 @@ public class CarWheel : MonoBehaviour
             Vector3 center = CarWheelCollider.transform.position;
             Vector3 vDir = (downPoint - center).normalized;
             RaycastHit[] rch = Physics.RaycastAll(center, vDir);
-
-            if (rch.Length != 0)
+            //射线结果无序且含本车碰撞体：取最近的其他实体碰撞点作为地面
+            Collider[] own = Car.GetComponentsInChildren<Collider>();
+            RaycastHit ground = new RaycastHit();
+            float groundDis = float.MaxValue;
+            foreach (RaycastHit h in rch)
             {
-                Car.rigidbody.AddForceAtPosition(vDir * (rch[0].point - downPoint).magnitude * Car.rigidbody.mass * 10.0f, CarWheelCollider.transform.position);
-                Debug.DrawLine(CarWheelCollider.transform.position, CarWheelCollider.transform.position + vDir * (rch[0].point - downPoint).magnitude * Car.rigidbody.mass * 10.0f, Color.red);
+                float dis = (h.point - center).magnitude;
+                if (!h.collider.isTrigger && System.Array.IndexOf(own, h.collider) < 0 && dis < groundDis)
+                {
+                    groundDis = dis;
+                    ground = h;
+                }
+            }
+
+            if (groundDis < float.MaxValue)
+            {
+                Car.rigidbody.AddForceAtPosition(vDir * (ground.point - downPoint).magnitude * Car.rigidbody.mass * 10.0f, CarWheelCollider.transform.position);
+                Debug.DrawLine(CarWheelCollider.transform.position, CarWheelCollider.transform.position + vDir * (ground.point - downPoint).magnitude * Car.rigidbody.mass * 10.0f, Color.red);
             }
         }
     }

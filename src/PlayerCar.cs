@@ -548,7 +548,7 @@ public class PlayerCar : MonoBehaviour
         if (hits.Length != 0)
         {
             RaycastHit hit = new RaycastHit();
-            float lessDis = float.MaxValue;
+            float lessDis = direction.magnitude;
             for (int i = 0; i < hits.Length; i++)
             {
                 //检测目标
@@ -626,6 +626,12 @@ public class PlayerCar : MonoBehaviour
             mIsTurning = true;
             mIsTurnPositive = value > value2;
         }
+    }
+
+    //与碰撞体分离时清除主体碰撞计数
+    void OnCollisionExit(Collision collisionInfo)
+    {
+        mBodyColCount = 0;
     }
 
     //喷烟截止

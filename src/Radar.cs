@@ -111,7 +111,7 @@ public class Radar : MonoBehaviour
 		{
 			HOTween.To(MissionTip, 0.3f, "alpha", 1);
 			HOTween.To(MissionTip.transform, 0.3f, "localPosition", pos.normalized * MaxRadarRadius);
-			float angle = WJUtils.CalcIncludedAngle(new Vector2(1, 0), MissionTip.transform.localPosition);
+			float angle = WJUtils.CalcIncludedAngle(new Vector2(1, 0), pos);
 			HOTween.To(MissionTip.transform, 0.3f, "localRotation", Quaternion.Euler(0, 0, angle + 90));
 		}
 		

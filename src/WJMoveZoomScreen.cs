@@ -88,7 +88,7 @@ public class WJMoveZoomScreen : MonoBehaviour
         m_playerTransform.position = centerWorld;
         m_cameraPlayerOffset = m_cameraTransform.position - centerWorld;
         StopPlayerTween();
-        float tweenTime = Vector3.Distance(toPosWorld, centerWorld) * speed;
+        float tweenTime = Vector3.Distance(toPosWorld, centerWorld) / speed;
         if (tweenTime < 1)
         {
             tweenTime = 1;
@@ -400,7 +400,7 @@ public class WJMoveZoomScreen : MonoBehaviour
 		if (m_isTouchMoving)
         {
             // 掠過超過 3dp 就當做碰到 3dp 的範圍
-            if (m_isCameraDirty || WJUtils.Pixel2Dp((fingerPos - m_touchBeganScreenPos).sqrMagnitude) > 3 * 3)
+            if (m_isCameraDirty || WJUtils.Pixel2Dp((fingerPos - m_touchBeganScreenPos).magnitude) > 3)
             {
                 m_isCameraDirty = true;
                 Vector3 fingerWorldOld = GetScreenHitPlanePos(ref m_touchBeganScreenPos);

@@ -213,6 +213,23 @@ public class TownTests : SceneTest
         Assert.True(PBase.IsLoading, "the scene change to the mini-game has begun");
     }
 
+    [Fact]
+    public void ACarThatBumpsIntoAWallTurnsAwayAndStopsTurningOnceItHasLeftTheWall()
+    {
+        PlayerCar car = Car(Vector3.zero);
+        car.Gears = 2;
+        Run(0.2f);
+        Collision bump = new Collision { contacts = new[] { new ContactPoint { thisCollider = car.collider, otherCollider = Child<BoxCollider>(null, "Wall") } } };
+        Send(car, "OnCollisionStay", bump);
+        Run(0.2f);
+        Quaternion turned = car.transform.rotation;
+        Assert.True(Quaternion.Angle(Quaternion.identity, turned) > 10);
+
+        Send(car, "OnCollisionExit", bump);
+        Run(0.5f);
+        Assert.True(Quaternion.Angle(turned, car.transform.rotation) < 1);
+    }
+
     [Theory, InlineData(false), InlineData(true)]
     public void StoppingAtALockedMissionOpensTheStoreUnlessTheGameIsBought(bool purchased)
     {
