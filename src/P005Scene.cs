@@ -363,6 +363,7 @@ public class P005Scene : PBase
     {
         RaycastHit hit;   // 定义射线投射后获取的碰撞信息
         Vector3 fwd = trigger.transform.TransformDirection(-Vector3.up);        // 向量转换方向
+        bTrigger[TriggerIDMap[trigger]] = false;
         if (Physics.Raycast(trigger.transform.position, fwd, out hit))
         {   
             for (int i = 1; i <= needHelpManPos.Count; i++)
@@ -424,6 +425,7 @@ public class P005Scene : PBase
         {
             Common.PlaySoundEffect("P005:008");
             bFindTarget = false;
+            bInTrigger = false;
             person.GetComponent<BoxCollider>().enabled = false;
             mHandDragObject.enabled = false;
             Moodbox.HideMoodbox(currSavePerson);

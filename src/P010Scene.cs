@@ -278,7 +278,7 @@ public class P010Scene : PBase
             && mIsCanOnCollision)
         {
             mIsCanOnCollision = false;
-            mFluidWave.gameObject.AddComponent<ParticleCollision>().OnCollision = null;
+            mFluidWave.gameObject.GetComponent<ParticleCollision>().OnCollision = null;
             mAddWaveDuration = 0;
             mPourPipeline.Hide(
                 () =>

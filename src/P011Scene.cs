@@ -10,6 +10,7 @@ public class P011Scene : PTraining {
     protected ParticleSystem mWaterGunEffect;
     protected DragObject mControlDragobject;
     private GameObject fireMan;
+    private bool bTouchingGun = false;
 
     private List<GameObject> firePos = new List<GameObject>();
     private List<GameObject> personPos = new List<GameObject>();
@@ -261,6 +262,10 @@ public class P011Scene : PTraining {
         else
         {
             yield return new WaitForSeconds(waittime);
+            if (!mFlushingController.allFire[BucketIDMap[bucket] - 1].GetComponent<BoxCollider>().enabled)
+            {
+                yield break;    // put out meanwhile: OnSingleFireFightingCompleted goes on with this bucket
+            }
             mFlushingController.allFire[BucketIDMap[bucket] - 1].GetComponent<BoxCollider>().enabled = false;
             mFlushingController.allFire[BucketIDMap[bucket] - 1].GetComponent<FireController>().particleEmitters[1].emit = false;
             if (!bFireBucketUP[BucketIDMap[bucket] - 1])
@@ -301,6 +306,10 @@ public class P011Scene : PTraining {
           else
           {
               yield return new WaitForSeconds(waittime);
+              if (!person.GetComponent<BoxCollider>().enabled)
+              {
+                  yield break;    // hit meanwhile: PersonAnimationCompelete goes on with this person
+              }
               person.GetComponent<Entity>().PlayAnimation("Idle", WrapMode.Loop, 0.1f, 0.9f);
               person.GetComponent<BoxCollider>().enabled = false;
               if (!bPersonUP[PersonIDMap[person] - 1])
@@ -384,6 +393,7 @@ public class P011Scene : PTraining {
 
     protected bool OnTouchWaterGunControlBegin(DragObject sender)
     {
+        bTouchingGun = true;
         mWaterGunEffect.Play();
         TurnWaterGunToTouchPos();
         Common.PlaySoundEffect("P011:004", 0, true);
@@ -400,6 +410,7 @@ public class P011Scene : PTraining {
     {
         HOTween.Kill(mWaterGun.transform);
         HOTween.To(mWaterGun.transform, 0.3f, "localRotation", Vector3.zero);
+        bTouchingGun = false;
         mWaterGunEffect.Stop();
         Common.StopSoundEffect("P011:004");
         return false;
@@ -480,7 +491,10 @@ public class P011Scene : PTraining {
     protected override void OnNotifyTrainingResume()
     {
         base.OnNotifyTrainingResume();
-        mWaterGunEffect.Play();
+        if (bTouchingGun)
+        {
+            mWaterGunEffect.Play();
+        }
         mControlDragobject.GetComponent<BoxCollider>().enabled = true;
     }
 

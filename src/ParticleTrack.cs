@@ -9,6 +9,8 @@ public class ParticleTrack : MonoBehaviour {
 	void Start () {
 		if(particleSystem == null){
 			Destroy(gameObject); 
+			enabled = false;
+			return;
 		}
 		
 		mLineRender = gameObject.AddComponent<LineRenderer>();

@@ -1,5 +1,7 @@
 // J18-J21, J27, J28: water puts fires out (P005 city fire, P009 forest fire, P011 practice), oil and water fill tanks (P007, P010, P012).
+using System.Collections;
 using System.Collections.Generic;
+using Holoville.HOTween;
 using UnityEngine;
 using Xunit;
 
@@ -56,6 +58,35 @@ public class FireWaterTests : SceneTest
     }
 
     [Fact]
+    public void P005APersonSavedWhenTheStageLinesUpIsNotSavedAgainByTheHandButton()
+    {
+        foreach (string path in new[] { "Art/PlayerCar/WaterPos", "Art/CarSaveStage/Pos01", "Art/CarSaveStage/Pos02" }) Make(path);
+        for (int i = 1; i <= 4; i++) Make("Art/CarSaveStage/Trigger0" + i);
+        GameObject person = Make("NeedHelpPerson/Pos01/NeedHelpMan01"), hand = Make("handPole03"), fireMan = Make("FireMan");
+        foreach (GameObject go in new[] { Make("Art/CarSaveStage/Trigger"), hand }) go.AddComponent<MeshRenderer>().material = new Material(null);
+        P005Scene scene = new GameObject("P005").AddComponent<P005Scene>();
+        Run(Frame);   // its set-up stops at the people's art; the rest is what it and its handle prefab would give
+        GameTargetPanel targets = Make("UI Root/Screen_Top/GameTargetPanel").AddComponent<GameTargetPanel>();
+        Child(targets.gameObject, "background").AddComponent<UISprite>();
+        targets.Refresh(2, "MissionIcon_P013");
+        person.AddComponent<Entity>();
+        person.AddComponent<BoxCollider>();
+        Child(person, "Locator01");   // where its mood box sits
+        Set(scene, "mGameTargetPanel", targets);
+        Set(scene, "mHandDragObject", Make("HandDragObject").AddComponent<DragItem>());
+        Set(scene, "handBtn", hand);
+        Set(scene, "fireMan", fireMan.AddComponent<Entity>().gameObject);
+        Set(scene, "currSavePerson", person);
+        Set(scene, "currPersonCount", 2);
+
+        Set(scene, "bInTrigger", true);   // the four trigger rays on the person (raycasts hit nothing here)
+        Call(scene, "TouchSaveEveryPersonBegin", person);   // FindAllTarget saves at once
+        Call(scene, "TouchHandSavePerson", hand.AddComponent<DragItem>());   // then the hand button is clicked
+        Assert.Equal(1, Get<int>(scene, "currPersonCount"));
+        Assert.Equal(1, targets.TargetCount);
+    }
+
+    [Fact]
     public void P009LightsFourOfSixBigFiresThatTakeTwentySecondsAndTheLastOneOutLightsTheSmallOnes()
     {
         foreach (string path in new[] { "Art/PlayerCar/WaterPos", "Art/forest_ex/WaterPos", "Art/FireDonePos" }) Make(path);
@@ -88,12 +119,11 @@ public class FireWaterTests : SceneTest
         Assert.False(big.GetComponent<ParticleSystem>().isPlaying);
     }
 
-    [Fact]
-    public void P011PuttingOutABucketCountsATargetAndWaterOnAPersonTakesOneBack()
+    // P011 with its buckets and gun, started.
+    static P011Scene P011()
     {
         P011Scene scene = new GameObject("P011").AddComponent<P011Scene>();
         TrainingRig.Training(scene, "P011");
-        GameTargetPanel targets = Get<GameTargetPanel>(scene, "mGameTargetPanel");
         Make("Screen_Bottom/FireMan").AddComponent<Entity>();
         foreach (string path in new[] { "Screen_BottomRight/FireManPos", "fireGun_head", "GunControlObj" }) Make(path);
         foreach (string part in new[] { "/Top", "/Bottom" })
@@ -107,8 +137,16 @@ public class FireWaterTests : SceneTest
         Call(scene, "InitOthers");
         Call(scene, "InitWaterGun");
         Call(scene, "InitAllFire");
-        FlushingController gun = Get<FlushingController>(scene, "mFlushingController");
         scene.gameObject.SendMessage("OnGameStart", SendMessageOptions.RequireReceiver);   // hooks the gun's events
+        return scene;
+    }
+
+    [Fact]
+    public void P011PuttingOutABucketCountsATargetAndWaterOnAPersonTakesOneBack()
+    {
+        P011Scene scene = P011();
+        GameTargetPanel targets = Get<GameTargetPanel>(scene, "mGameTargetPanel");
+        FlushingController gun = Get<FlushingController>(scene, "mFlushingController");
         GameObject person = Make("PersonPos/Pos01/Person01"), wall = Make("Wall");
         person.AddComponent<Entity>();
         person.AddComponent<BoxCollider>();
@@ -127,6 +165,30 @@ public class FireWaterTests : SceneTest
         Assert.Equal(6, targets.TargetCount);
         Run(0.6f);
         Assert.Equal(1f, icon.alpha);
+    }
+
+    [Fact]
+    public void P011AFireOutOrAPersonHitWhileItsSlotWaitsGoesOnInOneCycle()
+    {
+        P011Scene scene = P011();
+        FlushingController gun = Get<FlushingController>(scene, "mFlushingController");
+        Call(scene, "InitAllPerson");   // after the start, whose random cycles found no people: only the two below run
+        List<GameObject> people = Get<List<GameObject>>(scene, "allPerson"), buckets = Get<List<GameObject>>(scene, "firePos");
+        GameObject fire = gun.allFire[0], person = people[1];
+        person.AddComponent<BoxCollider>();
+        Animation model = person.AddComponent<Animation>();
+        foreach (string clip in new[] { "Hitme01", "Hitme02", "Hitme03", "Idle", "Wateron" }) model.AddClip(new AnimationClip(), clip);
+        TrainingRig.Water(gun, 5f, fire);   // half of its water, as from an earlier turn up
+        scene.StartCoroutine((IEnumerator)Call(scene, "ShowFireBucket", buckets[0], people[0], 6f));
+        scene.StartCoroutine((IEnumerator)Call(scene, "ShowPerson", buckets[1], person, 6f));
+
+        Run(2f);   // both are up: the bucket waits 6 s, the person 5 s
+        TrainingRig.Water(gun, 4.5f, fire);
+        TrainingRig.Water(gun, Frame, fire, person);   // the person is hit and goes down
+        TrainingRig.Water(gun, 1f, fire);   // the fire goes out 1 s before its wait ends; the person's wait has ended
+        Assert.Equal(1, HOTween.Kill(person.transform));
+        Run(1f);
+        Assert.Equal(1, HOTween.Kill(buckets[0].transform));   // one move down, not a second one from the wait
     }
 
     [Fact]

@@ -191,6 +191,32 @@ public class TrainingTests : SceneTest
         Assert.Equal("54", countDown.Label.text);
     }
 
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void P011ContinueSpraysTheWaterGunAgainOnlyWhileItsControlIsHeld(bool held)
+    {
+        P011Scene scene = new GameObject("P011").AddComponent<P011Scene>();
+        TrainingRig.Training(scene, "P011");
+        GameObject control = Make("GunControlObj"), camera = Make("Main Camera");
+        control.AddComponent<BoxCollider>();
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        Make("fireGun_head");
+        Run(Frame);
+        Call(scene, "InitWaterGun");
+        ParticleSystem water = Get<ParticleSystem>(scene, "mWaterGunEffect");
+        UICamera.currentTouchID = 0;
+        UICamera.currentTouch = UICamera.GetTouch(0);
+        if (held) control.SendMessage("OnPress", true, SendMessageOptions.RequireReceiver);
+
+        Call(scene, "OnClickPause");
+        Assert.False(water.isPlaying);
+        Call(scene, "OnClickContinue");
+        Run(1f);
+        Assert.Equal(held, water.isPlaying);
+    }
+
     // The goods the scene put on a point, moved.
     static RigidbodyDrag Goods(int point, Vector3 at)
     {
