@@ -31,6 +31,8 @@ public void Show(string icon ,bool islocked,bool isCanGetFree)
 
     //永久停止Tween作用于该物体
     HOTween.Kill(Background.transform);
+    HOTween.Kill(Background);
+    Background.alpha = 1;
 
     //将Button暂时失效
     Button.enabled = false;

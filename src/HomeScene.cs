@@ -127,7 +127,7 @@ public class HomeScene : PBase
         // animation for my button
         HOTween.To(mForparentBtn.transform, 0.4f, "localPosition", new Vector3(0, -150, 0), true, EaseType.EaseOutBack, 0);
         HOTween.To(mInfoBtn.transform, 0.4f, "localPosition", new Vector3(0, 150, 0), true, EaseType.EaseOutBack, 0);
-        HOTween.To(mStoreBtn.transform, 0.4f, "localPosition", new Vector3(0, 150, 0), true, EaseType.EaseOutBack, 0);
+        if (mStoreBtn != null) HOTween.To(mStoreBtn.transform, 0.4f, "localPosition", new Vector3(0, 150, 0), true, EaseType.EaseOutBack, 0);
         HOTween.To(mSoundBtn.transform, 0.4f, "localPosition", new Vector3(0, 150, 0), true, EaseType.EaseOutBack, 0);
 
         mPlayGameBtn.gameObject.SetActive(true);

@@ -349,7 +349,7 @@ public class LBPopupMenu : MonoBehaviour {
         UIAnchor uia = GetComponent<UIAnchor>();
         Vector3 toPos = m_originPosition;
         UIAnchor.Side side = uia.side;
-        int offsetIndex = m_opened ? ButtonVertical.Count : 0;
+        int offsetIndex = (m_opened ? ButtonVertical.Count : 0) + ButtonVerticalOutSide.Count;
         float offsetY = (offsetIndex + 1) * (m_buttonSize.y + ButtonSpace);
         switch(side) {
             case UIAnchor.Side.TopLeft:
@@ -476,14 +476,17 @@ public class LBPopupMenu : MonoBehaviour {
                 ButtonHorizontalOutSide.RemoveAt(index);
                 tf = m_horizontalOutSideGo.transform.Find(name);
                 if(tf!=null) {
-                    Destroy(tf.gameObject);
+                    DestroyImmediate(tf.gameObject);
                 }
+                ResetHorizontalOutSideButtonsPosition();
             } else if((index = ButtonVerticalOutSide.IndexOf(name)) != -1) {
                 ButtonVerticalOutSide.RemoveAt(index);
                 tf = m_verticalOutSideGo.transform.Find(name);
                 if(tf != null) {
-                    Destroy(tf.gameObject);
+                    DestroyImmediate(tf.gameObject);
                 }
+                ResetVerticalOutSideButtonsPosition();
+                MoveMoreGameButton();
             }
         }
 

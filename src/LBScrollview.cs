@@ -54,6 +54,7 @@ public class LBScrollview : MonoBehaviour {
 			min = Vector2.Min(min, p);
 			max = Vector2.Max(max, p);
 		}
+		if(items.Length == 0) min = max = Vector2.zero;
 		
 		mSubGridOffset = (min + max)/ 2;
 		mSubGridSize = max - min;

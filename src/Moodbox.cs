@@ -85,6 +85,7 @@ public class Moodbox : BillBoard
 		mType = type;
 		
 		HOTween.Kill(mPanel);
+		HOTween.Kill(mPanel.transform);
 		HOTween.Kill(mIcon);
 		
 		if (!mIsOpened)

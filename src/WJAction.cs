@@ -1,8 +1,9 @@
 /*
  * Dialogs pop in and out through HOTween scale animations. Show shrinks the object to 30% of its
- * current scale, animates it back and activates it. Hide animates it down to 10% and deactivates
- * it on completion. Both pass the object and an optional callback as tween parameters, which the
- * static completion handlers unpack.
+ * resting scale, animates it back and activates it. Hide animates it down to 10% and deactivates
+ * it on completion. The resting scale is the one the object had when it was first shown or hidden,
+ * kept on it in a WJAction component. Both pass the object and an optional callback as tween
+ * parameters, which the static completion handlers unpack.
  */
 using UnityEngine;
 using Holoville.HOTween;
@@ -14,6 +15,17 @@ public class WJAction : MonoBehaviour {
 	}
 	
 	public WJAction() {
+	}
+	
+	private Vector3 mScale;
+	
+	private static Vector3 RestingScale(GameObject go) {
+		WJAction action = go.GetComponent<WJAction>();
+		if(action == null) {
+			action = go.AddComponent<WJAction>();
+			action.mScale = go.transform.localScale;
+		}
+		return action.mScale;
 	}
 	
 	private static void OnActionHideDialogComplete (TweenEvent e) {
@@ -40,8 +52,8 @@ public class WJAction : MonoBehaviour {
 		// this one.
 		HOTween.Kill(trans);
 		
-		Vector3 localScale = trans.localScale;
-		// The scale read before shrinking is the target; a scale of 1 starts at 0.3.
+		Vector3 localScale = RestingScale(go);
+		// The resting scale is the target; a scale of 1 starts at 0.3.
 		trans.localScale = localScale * 0.3f;
 		
 		if(type == DialogAnimationType.Scale) {
@@ -74,7 +86,7 @@ public class WJAction : MonoBehaviour {
 		Transform trans = go.transform;
 		HOTween.Kill(trans);
 		
-		Vector3 localScale = trans.localScale;
+		Vector3 localScale = RestingScale(go);
 		
 		if(type == DialogAnimationType.Scale) {
 			SequenceParms sp = new SequenceParms();

@@ -86,13 +86,14 @@ public class WJNGUITools
 	
 	/// <summary>
 	/// Only the first widget reached depth-first gets the completion handler that deactivates the
-	/// root. The flag is cleared after that widget and after the first child call, so only one
-	/// tween ever carries it. Inactive objects and their children are skipped entirely.
+	/// root. The flag is cleared once a widget has taken it, and each call returns whether it is
+	/// still untaken, so only one tween ever carries it. Inactive objects and their children are
+	/// skipped entirely.
 	/// </summary>
-	private static void FadeOutChildren (GameObject go, float time, bool stopAllAction, bool inactive, GameObject inActiveGo)
+	private static bool FadeOutChildren (GameObject go, float time, bool stopAllAction, bool inactive, GameObject inActiveGo)
 	{
 		if (!go.activeSelf) {
-			return;
+			return inactive;
 		}
 		UIWidget widget = go.GetComponent<UIWidget>();
 		if (widget != null)
@@ -116,9 +117,9 @@ public class WJNGUITools
 		}
 		Transform t = go.transform;
 		for (int i = 0; i < t.childCount; i++) {
-			FadeOutChildren (t.GetChild (i).gameObject, time, stopAllAction, inactive, inActiveGo);
-			inactive = false;
+			inactive = FadeOutChildren (t.GetChild (i).gameObject, time, stopAllAction, inactive, inActiveGo);
 		}
+		return inactive;
 	}
 	
 	/// <summary>

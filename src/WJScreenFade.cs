@@ -50,8 +50,8 @@ public class WJScreenFade : MonoBehaviour
 			float screenWidth = Screen.width;
 			float screenHeight = Screen.height;
 			if (rotationZ90) {
-				screanScaleW = Screen.width / (float)m_texture.height;
-				screanScaleH = Screen.height / (float)m_texture.width;
+				screanScaleW = Screen.height / (float)m_texture.width;
+				screanScaleH = Screen.width / (float)m_texture.height;
 				screenWidth = Screen.height;
 				screenHeight = Screen.width;
 			}

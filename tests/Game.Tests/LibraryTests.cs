@@ -59,6 +59,15 @@ public class LibraryTests : SceneTest
         Assert.Equal(0.2f, dialog.transform.localScale.x, 3);
         Assert.False(dialog.activeSelf);
         Assert.Same(dialog, hidden);
+
+        WJAction.ActionShowDialog(dialog, WJAction.DialogAnimationType.Scale);   // shown again, and hidden and shown half way
+        Run(0.5f);
+        Assert.Equal(2f, dialog.transform.localScale.x, 3);
+        WJAction.ActionHideDialog(dialog, WJAction.DialogAnimationType.Scale);
+        Run(0.3f);
+        WJAction.ActionShowDialog(dialog, WJAction.DialogAnimationType.Scale);
+        Run(0.5f);
+        Assert.Equal(2f, dialog.transform.localScale.x, 3);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
-// J04, J05, J11, J13, J35, J36, J38, J43: Home, Choose, the medal wall, the story, the popup and mini-game menus, the snapshot and the finger prompt.
+// J04, J05, J11, J13, J35, J36, J38, J43: Home, Choose, the medal wall, the story, the popup and mini-game menus, the snapshot and the finger prompt;
+// and the UI pieces that screens share: the mission button, the mood box, the scroll view and the fades.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -464,5 +465,80 @@ public class ScreenTests : SceneTest
         Assert.Equal(0f, icon.alpha, 2);
         Run(1f);
         Assert.Equal(0f, icon.alpha, 2);
+    }
+
+    [Fact]
+    public void AMissionButtonShownWhileTheOldOneFadesStaysShown()
+    {
+        GameEnter enter = Add<GameEnter>("UI Root/GameEnter");   // the GameEnter prefab
+        enter.Button = Add<UIButton>("UI Root/GameEnter/Button");
+        enter.Button.gameObject.AddComponent<UISprite>();
+        enter.Getfree = Add<UIButton>("UI Root/GameEnter/Getfree");
+        enter.Background = Add<UISprite>("UI Root/GameEnter/Background");
+        enter.Lock = Add<UISprite>("UI Root/GameEnter/Lock");
+        Run(Frame);
+        enter.Show("tip_P001", false, false);
+        Run(0.4f);
+        enter.Disappear();
+        Run(0.2f);
+        enter.Show("tip_P002", false, false);
+        Run(1f);
+        Assert.True(enter.gameObject.activeSelf);
+        Assert.Equal(1f, enter.Background.alpha);
+    }
+
+    [Fact]
+    public void AMoodBoxShownAgainRightAfterItsHideStays()
+    {
+        Ui();
+        Add<UISprite>("Moodbox/background");
+        Add<UISprite>("Moodbox/mood");
+        Make("Moodbox").AddComponent<UIPanel>();
+        Moodbox box = Add<Moodbox>("Moodbox");   // the Moodbox prefab
+        box.Target = new GameObject("Locator01");
+        box.Show(MoodType.moodGood);
+        Run(0.4f);
+        box.Hide();
+        Run(0.1f);
+        box.Show(MoodType.moodHelp);
+        Run(0.5f);
+        Assert.True(box != null, "the box shown again is kept");
+        Assert.Equal(1f, box.transform.localScale.x, 3);
+    }
+
+    [Fact]
+    public void AnEmptyScrollViewMovesToItsEndWithoutLosingItsGrid()
+    {
+        LBScrollview view = Add<LBScrollview>("ScrollView");   // its items come later
+        view.MoveToTop();
+        Run(0.5f);
+        Assert.InRange(view.transform.Find("lsv__Grid").localPosition.x, -0.5f, 0f);
+    }
+
+    [Fact]
+    public void FadingOutChildrenHidesTheRootWhenItsFirstChildIsOff()
+    {
+        Make("Root/Off").AddComponent<UISprite>().gameObject.SetActive(false);
+        Add<UISprite>("Root/Sprite");
+        GameObject root = GameObject.Find("Root");
+        WJNGUITools.FadeOutChildren(root, 0.3f);
+        Run(0.5f);
+        Assert.False(root.activeSelf);
+    }
+
+    [Fact]
+    public void AQuarterTurnedFadeImageCoversTheScreen()
+    {
+        Camera cam = Add<Camera>("Fade");   // the _CameraScreenFade prefab, one world unit a pixel
+        cam.orthographic = true;
+        cam.orthographicSize = Screen.height / 2;
+        WJScreenFade fade = cam.gameObject.AddComponent<WJScreenFade>();
+        MeshRenderer quad = Add<MeshRenderer>("Fade/_ScreenFade");
+        quad.material = new Material(null);
+        Set(fade, "m_texture", new Texture2D(1024, 512));
+        Set(fade, "m_rotationZ", 90f);
+        Run(Frame);
+        Assert.Equal(2048f, quad.transform.localScale.x, 1);   // along the screen's height, at least 768
+        Assert.Equal(1024f, quad.transform.localScale.y, 1);   // along its width, at least 1024
     }
 }
