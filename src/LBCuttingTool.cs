@@ -78,9 +78,9 @@ public class LBCuttingTool : MonoBehaviour
 
             if (IsAutoDiscard && rigidbody.mass <= DiscardMinMass)
             {
-                // Treats mCutForceDir as a point and transforms it into world space before adding
-                // the fixed discard direction.
-                Vector3 dir = transform.localToWorldMatrix.MultiplyPoint(mCutForceDir);
+                // Turns the local mCutForceDir into a world direction before adding the fixed
+                // discard direction.
+                Vector3 dir = transform.localToWorldMatrix.MultiplyVector(mCutForceDir);
                 rigidbody.AddForce((dir + DiscardForceDir) * DiscardForceScale * weight);
                 rigidbody.constraints = RigidbodyConstraints.None;
                 // Unless IsCollision is set, the discarded piece becomes a trigger and no longer

@@ -420,6 +420,8 @@ public class LBMeshCutter
         // Example: with min.x = -2 and an x extent of 4, a point at x = 1 maps to (1 + 2) / 4 =
         // 0.75 before uvSize and uvOffset are applied.
         v = max - min;
+        // Cap points on one line have no extent across it; there the UV stays 0 rather than 0 / 0.
+        v = new Vector2(0 == v.x ? 1 : v.x, 0 == v.y ? 1 : v.y);
         for (int i = startIndex; i < mSideVertexInfo[side].Count; ++i)
         {
             Vector2 p = mSideVertexInfo[side][i].Uv;
@@ -452,7 +454,7 @@ public class LBMeshCutter
     /// <summary>
     /// vIndex1 is always the corner on the side being built. The ray distance to the plane divided
     /// by the edge length gives the blend for both position and UV; for example, a plane 1 unit
-    /// along an edge 4 units long gives a ratio of 0.25.
+    /// along an edge 4 units long gives a ratio of 0.25, and a corner on the plane gives 0.
     /// </summary>
     protected VertexInfo CalcCutPoint(int vIndex1, int vIndex2)
     {
@@ -460,7 +462,7 @@ public class LBMeshCutter
         Vector3 dir = mVerties[vIndex2] - mVerties[vIndex1];
         float length = dir.magnitude;
         float dis = 0;
-        if (mLocalPlane.Raycast(new Ray(mVerties[vIndex1], dir.normalized), out dis))
+        if (mLocalPlane.Raycast(new Ray(mVerties[vIndex1], dir.normalized), out dis) || 0 == dis)
         {
             float ratio = dis / length;
             vi.Pos = Vector3.Lerp(mVerties[vIndex1], mVerties[vIndex2], ratio);

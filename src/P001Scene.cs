@@ -79,8 +79,8 @@ public class P001Scene : PBase
     public int stonePosIndex = 0;
 
     /// <summary>
-    /// Seconds of crushing added up by CrushRecordTime. Both piles share it, and it is reset only
-    /// after a full crush, so time spent on one pile carries over to the next.
+    /// Seconds of crushing added up by CrushRecordTime. Both piles share it; it is reset after a
+    /// full crush and, with bCrushStone, when the machine moves on to the other pile.
     /// </summary>
     public float crushTime = 0;
 
@@ -440,10 +440,11 @@ public class P001Scene : PBase
         TweenParms parms = new TweenParms();
 
         // The target is the current y angle plus the given angle, over 1 s. MoveCameraToWorker
-        // calls this for both workers, so this completion block runs twice and both workers smile
-        // and show mood twice.
+        // calls this for both workers, whose turns end together; worker 2's completion alone
+        // makes both smile and show their mood.
         parms.Prop("rotation", worker.transform.localEulerAngles + new Vector3(0,angle,0)).OnComplete(() =>
         {
+            if (worker != workerMan02) return;
             workerMan01.GetComponent<Entity>().PlayAnimation("Smile", WrapMode.Once, 0.9f, 0.9f);
             workerMan02.GetComponent<Entity>().PlayAnimation("Smile", WrapMode.Once, 0.9f, 0.9f);
 
@@ -841,6 +842,7 @@ public class P001Scene : PBase
         // px.
         if (WJUtils.QueryDistanceInScreen(item.gameObject, stoneCenter01) < 120f && !bCrushStone01)
         {
+            if (stoneID == 2) { crushTime = 0; bCrushStone = false; }
             stoneID = 1;
 
             mArrowPrompt3D01.Hide();
@@ -856,6 +858,7 @@ public class P001Scene : PBase
         // on.
         if (WJUtils.QueryDistanceInScreen(item.gameObject, stoneCenter02) < 100f && !bCrushStone02)
         {
+            if (stoneID == 1) { crushTime = 0; bCrushStone = false; }
             stoneID = 2;
 
             mArrowPrompt3D01.Hide();

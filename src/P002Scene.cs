@@ -238,6 +238,7 @@ public class P002Scene:PBase
 		worker.GetComponent<Entity>().PlayAnimation("Walk",WrapMode.Loop,0.9f,0.9f);
 		TweenParms parms = new TweenParms();
 		parms.Prop("rotation", worker.transform.localEulerAngles+new Vector3(0,angle,0)).OnComplete(()=>{
+			if(worker!=workerMan02)return;
 			workerMan01.GetComponent<Entity>().PlayAnimation("Smile",WrapMode.Once,0.9f,0.9f);
 			workerMan02.GetComponent<Entity>().PlayAnimation("Smile",WrapMode.Once,0.9f,0.9f);
 			Moodbox.ShowMoodbox(workerMan01,MoodType.moodGood);

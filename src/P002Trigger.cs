@@ -43,6 +43,7 @@ public class P002Trigger : MonoBehaviour {
 			CurrentTime+=Time.deltaTime;
 			if (CurrentTime>=NeedTime) 
 			{
+				isCutting=false;
 				SendCutInfo();
 				Destroy(gameObject);
 			}

@@ -463,7 +463,7 @@ public class P003Scene : PBase
         HideTip(tip);
 
         // Disables every remaining piece's collider; WaitForScissorTrigger turns back on the
-        // colliders of all pieces that still exist 0.5 s later, so one swipe cannot count several
+        // colliders of the pieces not yet cut 0.5 s later, so one swipe cannot count several
         // contacts at once.
         foreach (GameObject timboPiece in pieceTimbo)
         {
@@ -490,7 +490,7 @@ public class P003Scene : PBase
     {
         foreach (GameObject timboPiece in pieceTimbo)
         {
-            if (timboPiece)
+            if (timboPiece && !timboPiece.GetComponent<Rigidbody>())
             {
                 timboPiece.GetComponent<MeshCollider>().enabled = true;
             }

@@ -237,7 +237,7 @@ public class P004Scene : P003Scene {
 	private void MoveCatToFireMan()
 	{
 		TweenParms parms = new TweenParms();
-		parms.Prop ("localPosition", catFireManPos.transform.position);
+		parms.Prop ("position", catFireManPos.transform.position);
 		// After 0.6 s the cat is parented to catFireManPos, so it rides with the firefighter
 		// during the 3 s descent started below.
 		HOTween.To(Cat.transform, 0.6f,parms.OnComplete(delegate {

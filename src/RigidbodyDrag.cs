@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 public class RigidbodyDrag : DragObject
 {
@@ -7,6 +8,7 @@ public class RigidbodyDrag : DragObject
     protected DragObject mTargetDrag;
     protected Rigidbody mTargetRigidbody;
     protected int mLastLayer;
+    protected Dictionary<GameObject, int> mLastLayers = new Dictionary<GameObject, int>();
 
     #region 变量
     public bool IsAutoBroken = false;
@@ -154,6 +156,8 @@ public class RigidbodyDrag : DragObject
 
     protected void SetLayer(GameObject go, int layerId)
     {
+        // Each object's own layer is kept for RemoveJoint to put back.
+        mLastLayers[go] = go.layer;
         go.layer = layerId;
         for (int i = 0; i < go.transform.childCount; i++)
         {
@@ -166,7 +170,10 @@ public class RigidbodyDrag : DragObject
         if (mTargetDrag != null)
         {
             mTargetDrag.RemoveEventFocus();
-            SetLayer(gameObject, mLastLayer);
+            foreach (KeyValuePair<GameObject, int> last in mLastLayers)
+            {
+                last.Key.layer = last.Value;
+            }
             Destroy(mTargetDrag.gameObject);
             mTargetDrag = null;
         }

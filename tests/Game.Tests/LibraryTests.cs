@@ -80,4 +80,17 @@ public class LibraryTests : SceneTest
         Run(0.5f);
         Assert.True((car.transform.position - new Vector3(0, 0, 2)).magnitude < 0.01f);
     }
+
+    [Fact]
+    public void LBMeshCutterPutsTheCutPointOfACornerLyingOnThePlaneAtThatCorner()
+    {
+        Mesh mesh = new Mesh();
+        mesh.vertices = new[] { new Vector3(0, 1, 0), new Vector3(1, 1, 0), new Vector3(-1, 2, 0) };   // the first on the plane x = 0
+        mesh.uv = new[] { new Vector2(0.5f, 0), Vector2.one, new Vector2(0, 1) };
+        mesh.triangles = new[] { 0, 1, 2 };
+        Mesh behind, front;
+        new LBMeshCutter().CutMesh(mesh, new Plane(Vector3.right, Vector3.zero), out behind, out front, Vector2.zero, Vector2.one, true, true);
+        Assert.Equal(new Vector3(0, 1, 0), behind.vertices[2]);   // the cut point on the edge from the first corner
+        Assert.Equal(new Vector2(0.5f, 0), behind.uv[2]);
+    }
 }

@@ -159,6 +159,7 @@ public class MiniGameTests : SceneTest
         Hit(zone1, saw);
         Run(2.8f);
         Assert.Equal(0, scene.CutNum);
+        for (int i = 0; i < 8; i++) zone1.SendMessage("FixedUpdate", SendMessageOptions.RequireReceiver);   // a slow frame: several physics steps before it ends
         Run(0.8f);
         Assert.Equal(1, scene.CutNum);
         Assert.True(zone1 == null);
@@ -256,7 +257,8 @@ public class MiniGameTests : SceneTest
             Assert.Equal(0f, kite.speed);
             Hit(GameObject.Find("timbo_0" + i), scissors);
             Assert.NotNull(GameObject.Find("timbo_0" + i).GetComponent<Rigidbody>());   // the cut piece falls
-            Run(0.6f);   // the vines' colliders are back on
+            Run(0.6f);   // the vines' colliders are back on, but for the cut piece's
+            Assert.False(GameObject.Find("timbo_0" + i).GetComponent<MeshCollider>().enabled);
         }
         Run(0.5f);
         Assert.Equal(1f, kite.speed);   // the fourth cut lets the kite down
@@ -268,11 +270,12 @@ public class MiniGameTests : SceneTest
         P004Scene scene = new GameObject("PBase").AddComponent<P004Scene>();
         scene.DragObjectCollider = Make("DragObjectCollider");
         MakeLadderScene();
-        GameObject cat = Make("Art/mission_cat", 7.3f, 2.5f, 116);
+        Make("Art/tree", 0, 0, 1);
+        GameObject cat = Make("Art/tree/mission_cat", 7.3f, 2.5f, 116);
         cat.AddComponent<DragItem>();
         Clips(cat, "Fear", "Eat_02", "Touch", "Jump_01", "Stay", "Jump_02", "Walk");
-        Make("Art/mission_cat/MouthPos", 7.3f, 2.6f, 115.5f);
-        Make("Art/mission_cat/CatLovePos");
+        Make("Art/tree/mission_cat/MouthPos", 7.3f, 2.6f, 115.5f);
+        Make("Art/tree/mission_cat/CatLovePos");
         GameObject[] food = new GameObject[3];
         for (int i = 0; i < 3; i++)
         {
@@ -311,6 +314,7 @@ public class MiniGameTests : SceneTest
         Assert.False(cat.GetComponent<DragItem>().enabled);
         Run(4f);
         Assert.Equal("CatPos01", cat.transform.parent.name);
+        Assert.True(cat.transform.localPosition.magnitude < 0.001f);   // it was moved onto the rescuer's hand
     }
 
     [Fact]
