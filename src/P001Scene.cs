@@ -392,9 +392,9 @@ public class P001Scene : PBase
 
     protected void MoveCameraToWorker()
     {
-        GameObject circlePos = WJUtils.FindGameObjectByNameInAllChildren(GameObject.Find("Art"), "CamStartPos");
+        GameObject camStartPos = WJUtils.FindGameObjectByNameInAllChildren(GameObject.Find("Art"), "CamStartPos");
 
-        MoveCamera(Camera.main, crushStonePos, circlePos, () =>
+        MoveCamera(Camera.main, crushStonePos, camStartPos, () =>
         {
             // Each worker turns on y by its own angle: 35 for worker 1 and 33 for worker 2.
             RotateWorker(workerMan01, 35);
@@ -686,7 +686,7 @@ public class P001Scene : PBase
                 HOTween.To(littleStone[9].renderer.material, 0.3f, "color", new Color(1f, 1f, 1f, 0f));
                 HOTween.To(littleStone[10].renderer.material, 0.3f, "color", new Color(1f, 1f, 1f, 0f));
 
-                ParticleControl  particleControl = ParticleControl.Generate(cleanPos, new Vector3(0, 0, 0), "Tree_clean");
+                ParticleControl  particleControl = ParticleControl.Generate(cleanPos, Vector3.zero, "Tree_clean");
                 particleControl.EmitTime = 0.5f;
                 particleControl.IsAutoDestroy = true;
                 Common.PlaySoundEffect("Common:012");
@@ -925,7 +925,7 @@ public class P001Scene : PBase
         {
             CancelInvoke("CrushPieceStone01");
 
-            StoneIDMap[stoneID][1].transform.position += new Vector3(0f, 0f, 0f);
+            StoneIDMap[stoneID][1].transform.position += Vector3.zero;
             // The third piece is nudged by (-0.6, 0, -0.5) before its physics turns on.
             StoneIDMap[stoneID][2].transform.position += new Vector3(-0.6f, 0f, -0.5f);
 
@@ -943,7 +943,7 @@ public class P001Scene : PBase
             bCrushStone01 = true;
             bShakeCamera = false;
 
-            ParticleControl particleControl = ParticleControl.Generate(stoneCenter01, new Vector3(0f, 0f, 0f), "smoke02");
+            ParticleControl particleControl = ParticleControl.Generate(stoneCenter01, Vector3.zero, "smoke02");
             particleControl.IsAutoDestroy = true;
             particleControl.EmitTime = 2f;
 
@@ -983,7 +983,7 @@ public class P001Scene : PBase
         {
             CancelInvoke("CrushPieceStone02");
 
-            StoneIDMap[stoneID][1].transform.position += new Vector3(0f, 0f, 0f);
+            StoneIDMap[stoneID][1].transform.position += Vector3.zero;
             // Pile 2's third piece is nudged by (-0.15, 0, -0.1).
             StoneIDMap[stoneID][2].transform.position += new Vector3(-0.15f, 0f, -0.1f);
 
@@ -1000,7 +1000,7 @@ public class P001Scene : PBase
             bCrushStone02 = true;
             bShakeCamera = false;
 
-            ParticleControl particleControl = ParticleControl.Generate(stoneCenter02, new Vector3(0f, 0f, 0f), "smoke02");
+            ParticleControl particleControl = ParticleControl.Generate(stoneCenter02, Vector3.zero, "smoke02");
             particleControl.IsAutoDestroy = true;
             particleControl.EmitTime = 2f;
 

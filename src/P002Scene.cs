@@ -113,8 +113,8 @@ public class P002Scene:PBase
 			treeParts[i-1].GetComponent<Rigidbody>().isKinematic=true;
 			treeParts[i-1].GetComponent<Rigidbody>().AddForce(Vector3.down,ForceMode.Impulse);
 			treeParts[i-1].AddComponent<DragItem>();
-			treeParts[i-1].GetComponent<DragItem>().TouchEffectPositionBy=new Vector3(0,0,0);
-			treeParts[i-1].GetComponent<DragItem>().TouchEffectRotationBy=new Vector3(0,0,0);
+			treeParts[i-1].GetComponent<DragItem>().TouchEffectPositionBy=Vector3.zero;
+			treeParts[i-1].GetComponent<DragItem>().TouchEffectRotationBy=Vector3.zero;
 			treeParts[i-1].GetComponent<DragItem>().TouchEffectScaleBy=Vector3.zero;
 			treeParts[i-1].GetComponent<DragItem>().OnTouchBegin+=TreePartMoveBegin;
 			treeParts[i-1].GetComponent<DragItem>().OnTouchEnd+=TreePartTouchEnd;
@@ -347,7 +347,7 @@ public class P002Scene:PBase
 	private IEnumerator GameOver()
 	{
 	Common.PlaySoundEffect("Common:012");
-		ParticleControl pc = ParticleControl.Generate(cleanPos,new Vector3(0,0,0),"Tree_clean");
+		ParticleControl pc = ParticleControl.Generate(cleanPos,Vector3.zero,"Tree_clean");
 		pc.IsAutoDestroy=true;
 		pc.EmitTime=0.5f;
 		yield return new WaitForSeconds(1.2f);

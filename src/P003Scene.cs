@@ -767,5 +767,5 @@ public class P003Trigger : MonoBehaviour
         }
     }
 
-    public delegate void TriggerEnter(GameObject collider);
+    public delegate void TriggerEnter(GameObject piece);
 }

@@ -371,7 +371,7 @@ public class P004Scene : P003Scene {
 			.Prop ("position", new Vector3(7.3f,2.47f,114.5f))
 			.OnComplete (delegate {
 			// The prompt points from the first piece to the cat's mouth.
-			mFingerPrompt.ShowPromptObjectToObject(pieceCatFood[0],endPos,new Vector3(0f,0f,0f),new Vector3(0,0,0), 0.6f);
+			mFingerPrompt.ShowPromptObjectToObject(pieceCatFood[0],endPos,Vector3.zero,Vector3.zero, 0.6f);
 			foreach(GameObject go in pieceCatFood)
 			{
 				go.GetComponent<MeshCollider>().enabled = true;
@@ -497,7 +497,7 @@ public class P004Scene : P003Scene {
 			GameObject fingerEndPos = new GameObject();
 			fingerStartPos.transform.position = Cat.transform.position + new Vector3(0,0.38f,0);
 			fingerEndPos.transform.position = Cat.transform.position + new Vector3(-0.3f,0.38f,0);
-			mFingerPrompt.ShowPromptObjectToObject(fingerStartPos, fingerEndPos, new Vector3(0f,0f,0f),new Vector3(0,0,0), 0.6f);
+			mFingerPrompt.ShowPromptObjectToObject(fingerStartPos, fingerEndPos, Vector3.zero,Vector3.zero, 0.6f);
 			TweenParms parms = new TweenParms();
 			parms.Prop("position", CatFood.transform.position+new Vector3(0,-10,0)).OnComplete(delegate {
 
