@@ -113,7 +113,7 @@ public class P005Scene : PBase
     {
         GameObject gunPos = playerCar.FindGameObjectByNameInAllChildren("WaterPos");
         mWaterGun = AutoDestructParticleSystem.Generate(gunPos, "Particles/watergun/watergun", true);
-        mWaterGun.gameObject.transform.localPosition = new Vector3(0f, -0f, 0f);     
+        mWaterGun.gameObject.transform.localPosition = Vector3.zero;     
         Object.Destroy(mWaterGun.gameObject.GetComponent<AutoDestructParticleSystem>());
         mWaterGun.Stop();
         mWaterGun.gameObject.AddComponent<FlushingController>();
@@ -246,7 +246,7 @@ public class P005Scene : PBase
             allHelperPerson[i - 1].AddComponent<Entity>();
             allHelperPerson[i - 1].SetActive(false);
             allHelperPerson[i - 1].transform.parent = needHelpManPos[i - 1].transform;
-            allHelperPerson[i - 1].transform.localPosition = new Vector3(0f, 0f, 0f);
+            allHelperPerson[i - 1].transform.localPosition = Vector3.zero;
             allHelperPerson[i - 1].name = "NeedHelpMan0" + i;
             allHelperPerson[i - 1].AddComponent<DragItem>();
             allHelperPerson[i - 1].GetComponent<DragItem>().CanDragMove = false;
@@ -291,8 +291,8 @@ public class P005Scene : PBase
 
     private bool HandPoleMoving(DragObject obj, Vector2 delta)
     {
-        Vector2 mCurrTouchPos = UICamera.currentTouch.pos;
-        stageSpeed = mCurrTouchPos - mLastTouchPos;
+        Vector2 currTouchPos = UICamera.currentTouch.pos;
+        stageSpeed = currTouchPos - mLastTouchPos;
 
         stageSpeed = WJUtils.Pixel2Ngui(stageSpeed);
         stageSpeed.x = -stageSpeed.x;
@@ -332,7 +332,7 @@ public class P005Scene : PBase
         bPressedMoveUp = false;
         bPressedMoveDown = false;
         TweenParms tParms = new TweenParms();
-        tParms.Prop("localRotation", new Vector3(0f,0f,0f));
+        tParms.Prop("localRotation", Vector3.zero);
         tParms.OnComplete(delegate { });
         HOTween.To(handPole02.transform, 0.5f, tParms);
         return false;

@@ -250,7 +250,7 @@ public class P007Scene : PBase
         Common.StopSoundEffect("P007:006");
         HOTween.Kill(mGasGunClasp.transform);
         TweenParms param = new TweenParms();
-        param.Prop("localRotation", new Vector3(0, 0, 0));
+        param.Prop("localRotation", Vector3.zero);
         HOTween.To(mGasGunClasp.transform, 0.2f, param);
         mOilbox.Close();
         mTwRotation.style = UITweener.Style.Once;
@@ -273,7 +273,7 @@ public class P007Scene : PBase
         mPrompt.HidePrompt();
         sender.RemoveEventFocus();
         TweenParms parms = new TweenParms();
-        parms.Prop("localRotation", new Vector3(0, 0, 0), false);
+        parms.Prop("localRotation", Vector3.zero, false);
         parms.Ease(EaseType.Linear);
         parms.OnComplete(delegate()
         {

@@ -95,7 +95,7 @@ public class P009Scene : PBase
 	{
 		GameObject go = WJUtils.FindGameObjectByNameInAllChildren(playerCar, "WaterPos");
 		mBigWaterGun = AutoDestructParticleSystem.Generate (go, "Particles/watergun/watergun", true);
-		mBigWaterGun.transform.localPosition = new Vector3 (0, 0, 0);
+		mBigWaterGun.transform.localPosition = Vector3.zero;
 		Destroy (mBigWaterGun.gameObject.GetComponent<AutoDestructParticleSystem>());
 		mBigWaterGun.Stop ();
 		
@@ -107,7 +107,7 @@ public class P009Scene : PBase
 	{
 		GameObject go = WJUtils.FindGameObjectByNameInAllChildren(forestFlushMachine, "WaterPos");
 		mSmallWaterGun = AutoDestructParticleSystem.Generate (go, "Particles/spray/spray", true);
-		mSmallWaterGun.transform.localPosition = new Vector3 (0, 0, 0);
+		mSmallWaterGun.transform.localPosition = Vector3.zero;
 		Destroy (mSmallWaterGun.gameObject.GetComponent<AutoDestructParticleSystem>());
 		mSmallWaterGun.Stop ();
 		
@@ -390,7 +390,7 @@ public class P009Scene : PBase
 	#endregion
 	
 	#region RandomFire
-	private void RandomAppear(List<GameObject> fire, FlushingController mFireController)
+	private void RandomAppear(List<GameObject> fire, FlushingController fireController)
 	{
 		List<int> nums = new List<int>();
 		nums.Clear();
@@ -401,14 +401,14 @@ public class P009Scene : PBase
 		{
 			ranNumber = UnityEngine.Random.Range(0, 6);
 			
-			mFireController.allFire[ranNumber].SetActive(true);
+			fireController.allFire[ranNumber].SetActive(true);
 			
 			if(!nums.Contains(ranNumber))
 			{
 				nums.Add(ranNumber);
 			}
 			
-			mFireController.currFireCount = nums.Count;
+			fireController.currFireCount = nums.Count;
 			
 			i++;
 		}
@@ -454,7 +454,7 @@ public class P009Scene : PBase
         fire.GetComponent<FireController>().particleEmitters[1].emit = false;
 		fire.GetComponent<BoxCollider>().enabled = false;
 		
-		ParticleControl.Generate(allBigFirePos[BigFirePosIDMap[fire]-1] , new Vector3(0, 0, 0), "outfire");
+		ParticleControl.Generate(allBigFirePos[BigFirePosIDMap[fire]-1] , Vector3.zero, "outfire");
 		
 		//Sound1
 		Common.PlaySoundEffect ("Common:012");
@@ -467,7 +467,7 @@ public class P009Scene : PBase
 		fire.GetComponent<FireController>().particleEmitters[1].emit = false;
 		fire.GetComponent<BoxCollider>().enabled = false;
 		
-		ParticleControl firePar = ParticleControl.Generate(allSmallFirePos[SmallFirePosIDMap[fire]-1] , new Vector3(0, 0, 0), "outfireB");
+		ParticleControl firePar = ParticleControl.Generate(allSmallFirePos[SmallFirePosIDMap[fire]-1] , Vector3.zero, "outfireB");
 		firePar.EmitTime = 0.66666f;
 		firePar.IsAutoDestroy = true;
 		

@@ -32,9 +32,9 @@ public class P010CleanPipeLine : P010PipeLine
 		{
 			Quaternion rotation;
 			
-			Vector3 a = Target.transform.position;
-			Vector3 c = mNozzle.transform.position;
-			rotation = Quaternion.LookRotation(a - c);
+			Vector3 targetPos = Target.transform.position;
+			Vector3 nozzlePos = mNozzle.transform.position;
+			rotation = Quaternion.LookRotation(targetPos - nozzlePos);
 			rotation *= Quaternion.Euler(5 + Mathf.Sin(Time.time * 6.0f) * 50.0f, 0, 0);
 			mNozzle.transform.rotation = Quaternion.Lerp(mNozzle.transform.rotation, rotation, Time.deltaTime * 4);
 		}

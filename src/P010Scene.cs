@@ -10,7 +10,7 @@ public class P010Scene : PBase
     protected GameObject mShampoo;
     protected MeshCollider mCarBodyCollider;
     protected MeshCollider mCarGlassCollider;
-    protected MeshCollider mCar_ladder_4;
+    protected MeshCollider mCarStageCollider;
 
     protected GameObject mBubbleRoot;
     protected GameObject mCleanDragHitCol;
@@ -51,7 +51,7 @@ public class P010Scene : PBase
     {
         base.InitGame();
         // 初始化物件和碰撞
-        BlendAndInitElement();
+        BindAndInitElement();
         // 產生 泡泡子物件父節點
         CreateBubbleRoot();
         ShowUITool(mShampoo, 0.3f);
@@ -86,7 +86,7 @@ public class P010Scene : PBase
     /// <summary>
     /// 初始化物件和碰撞
     /// </summary>
-    protected void BlendAndInitElement()
+    protected void BindAndInitElement()
     {
         GameObject ui = GameObject.Find("UI Root");
         mDuster = WJUtils.FindGameObjectByNameInAllChildren(ui, "Duster");
@@ -99,7 +99,7 @@ public class P010Scene : PBase
         GameObject art = GameObject.Find("Art");
         mCarBodyCollider = WJUtils.FindGameObjectByNameInAllChildren(art, "car_body").AddComponent<MeshCollider>();
         mCarGlassCollider = WJUtils.FindGameObjectByNameInAllChildren(art, "glass").AddComponent<MeshCollider>();
-        mCar_ladder_4 = WJUtils.FindGameObjectByNameInAllChildren(art, "car_stage").AddComponent<MeshCollider>();
+        mCarStageCollider = WJUtils.FindGameObjectByNameInAllChildren(art, "car_stage").AddComponent<MeshCollider>();
 
         mCleanDragHitCol = GameObject.Find("CleanCollider");
         mCleanDragHitCol.SetActive(false);
@@ -333,7 +333,7 @@ public class P010Scene : PBase
                         CleanBubble(mBubbleRoot.transform.GetChild(i).gameObject, null);
                     }
                     HOTween.To(mDirty.renderer.material, 0.6f, "color", new Color(1f, 1f, 1f, 0));
-                    HOTween.To(mWaterMark.renderer.material, 0.6f, "color", new Color(1f, 1f, 1f, 1f));
+                    HOTween.To(mWaterMark.renderer.material, 0.6f, "color", Color.white);
                     mCleanPipeline.Hide(
                         () =>
                         {
@@ -345,7 +345,7 @@ public class P010Scene : PBase
                             mWaterMark.AddComponent<MeshCollider>();
                             mCarBodyCollider.enabled = false;
                             mCarGlassCollider.enabled = false;
-                            mCar_ladder_4.enabled = false;
+                            mCarStageCollider.enabled = false;
                         });
 
                 }

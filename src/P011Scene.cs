@@ -212,7 +212,7 @@ public class P011Scene : PTraining {
     }
     
 
-    private IEnumerator StartRandomAppearFire(List<GameObject> fire, FlushingController mFireController)
+    private IEnumerator StartRandomAppearFire(List<GameObject> fire, FlushingController fireController)
     {
         StartCoroutine(RandomExchangeFireBucketAndPerson());
         yield return new WaitForSeconds(1);
@@ -508,12 +508,12 @@ public class P011Scene : PTraining {
     {
         base.OnNotifyTrainingSuccessfully();
         mWaterGunEffect.Stop();
-        TweenParms _tweenParms = new TweenParms();
-        _tweenParms.Prop("localPosition", fireMan.transform.localPosition + new Vector3(0f, -1.9f, 0)).OnComplete(() =>
+        TweenParms tweenParms = new TweenParms();
+        tweenParms.Prop("localPosition", fireMan.transform.localPosition + new Vector3(0f, -1.9f, 0)).OnComplete(() =>
             {
                 fireMan.SetActive(false);
             });
-        HOTween.To(fireMan.transform, 2, _tweenParms);
+        HOTween.To(fireMan.transform, 2, tweenParms);
     }
 
     protected override void OnNotifySnapshotBefore()

@@ -95,14 +95,14 @@ public class P012Bucket : MonoBehaviour {
 
     protected void MoveBucketTo(GameObject go, TweenDelegate.TweenCallback callback)
     {
-        var speed = (mBucket.transform.localPosition - go.transform.localPosition).magnitude;
+        var duration = (mBucket.transform.localPosition - go.transform.localPosition).magnitude;
 
         HOTween.Kill(mBucket.transform);
         var tweenParms = new TweenParms();
         tweenParms.Prop("localPosition", go.transform.localPosition);
         tweenParms.OnComplete(callback);
         tweenParms.Ease(EaseType.Linear);
-        HOTween.To(mBucket.transform, speed, tweenParms);
+        HOTween.To(mBucket.transform, duration, tweenParms);
     }
 
     protected void Finish()

@@ -51,10 +51,10 @@ public class P014Scene : PBase {
     protected override void InitGame()
     {
         base.InitGame();
-        BlendAndInitElement();
+        BindAndInitElement();
     }
 
-    protected void BlendAndInitElement()
+    protected void BindAndInitElement()
     {
         GameObject aPlayerPos = GameObject.Find("Art/PlayerPos");
         mPlayer = GameManager.Instance.GeneratePlayer(aPlayerPos);
@@ -402,7 +402,7 @@ public class P014Scene : PBase {
             CancelInvoke("OnInflating");
             mInflatorRod.GetComponent<DragObject>().GoBack(true);
             mInflatorRod.GetComponent<BoxCollider>().enabled = false;
-            if (mCurrentPlacePoint == 0)
+            if (mCurrentPlacePoint == PlacedPoint.right)
             {
                 Common.PlaySoundEffect("Common:012");
                 ParticleControl.Generate(GameObject.Find("Truck/right"), Vector3.zero, "daqi");
@@ -450,7 +450,7 @@ public class P014Scene : PBase {
             MoveCamera(Camera.main, null, mCameraPosLeft, delegate()
             {
                 mInflatorRod.GetComponent<BoxCollider>().enabled = true;
-                mTruck.PlayAnimation(mCurrentPlacePoint == 0 ? "Pump_right" : "Pump_left", 0.1f, 0.9f);
+                mTruck.PlayAnimation(mCurrentPlacePoint == PlacedPoint.right ? "Pump_right" : "Pump_left", 0.1f, 0.9f);
                 mInflator.PlayAnimation("Gas", 0.1f, 0.9f);
                 mInflator.AnimationSpeed = 0;
                 mTruck.AnimationSpeed = 0;
@@ -500,7 +500,7 @@ public class P014Scene : PBase {
                     MoveCamera(Camera.main, null, mCameraPosRight, delegate()
                     {
                         mInflatorRod.GetComponent<BoxCollider>().enabled = true;
-                        mTruck.PlayAnimation(mCurrentPlacePoint == 0 ? "Pump_right" : "Pump_left", 0.1f, 0.9f);
+                        mTruck.PlayAnimation(mCurrentPlacePoint == PlacedPoint.right ? "Pump_right" : "Pump_left", 0.1f, 0.9f);
                         mInflator.PlayAnimation("Gas", 0.1f, 0.9f);
                         mInflator.AnimationSpeed = 0;
                         mTruck.AnimationSpeed = 0;

@@ -36,7 +36,7 @@ public class PlayerCar : MonoBehaviour
     //后轮悬浮弹力系数
     public float SpringForceRear = 5500f;
     //刚体重心偏移值
-    public Vector3 CenterOfMass = new Vector3(0, 0, 0);
+    public Vector3 CenterOfMass = Vector3.zero;
 
     //自动驾驶射线长度（同时决定侦测球体半径）
     public float AutoDriveMonitorLenth = 1f;
@@ -463,9 +463,9 @@ public class PlayerCar : MonoBehaviour
 
     protected void RefreshSteer()
     {
-        float targetRpm = (mRLWheelCollider.rpm + mRRWheelCollider.rpm) / 2;
-        TestRpm = targetRpm;
-        if (mBodyColCount < 1 && !mIsTurning && targetRpm >= 0)
+        float realRpm = (mRLWheelCollider.rpm + mRRWheelCollider.rpm) / 2;
+        TestRpm = realRpm;
+        if (mBodyColCount < 1 && !mIsTurning && realRpm >= 0)
         {
             float nextValue = CalcAutoDriveRayTest(mAdcpFLDir);
             if (nextValue < 0.01f)
@@ -618,13 +618,13 @@ public class PlayerCar : MonoBehaviour
         if (mBodyColCount > 0 && Gears > 0 && !mIsTurning)
         {
             //如果碰撞体积大于0且不在自动转向时，检测射线碰撞
-            float value;
-            float value2;
+            float rightValue;
+            float leftValue;
 
-            value = CalcAutoDriveRayTest(mAdcpFRDir);
-            value2 = CalcAutoDriveRayTest(mAdcpFLDir);
+            rightValue = CalcAutoDriveRayTest(mAdcpFRDir);
+            leftValue = CalcAutoDriveRayTest(mAdcpFLDir);
             mIsTurning = true;
-            mIsTurnPositive = value > value2;
+            mIsTurnPositive = rightValue > leftValue;
         }
     }
 
@@ -705,7 +705,7 @@ public class PlayerCar : MonoBehaviour
         else
         {
             TweenParms tp = new TweenParms();
-            tp.Prop("localPosition", new Vector3(0, 0, 0));
+            tp.Prop("localPosition", Vector3.zero);
             HOTween.To(mWash.transform, 0.15f, tp);
         }
         return true;
@@ -757,7 +757,7 @@ public class PlayerCar : MonoBehaviour
         else
         {
             TweenParms tp = new TweenParms();
-            tp.Prop("localPosition", new Vector3(0, 0, 0));
+            tp.Prop("localPosition", Vector3.zero);
             HOTween.To(mAlarm.transform, 0.15f, tp);
         }
         return true;
@@ -886,31 +886,31 @@ public class PlayerCar : MonoBehaviour
 
         rigidbody.interpolation = RigidbodyInterpolation.None;
 
-        DragObject mDragObject = AddDragObjectAndEnableCollider(mHorn);
-        mDragObject.TouchEffectRotationBy = Vector3.zero;
-        mDragObject.TouchEffectScaleBy = Vector3.zero;
-        mDragObject.TouchEffectPositionBy = new Vector3(0, -0.03f, 0);
-        mDragObject.EffectDuration = 0.2f;
-        mDragObject.OnTouchBegin += OnTouchHornBegin;
-        mDragObject.OnTouchEnd += OnTouchHornEnd;
+        DragObject dragObject = AddDragObjectAndEnableCollider(mHorn);
+        dragObject.TouchEffectRotationBy = Vector3.zero;
+        dragObject.TouchEffectScaleBy = Vector3.zero;
+        dragObject.TouchEffectPositionBy = new Vector3(0, -0.03f, 0);
+        dragObject.EffectDuration = 0.2f;
+        dragObject.OnTouchBegin += OnTouchHornBegin;
+        dragObject.OnTouchEnd += OnTouchHornEnd;
 
-        mDragObject = AddDragObjectAndEnableCollider(mWash);
-        mDragObject.NoTouchEffect = true;
-        mDragObject.OnTouchBegin += OnTouchWashBegin;
-        mDragObject.OnTouchEnd += OnTouchWashEnd;
-        mDragObject.OnClick += OnClickWash;
+        dragObject = AddDragObjectAndEnableCollider(mWash);
+        dragObject.NoTouchEffect = true;
+        dragObject.OnTouchBegin += OnTouchWashBegin;
+        dragObject.OnTouchEnd += OnTouchWashEnd;
+        dragObject.OnClick += OnClickWash;
 
-        mDragObject = AddDragObjectAndEnableCollider(mAlarm);
-        mDragObject.NoTouchEffect = true;
-        mDragObject.OnTouchBegin += OnTouchAlarmBegin;
-        mDragObject.OnTouchEnd += OnTouchAlarmEnd;
-        mDragObject.OnClick += OnClickAlarm;
+        dragObject = AddDragObjectAndEnableCollider(mAlarm);
+        dragObject.NoTouchEffect = true;
+        dragObject.OnTouchBegin += OnTouchAlarmBegin;
+        dragObject.OnTouchEnd += OnTouchAlarmEnd;
+        dragObject.OnClick += OnClickAlarm;
 
-        mDragObject = AddDragObjectAndEnableCollider(mSteer);
-        mDragObject.NoTouchEffect = true;
-        mDragObject.OnTouchBegin += OnTouchSteerBegin;
-        mDragObject.OnTouchEnd += OnTouchSteerEnd;
-        mDragObject.OnMoving += OnSteerMoving;
+        dragObject = AddDragObjectAndEnableCollider(mSteer);
+        dragObject.NoTouchEffect = true;
+        dragObject.OnTouchBegin += OnTouchSteerBegin;
+        dragObject.OnTouchEnd += OnTouchSteerEnd;
+        dragObject.OnMoving += OnSteerMoving;
 
         AddDragObjectAndEnableCollider(mHitPanel, false);
     }
