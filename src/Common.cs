@@ -110,9 +110,7 @@ public class Common
 
     public static Vector2 GetAdsRealSizeNgui()
     {
-        Vector2 result = WJUtils.Pixel2Ngui(GetAdsRealSize());
-        
-        return result;
+        return WJUtils.Pixel2Ngui(GetAdsRealSize());
     }
 
     public static bool IsAdsRemoved()
@@ -140,7 +138,7 @@ public class Common
             adsMask = tempGo.gameObject;
         }
 
-        float onOff = 0;
+        float anchorOffsetY = 0;
         if (isAdsVisible)
         {
             AdsPosition adPos = GetAdsLastPos();
@@ -168,10 +166,10 @@ public class Common
             adsMask.SetActive(true);
             ad_anchor.enabled = true;
             Vector2 realPixelSize = GetAdsRealSize();
-            onOff = -realPixelSize.y;
+            anchorOffsetY = -realPixelSize.y;
             if (adPos == AdsPosition.Bottom)
             {
-                onOff = -onOff;
+                anchorOffsetY = -anchorOffsetY;
             }
         }
         else if (adsMask)
@@ -191,9 +189,9 @@ public class Common
                 continue;
             }
             anchor_temp = uiRootTransform.Find(goPath).GetComponent<UIAnchor>();
-            if (anchor_temp.pixelOffset.y != onOff)
+            if (anchor_temp.pixelOffset.y != anchorOffsetY)
             {
-                anchor_temp.pixelOffset.y = anchor_temp.pixelOffset.y * 0.6f + 0.4f * onOff;
+                anchor_temp.pixelOffset.y = anchor_temp.pixelOffset.y * 0.6f + 0.4f * anchorOffsetY;
 
                 anchor_temp.enabled = true;
             }

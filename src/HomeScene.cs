@@ -177,7 +177,7 @@ public class HomeScene : PBase
 
     protected void OnClickForParents()
     {
-        WJUtils.ShowForParentDialog("YOUR_APP_ID", "http://studio.example/for_parents.html");
+        WJUtils.ShowForParentDialog("YOUR_APP_ID", Common.URL_FOR_PARENTS);
     }
 
     protected void OnPurchased()

@@ -132,9 +132,9 @@ public class MainScene : PBase
 
             SetSceneTouchEnable(false);
 
-            Quaternion a = Camera.main.transform.rotation;
+            Quaternion startRotation = Camera.main.transform.rotation;
 
-            Vector3 b = Camera.main.transform.position;
+            Vector3 startPosition = Camera.main.transform.position;
 
             mSmoothCamera.Init();
 
@@ -144,8 +144,8 @@ public class MainScene : PBase
             des.transform.position = Camera.main.transform.position;
             des.transform.rotation = Camera.main.transform.rotation;
 
-            Camera.main.transform.rotation = a;
-            Camera.main.transform.position = b;
+            Camera.main.transform.rotation = startRotation;
+            Camera.main.transform.position = startPosition;
 
 
             MoveCamera(Camera.main, null, des, delegate()

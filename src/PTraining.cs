@@ -236,7 +236,7 @@ public class PTraining : PBase
         mCountDownPanel.Pause = true;
 
         mFailurePanel.UseTime = mCountDownPanel.UseTime;
-        mFailurePanel.RecordTime = (int)Singleton<UserData>.Instance.GetValue(this.GetPageNum().ToString() + "_Record", (int)9999);
+        mFailurePanel.RecordTime = (int)Singleton<UserData>.Instance.GetValue(this.GetPageNum().ToString() + "_Record", 9999);
         mFailurePanel.Show(0);
 
         Common.PlaySoundEffect("Common:failure");
@@ -251,7 +251,7 @@ public class PTraining : PBase
         mCountDownPanel.Pause = true;
 
         mSuccessPanel.UseTime = mCountDownPanel.UseTime;
-        mSuccessPanel.RecordTime = (int)Singleton<UserData>.Instance.GetValue(this.GetPageNum().ToString() + "_Record", (int)9999);
+        mSuccessPanel.RecordTime = (int)Singleton<UserData>.Instance.GetValue(this.GetPageNum().ToString() + "_Record", 9999);
         isNewRecord = mSuccessPanel.UseTime < mSuccessPanel.RecordTime;
 
         HeartEffectPanel.ShowEffect(this.GetRewardCount() + (isNewRecord?1:0), mHeartPanel, () => {
