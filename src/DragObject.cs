@@ -17,7 +17,7 @@ public class DragObject : MonoBehaviour
 
     protected Vector3 mStartPos;
     protected Quaternion mStartRotation;
-    protected Vector3 mStatrScale;
+    protected Vector3 mStartScale;
 
     protected int mTouchID;
     protected bool mIsGobackEnd;
@@ -29,7 +29,7 @@ public class DragObject : MonoBehaviour
     protected float mFollowFactor = 0.1f;
     protected bool mCanFollowed = false;
     protected bool mIsFollowed = false;
-    protected Vector3 mFollowOffset = new Vector3(0.0f, 0.0f, 0.0f);
+    protected Vector3 mFollowOffset = Vector3.zero;
     protected float mFollowFactorIncrement = 0.0f;
 
     // for smooth move
@@ -69,19 +69,19 @@ public class DragObject : MonoBehaviour
         set { mStartRotation = value; }
     }
 
-    public Vector3 StatrScale
+    public Vector3 StartScale
     {
-        get { return mStatrScale; }
-        set { mStatrScale = value; }
+        get { return mStartScale; }
+        set { mStartScale = value; }
     }
 
     void Awake()
     {
         mIsGobackEnd = true;
         mTouchID = int.MinValue;
-        mStartPos = new Vector3(0.0f, 0.0f, 0.0f);
+        mStartPos = Vector3.zero;
         mStartRotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
-        mStatrScale = new Vector3(1.0f, 1.0f, 1.0f);
+        mStartScale = Vector3.one;
 
         if (NGUITools.FindInParents<UIRoot>(transform.parent))
         {
@@ -94,8 +94,8 @@ public class DragObject : MonoBehaviour
         {
             if (gameObject.GetComponent<Collider>() == null)
             {
-                var tp = gameObject.AddComponent<MeshCollider>();
-                tp.isTrigger = true;
+                var meshCollider = gameObject.AddComponent<MeshCollider>();
+                meshCollider.isTrigger = true;
             }
         }
 
@@ -391,7 +391,7 @@ public class DragObject : MonoBehaviour
         TweenParms parms = new TweenParms();
         parms.Prop("localPosition", mStartPos);
         parms.Prop("localRotation", mStartRotation);
-        parms.Prop("localScale", mStatrScale);
+        parms.Prop("localScale", mStartScale);
         parms.OnComplete(OnToolGoback);
         parms.Delay(delay);
         HOTween.Complete(gameObject.transform);
@@ -512,7 +512,7 @@ public class DragObject : MonoBehaviour
     {
         mStartPos = gameObject.transform.localPosition;
         mStartRotation = gameObject.transform.localRotation;
-        mStatrScale = gameObject.transform.localScale;
+        mStartScale = gameObject.transform.localScale;
     }
 
     public void IncreaseZorder(GameObject go, bool isPositive)

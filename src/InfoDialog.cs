@@ -11,7 +11,7 @@ public class InfoDialog : PopupBoxBase
     public static void ShowDialog()
     {
         GameObject dialogRoot = GameObject.Find("UI Root");
-        dialogRoot = (GameObject)NGUITools.AddChild(dialogRoot, Resources.Load("UI/Base/Prefabs/InfoDialog") as GameObject);
+        dialogRoot = NGUITools.AddChild(dialogRoot, Resources.Load("UI/Base/Prefabs/InfoDialog") as GameObject);
         dialogRoot.GetComponent<InfoDialog>().Show(0, null);
     }
 

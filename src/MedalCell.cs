@@ -84,12 +84,12 @@ public class MedalCell : DirtyObject
 				Sequence seq = new Sequence();
 				if (IsExistMedal())
 				{
-					seq.Append(HOTween.To(mBackGround, 0.3f, new TweenParms().Prop("color", new Color(1, 0, 0, 1))));
+					seq.Append(HOTween.To(mBackGround, 0.3f, new TweenParms().Prop("color", Color.red)));
 					seq.Append(HOTween.To(mBackGround, 0.3f, new TweenParms().Prop("color", new Color(1, 0, 0, 0.3f))));
 				}
 				else
 				{
-					seq.Append(HOTween.To(mBackGround, 0.3f, new TweenParms().Prop("color", new Color(0, 1, 0, 1))));
+					seq.Append(HOTween.To(mBackGround, 0.3f, new TweenParms().Prop("color", Color.green)));
 					seq.Append(HOTween.To(mBackGround, 0.3f, new TweenParms().Prop("color", new Color(0, 1, 0, 0.3f))));
 				}
 				seq.loops = -1;
@@ -134,7 +134,7 @@ public class MedalCell : DirtyObject
 			medal.transform.parent = mContainer.transform;
 			medal.StartPos = Vector3.zero;
 			medal.StartRotation = Quaternion.identity;
-			medal.StatrScale = Vector3.one;
+			medal.StartScale = Vector3.one;
 			medal.OnGoBack += OnGoBack;
 			medal.GoBack(true);
 			medal.gameObject.GetComponent<MonoTag>().Tags["CellIndex"] = CellIndex;
@@ -154,7 +154,7 @@ public class MedalCell : DirtyObject
 				medal.transform.parent = mContainer.transform;
 				medal.StartPos = Vector3.zero;
 				medal.StartRotation = Quaternion.identity;
-				medal.StatrScale = Vector3.one;
+				medal.StartScale = Vector3.one;
 				medal.transform.localPosition = Vector3.zero;
 				medal.GoBack(0, 0, false);
 				
@@ -187,19 +187,19 @@ public class MedalCell : DirtyObject
 	{
 		int evfocus = mDragObject.RemoveEventFocus();
 		MedalFadeTo(Color.white);
-		DragObject obj = GetMedal().gameObject.GetComponent<DragObject>();
-		obj.collider.enabled = true;
-		obj.transform.parent = GameObject.Find("UI Root").transform;
+		DragObject medal = GetMedal().gameObject.GetComponent<DragObject>();
+		medal.collider.enabled = true;
+		medal.transform.parent = GameObject.Find("UI Root").transform;
 		/* Odd Reset */
-		obj.gameObject.SetActive(false);
-		obj.gameObject.SetActive(true);
-		obj.OccupyEventFocus(evfocus);
-		obj.OnMoveBegin -= OnMedalDragBegin;
-		obj.OnMoveBegin += OnMedalDragBegin;
+		medal.gameObject.SetActive(false);
+		medal.gameObject.SetActive(true);
+		medal.OccupyEventFocus(evfocus);
+		medal.OnMoveBegin -= OnMedalDragBegin;
+		medal.OnMoveBegin += OnMedalDragBegin;
 		
-		HOTween.To(obj.gameObject.transform, 0.15f, "position", UICamera.mainCamera.ScreenToWorldPoint(UICamera.lastTouchPosition));
+		HOTween.To(medal.gameObject.transform, 0.15f, "position", UICamera.mainCamera.ScreenToWorldPoint(UICamera.lastTouchPosition));
 		
-		AutoDestructParticleSystem.Generate(obj.gameObject, "Particles/DragMedal/DragMedal", true);
+		AutoDestructParticleSystem.Generate(medal.gameObject, "Particles/DragMedal/DragMedal", true);
 		Common.PlaySoundEffect("Medal:003");
 	}
 	protected bool OnMedalDragBegin(DragObject sender)

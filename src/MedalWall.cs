@@ -102,16 +102,16 @@ public class MedalWall : MonoBehaviour
     public event DragObject.EventMoving OnMedalMoving;
     protected void Tick()
     {
-        int num = 0;
+        int medalCount = 0;
         for (int i = 0; i < mMedalCells.Count; ++i)
         {
             var m = mMedalCells[i].GetMedal();
             if (m != null)
             {
-                num += 1;
+                medalCount += 1;
             }
         }
-        Count.text = num.ToString() + "/" + mMedalCells.Count.ToString();
+        Count.text = medalCount.ToString() + "/" + mMedalCells.Count.ToString();
 
         var page = QueryCurrentPage();
         SetPage(page);
@@ -144,8 +144,8 @@ public class MedalWall : MonoBehaviour
     }
     public int QueryCurrentPage()
     {
-        var xx = Mathf.Abs((int)ScrollView.panel.transform.localPosition.x) + ((int)ScrollView.panel.width >> 1);
-        int page = xx / ((int)ScrollView.panel.width);
+        var centerX = Mathf.Abs((int)ScrollView.panel.transform.localPosition.x) + ((int)ScrollView.panel.width >> 1);
+        int page = centerX / ((int)ScrollView.panel.width);
 
         return page;
     }
@@ -158,14 +158,14 @@ public class MedalWall : MonoBehaviour
         string s = string.Empty;
         for (int i = 0; i < mMedalCells.Count; ++i)
         {
-            var ss = mMedalCells[i].GetMedal();
-            if (ss == null)
+            var medal = mMedalCells[i].GetMedal();
+            if (medal == null)
             {
                 s += "-1" + ":";
             }
             else
             {
-                s += (string)ss.gameObject.GetComponent<MonoTag>().Tags["MedalID"] + ":";
+                s += (string)medal.gameObject.GetComponent<MonoTag>().Tags["MedalID"] + ":";
             }
         }
         s = s.Remove(s.Length - 1);   
@@ -178,10 +178,10 @@ public class MedalWall : MonoBehaviour
         s = (string)UserData.Instance.GetValue("Medals_Data", string.Empty);
         if (s != string.Empty)
         {
-            var ss = s.Split(':');
-            for (int i = 0; i < ss.Length; ++i)
+            var parts = s.Split(':');
+            for (int i = 0; i < parts.Length; ++i)
             {
-                mMedals.Add(int.Parse(ss[i]));
+                mMedals.Add(int.Parse(parts[i]));
             }
         }
     }

@@ -148,7 +148,7 @@ public class MissionP015 : Mission {
         //让角色转向那个方向
         for(int i = 0; i < mCharacterList.Count; i++) {
             float delay = i;
-            HOTween.To(mCharacterList[i].transform, 1, "localRotation", mIsInStartPos ? new Vector3(0, 0, 0) : new Vector3(0, 180, 0), false, EaseType.Linear, delay);
+            HOTween.To(mCharacterList[i].transform, 1, "localRotation", mIsInStartPos ? Vector3.zero : new Vector3(0, 180, 0), false, EaseType.Linear, delay);
 
             p = new TweenParms();
             p.Ease(EaseType.Linear);

@@ -45,7 +45,7 @@ public class Moodbox : BillBoard
 	
 	private void Awake()
 	{
-		BlendElement();
+		BindElement();
 		mPanel.alpha = 0;
 		mPanel.transform.localScale = Vector3.one * 0.3f;
 	}
@@ -55,7 +55,7 @@ public class Moodbox : BillBoard
 		mMoodboxes.Remove(Target);
 	}
 	
-	protected void BlendElement()
+	protected void BindElement()
 	{
 		GameObject obj;
 		obj = WJUtils.FindGameObjectByNameInAllChildren(gameObject, "background");
