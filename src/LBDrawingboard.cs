@@ -8,7 +8,7 @@ public class LBDrawingboard : MonoBehaviour {
     protected Material mPaintMat;
     protected bool[] mFillSign;
     protected int mCurFillCount;
-    protected Vector2 mTileLocationSize = new Vector2(0, 0);
+    protected Vector2 mTileLocationSize = Vector2.zero;
     #endregion
 
     #region 成员属性

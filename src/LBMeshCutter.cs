@@ -142,9 +142,9 @@ public class LBMeshCutter
             index[1] = mTriangles[i + 1];
             index[2] = mTriangles[i + 2];
 
-            // num counts the corners on this side; vs collects them and ks collects the rest, both
-            // in the triangle's own order.
-            int num = 0;
+            // cornersOnSide counts the corners on this side; vs collects them and ks collects the rest,
+            // both in the triangle's own order.
+            int cornersOnSide = 0;
             int[] vs = new int[3];
             int[] ks = new int[3];
             int vNum = 0;
@@ -154,7 +154,7 @@ public class LBMeshCutter
                 if (mVertiesMappings[index[j]].Side == side)
                 {
                     vs[vNum++] = index[j];
-                    ++num;
+                    ++cornersOnSide;
                 }
                 else
                 {
@@ -164,13 +164,13 @@ public class LBMeshCutter
 
             // All three corners on this side means the triangle is copied with remapped indices; a
             // triangle with no corner on this side adds nothing.
-            if (3 == num)
+            if (3 == cornersOnSide)
             {
                 triangles.Add(mVertiesMappings[index[0]].Index);
                 triangles.Add(mVertiesMappings[index[1]].Index);
                 triangles.Add(mVertiesMappings[index[2]].Index);
             }
-            else if (2 == num)
+            else if (2 == cornersOnSide)
             {
                 // Two corners on this side: the kept part is the quad made of vs[0], vs[1] and the
                 // cut points on their edges toward ks[0], stored as newPoints 0 to 3.
@@ -236,7 +236,7 @@ public class LBMeshCutter
                     triangles.Add(newPoints[2]);
                 }
             }
-            else if (1 == num)
+            else if (1 == cornersOnSide)
             {
                 // One corner on this side: the kept part is the triangle formed by that corner and
                 // the cut points toward ks[0] and ks[1].
@@ -350,8 +350,7 @@ public class LBMeshCutter
             }
         }
 
-        int[] trianglesArray = new int[triangles.Count];
-        trianglesArray = triangles.ToArray();
+        int[] trianglesArray = triangles.ToArray();
 
         Vector3[] vertices = new Vector3[mSideVertexInfo[side].Count];
         Vector2[] uvs = new Vector2[vertices.Length];

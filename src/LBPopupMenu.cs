@@ -116,8 +116,8 @@ public class LBPopupMenu : MonoBehaviour {
         }
         m_buttonMain.transform.localPosition = m_originPosition;
         if(!string.IsNullOrEmpty(ButtonMainOpened)) {
-            UISprite Osprite = WJNGUITools.AddSprite(m_buttonMain, ButtonAtlas, ButtonMainOpened, ButtonDepth);
-            m_buttonMainOpenedSprite = Osprite.gameObject;
+            UISprite openedSprite = WJNGUITools.AddSprite(m_buttonMain, ButtonAtlas, ButtonMainOpened, ButtonDepth);
+            m_buttonMainOpenedSprite = openedSprite.gameObject;
             m_buttonMainOpenedSprite.SetActive(false);
         }
     }
@@ -194,14 +194,14 @@ public class LBPopupMenu : MonoBehaviour {
     /// 展开扩展的按钮
     /// </summary>
     /// <param name="buttonNames"></param>
-    private void _OpenMenu(ref List<string> buttonNames, Vector2 mp) {
+    private void _OpenMenu(ref List<string> buttonNames, Vector2 step) {
         GameObject go;
         
         Transform trans = gameObject.transform;
         Vector3 original = m_originPosition;
         for(int i = 0; i < buttonNames.Count; i++) {
-            original.x += mp.x;
-            original.y += mp.y;
+            original.x += step.x;
+            original.y += step.y;
             go = trans.Find(buttonNames[i]).gameObject;
             go.SetActive(true);
             HOTween.Kill(go.transform);

@@ -114,8 +114,7 @@ public class LBScrollview : MonoBehaviour {
 	
 	protected Vector3 L2W(Vector3 p){
 		var lw = gameObject.transform.localToWorldMatrix;
-		var temp = lw.MultiplyPoint(p);
-		return temp;
+		return lw.MultiplyPoint(p);
 	}
 	
 	protected Vector2 CalcHitLocalPosition(Vector2 screenPos){
@@ -126,8 +125,7 @@ public class LBScrollview : MonoBehaviour {
 		
 		float hit;
 		plane.Raycast(ray, out hit);
-		var p = (Vector2)transform.worldToLocalMatrix.MultiplyPoint(ray.GetPoint(hit));
-		return p;
+		return (Vector2)transform.worldToLocalMatrix.MultiplyPoint(ray.GetPoint(hit));
 	}
 
 	public void Refresh() {

@@ -122,8 +122,7 @@ public class RigidbodyDrag : DragObject
             }
             else
             {
-                FixedJoint fj = null;
-                fj = targetGo.AddComponent<FixedJoint>();
+                FixedJoint fj = targetGo.AddComponent<FixedJoint>();
                 fj.connectedBody = rd;
             }
 
