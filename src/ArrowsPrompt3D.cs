@@ -31,10 +31,10 @@ public class ArrowsPrompt3D : MonoBehaviour
 
     void Awake()
     {
-        float zAxis = 0.4f;
+        float offsetY = 0.4f;
         mArrowHead = WJUtils.InstantiatePrefab("Entity/Prefab/ArrowHead", gameObject, true);
         mArrowHead.transform.localRotation = Quaternion.Euler(180f, 0f, 0f);
-        mArrowHead.transform.localPosition = new Vector3(0f, zAxis, 0f);
+        mArrowHead.transform.localPosition = new Vector3(0f, offsetY, 0f);
         mArrowHead.renderer.material.color = new Color(1f, 1f, 1f, 0f);
 
         mParticle = ParticleControl.Generate(this.gameObject, Vector3.zero, "ArrowHead");
@@ -43,11 +43,11 @@ public class ArrowsPrompt3D : MonoBehaviour
 
         mPosSeq = new Sequence();
         mPosSeq.Append(HOTween.To(mArrowHead.transform, 0.15f, new TweenParms()
-                                        .Prop("localPosition", new Vector3(0f, zAxis, 0f))));
+                                        .Prop("localPosition", new Vector3(0f, offsetY, 0f))));
         mPosSeq.Append(HOTween.To(mArrowHead.transform, 0.4f, new TweenParms()
-                                        .Prop("localPosition", new Vector3(0f, 0.5f + zAxis, 0f))));
+                                        .Prop("localPosition", new Vector3(0f, 0.5f + offsetY, 0f))));
         mPosSeq.Append(HOTween.To(mArrowHead.transform, 0.4f, new TweenParms()
-                                        .Prop("localPosition", new Vector3(0f, zAxis, 0f))));
+                                        .Prop("localPosition", new Vector3(0f, offsetY, 0f))));
         
         mPosSeq.loops = -1;
         mPosSeq.Play();

@@ -34,7 +34,7 @@ public class ArrowsPromptObject : PromptObject
         mPromptPosTweenComponent.PlayForward();
 
         TweenParms param = new TweenParms();
-        param.Prop("color", new Color(1, 1, 1, 1));
+        param.Prop("color", Color.white);
         mPromptColorTweenComponent = HOTween.To(mPromptIcon, 0.3f, param);
 	}
     

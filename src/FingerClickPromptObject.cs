@@ -21,8 +21,8 @@ public class FingerClickPromptObject : PromptObject
 
         mPromptIcon.gameObject.transform.localPosition += offset;
         Sequence seq = new Sequence();
-        seq.Append(HOTween.To(mPromptIcon, 0.3f, new TweenParms().Prop("color", new Color(1, 1, 1, 1))));
-        seq.Append(HOTween.To(mPromptIcon, 0.5f, new TweenParms().Prop("color", new Color(1, 1, 1, 1))));
+        seq.Append(HOTween.To(mPromptIcon, 0.3f, new TweenParms().Prop("color", Color.white)));
+        seq.Append(HOTween.To(mPromptIcon, 0.5f, new TweenParms().Prop("color", Color.white)));
         seq.Append(HOTween.To(mPromptIcon, 0.3f, new TweenParms().Prop("color", new Color(1, 1, 1, 0))));
         seq.loops = -1;
         mPromptColorTweenComponent = seq;

@@ -20,8 +20,8 @@ public class FingerPromptObject : PromptObject
         StopAllTweener();
         
         Sequence seq = new Sequence();
-        seq.Append(HOTween.To(mPromptIcon, 0.3f, new TweenParms().Prop("color", new Color(1, 1, 1, 1))));
-        seq.Append(HOTween.To(mPromptIcon, 0.5f, new TweenParms().Prop("color", new Color(1, 1, 1, 1))));
+        seq.Append(HOTween.To(mPromptIcon, 0.3f, new TweenParms().Prop("color", Color.white)));
+        seq.Append(HOTween.To(mPromptIcon, 0.5f, new TweenParms().Prop("color", Color.white)));
         seq.Append(HOTween.To(mPromptIcon, 0.3f, new TweenParms().Prop("color", new Color(1, 1, 1, 0))));
         seq.loops = -1;
         mPromptColorTweenComponent = seq;
@@ -49,8 +49,8 @@ public class FingerPromptObject : PromptObject
         mPromptIcon.transform.localScale = scale * Vector3.one;
 
         Sequence seq = new Sequence();
-        seq.Append(HOTween.To(mPromptIcon, 0.3f, new TweenParms().Prop("color", new Color(1, 1, 1, 1))));
-        seq.Append(HOTween.To(mPromptIcon, 0.5f, new TweenParms().Prop("color", new Color(1, 1, 1, 1))));
+        seq.Append(HOTween.To(mPromptIcon, 0.3f, new TweenParms().Prop("color", Color.white)));
+        seq.Append(HOTween.To(mPromptIcon, 0.5f, new TweenParms().Prop("color", Color.white)));
         seq.Append(HOTween.To(mPromptIcon, 0.3f, new TweenParms().Prop("color", new Color(1, 1, 1, 0))));
         seq.loops = -1;
         mPromptColorTweenComponent = seq;
@@ -80,8 +80,8 @@ public class FingerPromptObject : PromptObject
         mPromptIcon.transform.localScale = scale * Vector3.one;
 
         Sequence seq = new Sequence();
-        seq.Append(HOTween.To(mPromptIcon, 0.3f, new TweenParms().Prop("color", new Color(1, 1, 1, 1))));
-        seq.Append(HOTween.To(mPromptIcon, 0.5f, new TweenParms().Prop("color", new Color(1, 1, 1, 1))));
+        seq.Append(HOTween.To(mPromptIcon, 0.3f, new TweenParms().Prop("color", Color.white)));
+        seq.Append(HOTween.To(mPromptIcon, 0.5f, new TweenParms().Prop("color", Color.white)));
         seq.Append(HOTween.To(mPromptIcon, 0.3f, new TweenParms().Prop("color", new Color(1, 1, 1, 0))));
         seq.loops = -1;
         mPromptColorTweenComponent = seq;
@@ -107,8 +107,8 @@ public class FingerPromptObject : PromptObject
         StopAllTweener();
 
         Sequence seq = new Sequence();
-        seq.Append(HOTween.To(mPromptIcon, 0.3f, new TweenParms().Prop("color", new Color(1, 1, 1, 1))));
-        seq.Append(HOTween.To(mPromptIcon, 0.5f, new TweenParms().Prop("color", new Color(1, 1, 1, 1))));
+        seq.Append(HOTween.To(mPromptIcon, 0.3f, new TweenParms().Prop("color", Color.white)));
+        seq.Append(HOTween.To(mPromptIcon, 0.5f, new TweenParms().Prop("color", Color.white)));
         seq.Append(HOTween.To(mPromptIcon, 0.3f, new TweenParms().Prop("color", new Color(1, 1, 1, 0))));
         seq.loops = -1;
         mPromptColorTweenComponent = seq;

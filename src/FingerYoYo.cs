@@ -15,7 +15,7 @@ public class FingerYoYo : FingerPromptObject
 
         Sequence seq = new Sequence();
         mPromptIcon.transform.localScale = scale * Vector3.one;
-        seq.Append(HOTween.To(mPromptIcon, 0.3f, new TweenParms().Prop("color", new Color(1, 1, 1, 1))));
+        seq.Append(HOTween.To(mPromptIcon, 0.3f, new TweenParms().Prop("color", Color.white)));
         mPromptColorTweenComponent = seq;
         mPromptColorTweenComponent.PlayForward();
 

@@ -4,7 +4,7 @@ using Holoville.HOTween.Core;
 
 public class FlashObject : MonoBehaviour
 {
-    public Color From = new Color(1.0f, 1.0f, 1.0f, 1.0f);
+    public Color From = Color.white;
     public Color To = new Color(1.0f, 1.0f, 1.0f, 0.0f);
     public float Flash = 0.6f;
     protected Material mMat;

@@ -8,7 +8,7 @@ public class PromptObject {
 	protected ABSTweenComponent mPromptScaleTweenComponent;
 	protected ABSTweenComponent mPromptPosTweenComponent;
 
-	public UISprite PromptIcom{
+	public UISprite PromptIcon{
 		get{
 			return mPromptIcon;
 		}
@@ -58,7 +58,7 @@ public class PromptObject {
 		
 		StopAllTweener();
 		Sequence seq = new Sequence();
-		seq.Append(HOTween.To(mPromptIcon,0.6f,new TweenParms().Prop("color",new Color(1,1,1,1))));
+		seq.Append(HOTween.To(mPromptIcon,0.6f,new TweenParms().Prop("color",Color.white)));
 		seq.Append(HOTween.To(mPromptIcon,0.6f,new TweenParms().Prop("color",new Color(1,1,1,0))));
 		seq.loops = -1;
 		mPromptColorTweenComponent = seq;
@@ -76,7 +76,7 @@ public class PromptObject {
 	public virtual void HidePrompt(){
 		StopAllTweener();
 		
-		mPromptScaleTweenComponent = HOTween.To(mPromptIcon.transform,0.3f,new TweenParms().Prop("localScale",new Vector3(1f,1f,1f)));
+		mPromptScaleTweenComponent = HOTween.To(mPromptIcon.transform,0.3f,new TweenParms().Prop("localScale",Vector3.one));
 		mPromptColorTweenComponent = HOTween.To(mPromptIcon,0.3f,new TweenParms().Prop("color",new Color(1,1,1,0)));
 	}
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class WJClickEffect : MonoBehaviour {
 	public Color PressDownColor = new Color(0.75f,0.75f,0.75f);
-	public Color PressUpColor = new Color(1,1,1);
+	public Color PressUpColor = Color.white;
 	
 	/// <summary>
 	/// Keeps repeated press or release events from restarting the tint.

@@ -449,7 +449,7 @@ public class ScreenTests : SceneTest
         target.transform.position = new Vector3(0, 0, 10);   // the middle of the main camera's view
         Run(Frame);
         FingerPromptObject finger = new FingerPromptObject();
-        UISprite icon = finger.PromptIcom;
+        UISprite icon = finger.PromptIcon;
         Assert.Same(GameObject.Find("UI Root").transform, icon.transform.parent);
         Assert.Equal(0f, icon.alpha);
 
