@@ -73,10 +73,10 @@ public class SoundTemplate
         // The prefix grows by one segment and one separator per argument, so Lis("P001", "013")
         // yields "P001:013:". Numbers pass through ToString as they are, so Lis("P005", 10) yields
         // "P005:10:" and misses the stored "P005:010".
-        string str = string.Empty;
+        string prefix = string.Empty;
         foreach (var key in keys)
         {
-            str += key.ToString() + ":";
+            prefix += key.ToString() + ":";
         }
         // A new list on every call, so the caller may sort or change it freely. Its elements are
         // the shared table rows themselves, not copies.
@@ -91,7 +91,7 @@ public class SoundTemplate
             // "P001:013_boy:" does not start with that prefix and is left out. Without the added
             // colon, a full key could never match a prefix naming all its segments, because the
             // prefix always ends in ':'.
-            if ((item.Key.ToString() + ":").StartsWith(str))
+            if ((item.Key + ":").StartsWith(prefix))
             {
                 result.Add(item.Value);
             }

@@ -30,19 +30,19 @@ public class WJAction : MonoBehaviour {
 	
 	private static void OnActionHideDialogComplete (TweenEvent e) {
 		// parms holds the GameObject at index 0 and the optional callback at index 1.
-		GameObject go = (GameObject)((object[])e.parms)[0];
+		GameObject go = (GameObject)e.parms[0];
 		go.SetActive(false);
 		
-		if(((object[])e.parms).Length > 1 && ((object[])e.parms)[1] != null) {
-			((OnActionDialogCompleteDelegate)((object[])e.parms)[1])(go);
+		if(e.parms.Length > 1 && e.parms[1] != null) {
+			((OnActionDialogCompleteDelegate)e.parms[1])(go);
 		}
 	}	
 	
 	private static void OnActionShowDialogComplete (TweenEvent e) {
-		GameObject go = (GameObject)((object[])e.parms)[0];
+		GameObject go = (GameObject)e.parms[0];
 		
-		if(((object[])e.parms).Length > 1 && ((object[])e.parms)[1] != null) {
-			((OnActionDialogCompleteDelegate)((object[])e.parms)[1])(go);
+		if(e.parms.Length > 1 && e.parms[1] != null) {
+			((OnActionDialogCompleteDelegate)e.parms[1])(go);
 		}
 	}
 	

@@ -280,31 +280,31 @@ public class WJMoveZoomScreen : MonoBehaviour
     /// </summary>
     private bool ViewPortInMoveAbleEdge()
     {
-        Vector3 posA = new Vector3(0, Screen.height, 0);
-        Vector3 posB = GetScreenHitPlanePos(ref posA);
-        if (m_moveAbleNormalBounds.Contains(posB) == false)
+        Vector3 screenPos = new Vector3(0, Screen.height, 0);
+        Vector3 hitPlanePos = GetScreenHitPlanePos(ref screenPos);
+        if (m_moveAbleNormalBounds.Contains(hitPlanePos) == false)
         {
             return false;
         }
 
-        posA.Set(Screen.width, Screen.height, 0);
-        posB = GetScreenHitPlanePos(ref posA);
-        if (m_moveAbleNormalBounds.Contains(posB) == false)
+        screenPos.Set(Screen.width, Screen.height, 0);
+        hitPlanePos = GetScreenHitPlanePos(ref screenPos);
+        if (m_moveAbleNormalBounds.Contains(hitPlanePos) == false)
         {
             return false;
         }
 
-        posA.Set(0, 0, 0);
-        posB = GetScreenHitPlanePos(ref posA);
-        if (m_moveAbleNormalBounds.Contains(posB) == false)
+        screenPos.Set(0, 0, 0);
+        hitPlanePos = GetScreenHitPlanePos(ref screenPos);
+        if (m_moveAbleNormalBounds.Contains(hitPlanePos) == false)
         {
             return false;
         }
 
 
-        posA.Set(Screen.width, 0, 0);
-        posB = GetScreenHitPlanePos(ref posA);
-        if (m_moveAbleNormalBounds.Contains(posB) == false)
+        screenPos.Set(Screen.width, 0, 0);
+        hitPlanePos = GetScreenHitPlanePos(ref screenPos);
+        if (m_moveAbleNormalBounds.Contains(hitPlanePos) == false)
         {
             return false;
         }

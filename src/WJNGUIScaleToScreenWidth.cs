@@ -8,18 +8,18 @@ public class WJNGUIScaleToScreenWidth : MonoBehaviour
 {
     void Start()
     {
-        float width;
+        float aspect;
         if (Screen.width < Screen.height)
         {
-            width = 3f / 4;
+            aspect = 3f / 4;
         }
         else
         {
-            width = 4f / 3;
+            aspect = 4f / 3;
         }
 
-        float standardHeight = Screen.height * width;
-        float scale = Screen.width / standardHeight;
+        float standardWidth = Screen.height * aspect;
+        float scale = Screen.width / standardWidth;
         transform.localScale = new Vector3(scale, scale, 0);
     }
 }

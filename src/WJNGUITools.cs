@@ -182,10 +182,10 @@ public class WJNGUITools
 	/// </summary>
 	public static void SetChildrenZOrder(GameObject go, int offset)
 	{
-		UIWidget game = go.GetComponent<UIWidget>();
-		if (game)
+		UIWidget widget = go.GetComponent<UIWidget>();
+		if (widget)
 		{
-			game.depth += offset;				
+			widget.depth += offset;				
 		}
 		for (int i = 0; i < go.transform.childCount; i++)
 		{
